@@ -1,0 +1,194 @@
+using System;
+
+using Zaldedor.Tools.LBC.Common;
+using Designer.Properties;
+
+namespace Designer.Model
+{
+    #region Cable
+
+    /// <summary>
+    /// A cable size held both as a CableType and as a cross-sectional area in square metres, with
+    /// conversions between them and an index.
+    /// </summary>
+    public class Cable
+    {
+
+        #region Construction
+
+        public Cable( CableType cableType )
+        {
+            this.CableType = cableType;
+            // Deriving the area from the type keeps both properties consistent for cables built
+            // from a CableType.
+            this.CSA = Cable.ConvertToCSA( this.CableType );
+        }
+
+        public Cable( int csa )
+        {
+            this.CSA = csa;
+            this.CableType = Cable.ConvertToCableType( csa );
+        }
+
+        #endregion Construction
+
+        #region Properties
+
+        public CableType CableType { get; private set; }
+
+        public double CSA { get; private set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        #region Conversion
+
+        /// <summary>
+        /// Maps an index to a CableType, in the order the switch lists them.
+        /// </summary>
+        public static CableType ConvertToCableType( int csa )
+        {
+            // This starting value only gives the variable a definite assignment; the range check
+            // means one of the cases always matches.
+            CableType val = CableType.MiniCore0;
+
+            // Only indexes 0 to 4 are valid; anything else throws before the switch.
+            if ( csa < 0 || csa > 4 )
+            {
+                throw new ArgumentException( string.Format( DisplayText.Cable_ErrorMessage_InvalidCableSize, csa ) );
+            }
+
+            switch ( csa )
+            {
+            case 0:
+                val = CableType.MiniCore0;
+                break;
+
+            case 1:
+                val = CableType.MiniCore;
+                break;
+
+            case 2:
+                val = CableType.MiniCore1_5;
+                break;
+
+            case 3:
+                val = CableType.MiniCore2;
+                break;
+
+            case 4:
+                val = CableType.MiniCore2_5;
+                break;
+            }
+
+            return val;
+        }
+
+        public static Cable ConvertToCable( double csa )
+        {
+            Cable cable;
+
+            // Only the exact double values that ConvertToCSA returns are accepted, so an area
+            // reached by other arithmetic can miss by rounding and throw.
+            if ( csa == 0.0000005 )
+            {
+                cable = new Cable( CableType.MiniCore0 );
+            }
+            else if ( csa == 0.0000010 )
+            {
+                cable = new Cable( CableType.MiniCore );
+            }
+            else if ( csa == 0.0000015 )
+            {
+                cable = new Cable( CableType.MiniCore1_5 );
+            }
+            else if ( csa == 0.0000020 )
+            {
+                cable = new Cable( CableType.MiniCore2 );
+            }
+            else if ( csa == 0.0000025 )
+            {
+                cable = new Cable( CableType.MiniCore2_5 );
+            }
+            else
+            {
+                throw new ArgumentException( string.Format( DisplayText.Cable_ErrorMessage_InvalidCableSize, csa ) );
+            }
+
+            return cable;
+        }
+
+        /// <summary>
+        /// The area is in square metres, so MiniCore1_5 gives 0.0000015 m², which is 1.5 mm².
+        /// </summary>
+        public static double ConvertToCSA( CableType cable )
+        {
+            // A CableType outside the five cases falls through and returns this 0.5 mm² area
+            // instead of throwing.
+            double csa = 0.0000005;
+
+            switch ( cable )
+            {
+            case CableType.MiniCore0:
+                csa = 0.0000005;
+                break;
+
+            case CableType.MiniCore:
+                csa = 0.0000010;
+                break;
+
+            case CableType.MiniCore1_5:
+                csa = 0.0000015;
+                break;
+
+            case CableType.MiniCore2:
+                csa = 0.0000020;
+                break;
+
+            case CableType.MiniCore2_5:
+                csa = 0.0000025;
+                break;
+            }
+
+            return csa;
+        }
+
+        public static Cable ConvertToCable( CableType type )
+        {
+            return new Cable( type );
+        }
+
+        #endregion Conversion
+
+        #region System.Object Overridden Members
+
+        /// <summary>
+        /// Shows the size in mm². Unlike ConvertToCSA, an unlisted CableType throws here.
+        /// </summary>
+        public override string ToString()
+        {
+            switch ( this.CableType )
+            {
+            case CableType.MiniCore0:
+                return "0.5 mm2";
+            case CableType.MiniCore:
+                return "1.0 mm2";
+            case CableType.MiniCore1_5:
+                return "1.5 mm2";
+            case CableType.MiniCore2:
+                return "2.0 mm2";
+            case CableType.MiniCore2_5:
+                return "2.5 mm2";
+            default:
+                throw new ArgumentException( "Invalid cabletype: " + this.CableType.ToString() );
+            }
+        }
+
+        #endregion System.Object Overridden Members
+
+        #endregion Methods
+    }
+
+    #endregion Cable
+}

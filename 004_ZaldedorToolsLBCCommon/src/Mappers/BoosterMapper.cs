@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using Zaldedor.Tools.LBC.Common.DTOs;
+using Zaldedor.Tools.LBC.Common.Enums;
+using Zaldedor.Tools.LBC.Common.Interfaces;
+using Zaldedor.Tools.LBC.Calculations;
+using Zaldedor.Tools.Services.DAO;
+using Zaldedor.Tools.Services.DAO.DTOs;
+
+namespace Zaldedor.Tools.LBC.Common.Mappers
+{
+	/// <summary>
+	/// Maps booster rows from tblBoosters to BoosterDevice objects. Rows are cached by item code,
+	/// and the cache is tied to the last risk value that was used.
+	/// </summary>
+	public class BoosterMapper:BaseMapper,IBoosterMapper
+	{
+		 #region IBoosterMapper
+
+		private Market _market;
+		private PanelModel _panelModel;
+        private readonly IItsDao _dao;
+		private readonly Brand _brand;
+        private readonly ILBCalculatorService _riskCalculator;
+		
+		public BoosterDevice GetBooster(string itemCode, PanelModel panel,Market market, int risk)
+		{
+            _market = market;
+            _panelModel = panel;
+
+            // Checking for changes in risk factor in order to reload tolerances
+            if (risk != _lastTimeRisk) {
+                _cachedData = new Dictionary<string, BoosterData>();
+                _lastTimeRisk = risk;
+            }
+            
+            BoosterData data = TryToFind(itemCode);
+            // The tolerance is applied on every conversion, never stored, so a cached row gives
+            // correct values for the current risk.
+            if (data != null) return ConvertToBoosterDevice(data, risk);
+            
+            LoadDeviceData();
+            // If the item is still not found after a reload, or the query failed and nothing was
+            // stored, TryToFind returns null and ConvertToBoosterDevice throws a
+            // NullReferenceException.
+            return ConvertToBoosterDevice(TryToFind(itemCode), risk);
+        }
+		#endregion
+
+        #region Class Plumbing
+		/// <summary>
+		/// dao, brand and riskCalculator are stored unchecked. The brand stays fixed for the
+		/// mapper's lifetime, while market and panel come from each call.
+		/// </summary>
+		public BoosterMapper(IItsDao dao, Brand brand, ILBCalculatorService riskCalculator)
+        {
+			_dao = dao;
+            this._riskCalculator = riskCalculator;
+            this._brand = brand;
+        }
+		#endregion
+
+		#region boosterData helpers
+        private void LoadDeviceData()
+        {
+            Trace.WriteLine("Loading Loop Device Information from Database");
+            string query = GenerateQuery();
+            Trace.WriteLine(query);
+            IDbCommand command = _dao.GetDbCommand(query);
+            List<BoosterData> devList=null;
+            // A failed query is only written to the console and leaves devList null, so the method
+            // returns quietly and nothing is cached.
+            try
+            {
+                devList = _dao.GetList<BoosterData>(command);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message.ToString());
+            }
+            if (devList == null)
+                return;
+
+            // An empty result counts as a configuration error and throws. A null result, by
+            // contrast, returns without an error.
+            if (devList.Count == 0)
+                throw new SystemException("No Booster Device information found in database");
+
+            Trace.WriteLine($"Booster Devices Found {devList.Count}");
+            // Rows are added to the existing cache without clearing it, so rows from earlier
+            // market or panel filters stay in it.
+            foreach (BoosterData item in devList)
+            {
+                Store(item.ItemCode, item);
+            }
+        }
+
+        private string GenerateQuery()
+        {
+            int brand = GetBrandCodeToFilterOn(_brand);
+            // The market and panel constraints use the aliases T2 and T3, so they must match the
+            // aliases of the joined tables in the FROM clause.
+            string constraint=GenerateMarketConstraint(_market, "T2");
+            string pcons=GeneratePanelModelConstraint(_panelModel, "T3");
+            // The nested parentheses around each join follow the Access/Jet syntax for more than
+            // one join. The image join is a LEFT JOIN, so boosters without an image are still
+            // returned, with a null ImagePath.
+            string query = "SELECT T1.ItemCode,T1.SupplyVoltage,T1.MaxOutputCurrent,T1.DutyFactor,T1.LoopCardVoltageDrop,T1.LoopCardResistance," +
+                "T1.QuiescentCurrentTypical,T1.QuiescentCurrentWorst,T1.IsolatorImpedanceTypical,T1.IsolatorImpedanceWorst, " +
+                "T6.ImagePath " +
+                "FROM (((tblBoosters AS T1 " +
+                "INNER JOIN tblBrandToItemCode AS B ON T1.ItemCode = B.itemCode) " +
+                "INNER JOIN tblMarketAvailability AS T2 ON T1.ItemCode = T2.ItemCode) " +
+                "INNER JOIN tblPanelCompatability AS T3 ON T1.ItemCode = T3.ItemCode) " +
+                "LEFT JOIN  tblImageLocations AS T6 ON T1.ItemCode = T6.ItemCode " +
+                $"WHERE B.Brand = {brand} AND {constraint} AND {pcons}";
+            Console.WriteLine(query);
+            return query;
+        }
+
+        private BoosterData TryToFind(string itemCode)
+        {
+            if (_cachedData.ContainsKey(itemCode))
+            {
+                return _cachedData[itemCode];
+            }
+            return null;
+        }
+
+        private void Store(string itemCode, BoosterData entity)
+        {
+            // Duplicate item codes, for example from several brand rows, keep the first row only;
+            // a later row never overwrites an entry.
+            if (!_cachedData.ContainsKey(itemCode))
+                _cachedData.Add(itemCode, entity);
+        }
+		#endregion
+
+		#region mapper helpers
+        private BoosterDevice ConvertToBoosterDevice(BoosterData data, int risk)
+        {
+            return new BoosterDevice(
+                data.ItemCode,
+				data.MaxOutputCurrent,
+				data.SupplyVoltage,
+                _riskCalculator.GetTolerance(risk, data.IsolatorImpedanceTypical, data.IsolatorImpedanceWorst),
+                _riskCalculator.GetTolerance(risk, data.QuiescentCurrentTypical, data.QuiescentCurrentWorst),
+				data.DutyFactor,
+				data.LoopCardResistance,
+				data.LoopCardVoltageDrop);
+        }
+		#endregion
+
+        #region class fields
+
+        private int _lastTimeRisk = -1;
+        
+        /// <summary>
+        /// Cached data entries in order to optimize database access and minimize memory footprint.
+        /// </summary>
+        private Dictionary<string, BoosterData> _cachedData = new Dictionary<string, BoosterData>();
+		#endregion
+	}
+}

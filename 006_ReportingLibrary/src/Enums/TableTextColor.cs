@@ -1,0 +1,12 @@
+namespace ReportingLibrary.Enums
+{
+    /// <summary>
+    /// Foreground colours available for table cell text.
+    /// </summary>
+    public enum TableTextColor
+    {
+        NormalColor,
+        WarningColor,
+        ErrorColor
+    }
+}
