@@ -1,6 +1,4 @@
 using NUnit.Framework;
-using Zaldedor.Tools.LBC.HardwareProperties;
-using Zaldedor.Tools.LBC.Utility;
 using Zaldedor.Tools.LBC.Calculations.Estimator_Calculations;
 
 namespace Zaldedor.Tools.LBC.Calculations.Tests

@@ -78,10 +78,10 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         [Test]
         public void Test_MaxLoopResistance()
         {
-            LoopResistanceArguments args = new LoopResistanceArguments(7.9142, 0.5, 0.391, 5.5, 37, 80, false);
+            LoopResistanceArguments args = new LoopResistanceArguments(7.9142, 0.5, 0.391, 5.5, 37, 80, false, 0);
             Assert.AreEqual(7.37046, _LBCalculator.LoopResistance(args), 0.0001);
 
-            args = new LoopResistanceArguments(7.9142, 0.5, 0.01, 5.5, 18.5, 40, false);
+            args = new LoopResistanceArguments(7.9142, 0.5, 0.01, 5.5, 18.5, 40, false, 0);
             Assert.AreEqual(37.25, _LBCalculator.LoopResistance(args), 0.0001);
         }
 
@@ -89,7 +89,7 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         public void Test_MaxLoopResistance_DDD_Required2()
         {
             // With the DDD flag true, the result is 18.0, lower than when the flag is false.
-            LoopResistanceArguments args = new LoopResistanceArguments(7.9142, 0.5, 0.191, 1, 37, 80, true);
+            LoopResistanceArguments args = new LoopResistanceArguments(7.9142, 0.5, 0.191, 1, 37, 80, true, 0);
             var res = _LBCalculator.LoopResistance(args);
             Assert.AreEqual(18.0, res, 0.0001);
         }
