@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -324,13 +325,10 @@ namespace ReportingLibrary
                     string docName = String.Format("\"{0}\"", _documentFileName);
                     Process.Start("WINWORD.EXE", docName);
                 }
-                catch (FileNotFoundException fnfEx)
+                catch (Win32Exception w32Ex)
                 {
-                    Console.WriteLine(fnfEx.Message);
-                    // Only FileNotFoundException is caught, logged and rethrown; other start
-                    // failures propagate unlogged. The document has already been saved by this
-                    // point.
-                    throw;
+                    // Word is not there: the message is logged and the saved document stays.
+                    Console.WriteLine(w32Ex.Message);
                 }
             }
         }

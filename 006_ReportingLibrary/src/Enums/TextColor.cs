@@ -9,6 +9,8 @@ namespace ReportingLibrary.Enums
         WarningColor,
         ErrorColor,
         HeaderColor,
-        SubHeaderColor
+        SubHeaderColor,
+        BlueHighLight,
+        RedHighLight
     }
 }

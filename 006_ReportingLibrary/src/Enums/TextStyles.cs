@@ -11,6 +11,10 @@ namespace ReportingLibrary.Enums
         LeadingParagraph,
         StandardParagraph,
         HeaderDocumentText,
-        FooterDocumentText
+        FooterDocumentText,
+        Bold,
+        Italic,
+        ItalicBold,
+        BoldUnderline
     }
 }

@@ -109,6 +109,38 @@ namespace ReportingLibrary.Style
                 Italic = true
             };
 
+            // Body text in the standard paragraph's font and size, made bold, italic, both, or bold
+            // and underlined.
+            var boldFormatting = new Formatting
+            {
+                FontFamily = new System.Drawing.FontFamily("Calibri"),
+                Size = 10,
+                Bold = true
+            };
+
+            var italicFormatting = new Formatting
+            {
+                FontFamily = new System.Drawing.FontFamily("Calibri"),
+                Size = 10,
+                Italic = true
+            };
+
+            var italicBoldFormatting = new Formatting
+            {
+                FontFamily = new System.Drawing.FontFamily("Calibri"),
+                Size = 10,
+                Bold = true,
+                Italic = true
+            };
+
+            var boldUnderlineFormatting = new Formatting
+            {
+                FontFamily = new System.Drawing.FontFamily("Calibri"),
+                Size = 10,
+                Bold = true,
+                UnderlineStyle = UnderlineStyle.singleLine
+            };
+
             //Add the styles to a dictionary so they can be accessed from the main class
             _textFormatStyles = new Dictionary<TextStyles, Formatting>
                                 {
@@ -118,7 +150,11 @@ namespace ReportingLibrary.Style
                                     {TextStyles.StandardParagraph, standardParagraphFormatting},
                                     {TextStyles.LeadingParagraph, leadingParagraphFormatting},
                                     {TextStyles.HeaderDocumentText, headerDocumentTextFormatting},
-                                    {TextStyles.FooterDocumentText, footerDocumentTextFormatting}
+                                    {TextStyles.FooterDocumentText, footerDocumentTextFormatting},
+                                    {TextStyles.Bold, boldFormatting},
+                                    {TextStyles.Italic, italicFormatting},
+                                    {TextStyles.ItalicBold, italicBoldFormatting},
+                                    {TextStyles.BoldUnderline, boldUnderlineFormatting}
                                 };
         }
 
@@ -147,7 +183,9 @@ namespace ReportingLibrary.Style
                               {TextColor.WarningColor, System.Drawing.Color.Coral},
                               {TextColor.ErrorColor, System.Drawing.Color.Red},
                               {TextColor.HeaderColor, System.Drawing.Color.DodgerBlue},
-                              {TextColor.SubHeaderColor, System.Drawing.Color.LightSkyBlue}
+                              {TextColor.SubHeaderColor, System.Drawing.Color.LightSkyBlue},
+                              {TextColor.BlueHighLight, System.Drawing.Color.Blue},
+                              {TextColor.RedHighLight, System.Drawing.Color.Red}
                           };
         }
 
