@@ -43,9 +43,9 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             
             LoadDeviceData();
             // If the item is still not found after a reload, or the query failed and nothing was
-            // stored, TryToFind returns null and ConvertToBoosterDevice throws a
-            // NullReferenceException.
-            return ConvertToBoosterDevice(TryToFind(itemCode), risk);
+            // stored, the result is null.
+            data = TryToFind(itemCode);
+            return data == null ? null : ConvertToBoosterDevice(data, risk);
         }
 		#endregion
 

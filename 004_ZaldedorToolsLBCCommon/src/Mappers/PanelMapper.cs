@@ -139,28 +139,28 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 case "ID60_Opal":
                 case "ID50_Opal":
                     dutyFactors.Add(new DutyFactor(Protocol.CLIP, panelData.OpalAalarmPollingDutyFactor, 30));
-                    dutyFactors.Add(new DutyFactor(Protocol.OPAL, panelData.OpalBalarmPollingDutyFactor, 99));
+                    dutyFactors.Add(new DutyFactor(Protocol.Opal, panelData.OpalBalarmPollingDutyFactor, 99));
                     break;
                 case "ID3000_Opal":
                     dutyFactors.Add(new DutyFactor(Protocol.CLIP, panelData.OpalAalarmPollingDutyFactor, 20));
                     dutyFactors.Add(new DutyFactor(Protocol.CLIP, panelData.OpalBalarmPollingDutyFactor, 40));
-                    dutyFactors.Add(new DutyFactor(Protocol.OPAL, panelData.OpalCalarmPollingDutyFactor, 99));
+                    dutyFactors.Add(new DutyFactor(Protocol.Opal, panelData.OpalCalarmPollingDutyFactor, 99));
                     break;
                 case "Pearl":
                     dutyFactors.Add(new DutyFactor(Protocol.CLIP, panelData.OpalAalarmPollingDutyFactor, 30));
-                    dutyFactors.Add(new DutyFactor(Protocol.OPAL, panelData.OpalBalarmPollingDutyFactor, 99));
+                    dutyFactors.Add(new DutyFactor(Protocol.Opal, panelData.OpalBalarmPollingDutyFactor, 99));
                     break;
                 case "XLS80e_AP":
                     dutyFactors.Add(new DutyFactor(Protocol.CLIP, panelData.OpalAalarmPollingDutyFactor, 20));
                     dutyFactors.Add(new DutyFactor(Protocol.CLIP, panelData.OpalBalarmPollingDutyFactor, 40));
-                    // For this model the OPAL entry takes the CLIP alarm column, not an Opal
+                    // For this model the Opal entry takes the CLIP alarm column, not an Opal
                     // column.
-                    dutyFactors.Add(new DutyFactor(Protocol.OPAL, panelData.CLIPAlarmPollingDutyFactor, 99));
+                    dutyFactors.Add(new DutyFactor(Protocol.Opal, panelData.CLIPAlarmPollingDutyFactor, 99));
                     break;
                 default:
-                    // Any model not listed above gets one OPAL entry built from the CLIP alarm
+                    // Any model not listed above gets one Opal entry built from the CLIP alarm
                     // column.
-                    dutyFactors.Add(new DutyFactor(Protocol.OPAL, panelData.CLIPAlarmPollingDutyFactor, 99));
+                    dutyFactors.Add(new DutyFactor(Protocol.Opal, panelData.CLIPAlarmPollingDutyFactor, 99));
                     break;
             }
 			// This also catches the ArgumentException from LookUpPanelModel, so a panel with an

@@ -43,7 +43,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             // On a miss the whole cache is rebuilt for the current filters, and the item is looked
             // up once more.
             LoadData();
-            return ConvertToPsuInfo(TryToFind(itemCode));
+            psuData = TryToFind(itemCode);
+            return psuData == null ? null : ConvertToPsuInfo(psuData);
         }
 
         /// <summary>

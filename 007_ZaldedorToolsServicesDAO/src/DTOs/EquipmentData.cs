@@ -1,0 +1,10 @@
+namespace Zaldedor.Tools.Services.DAO.DTOs
+{
+    public class EquipmentData : DTO
+    {
+        public double QuiescentCurrentTypical { get; set; }
+        public double QuiescentCurrentWorst { get; set; }
+        public double AlarmCurrentTypical { get; set; }
+        public double AlarmCurrentWorst { get; set; }
+    }
+}
