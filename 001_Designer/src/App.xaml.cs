@@ -200,6 +200,8 @@ namespace Designer
 
             base.OnStartup(e);
             
+            isZaldedor = true;
+
             SetTraceOutput();
 
             UnityReplacement unity = new UnityReplacement();
@@ -208,8 +210,6 @@ namespace Designer
 
             IItemFactoryService itemFactoryService = new ItemFactoryService(unity);
             unity.RegisterItemFactoryService(itemFactoryService);
-
-            isZaldedor = true;
 
             IItsDao dao = new ItsDao(DataProviderType.Microsoft);
             SetDeviceDatabasePath(dao);

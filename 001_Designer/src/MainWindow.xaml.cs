@@ -39,8 +39,8 @@ namespace Designer
 
         /// <summary>
         /// Setting SelectedItem here fires cmbLanguageSettings_SelectionChanged while the window is
-        /// still being constructed. The strings are therefore first localized here, before any
-        /// handler outside this class has a chance to subscribe.
+        /// still being constructed. The views hosted in the XAML have subscribed to the Update
+        /// String events during InitializeComponent, so they are localized here with the window.
         /// </summary>
         public MainWindow()
         {
@@ -73,8 +73,8 @@ namespace Designer
                 }
             }
            
-            // InitializeComponent has already created the view model declared in the XAML, so
-            // DataContext is set by this point.
+            // InitializeComponent has already bound DataContext to the registered view model
+            // through VMLocator, so it is set by this point.
             MainPageViewModel mainPageViewModel = DataContext as MainPageViewModel;
             if (mainPageViewModel != null)
             {
@@ -257,6 +257,11 @@ namespace Designer
             // If SaveAndClose returns false, the close is cancelled and the window stays open.
             bool result = vm.SaveAndClose();
             e.Cancel = !result;
+        }
+
+        private void AbtClose_Click(object sender, RoutedEventArgs e)
+        {
+            AboutPopup.IsOpen = false;
         }
     }
 }

@@ -15,8 +15,8 @@ namespace Designer.Converters
 			if (value == null)
 				return panelType;
 
-			// Matches on ToString, so an enum or a string works. Any other text, including
-			// "ID3000_AP", gives an empty string.
+			// Matches on ToString, so an enum or a string works. Any other text gives an empty
+			// string.
 			switch (value.ToString())
 			{
 				case "ID50":

@@ -17,7 +17,7 @@ namespace Designer.Converters
 				case PanelModel.ID3000:
 				case PanelModel.ID3000_Opal:
 				case PanelModel.Pearl:
-                case PanelModel.ID3000_AP:
+                case PanelModel.XLS80e_AP:
 					return Visibility.Collapsed;
 				default:
 					return Visibility.Visible;

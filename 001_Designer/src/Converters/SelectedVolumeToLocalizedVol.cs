@@ -52,7 +52,7 @@ namespace Designer.Converters
 			if (string.Compare(selectedVolume, low, true) == 0)
 				volume = Volume.Low.ToString();
 			else if (string.Compare(selectedVolume, med, true) == 0)
-				volume = Volume.Medium.ToString();
+				volume = Volume.Med.ToString();
 			else if (string.Compare(selectedVolume, hi, true) == 0)
 				volume = Volume.High.ToString();
 

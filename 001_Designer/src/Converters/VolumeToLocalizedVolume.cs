@@ -26,7 +26,7 @@ namespace Designer.Converters
 						case Volume.Low:
 							localizedVolumes.Add(DisplayText.LOW);
 							break;
-						case Volume.Medium:
+						case Volume.Med:
 							localizedVolumes.Add(DisplayText.MED);
 							break;
 						case Volume.High:

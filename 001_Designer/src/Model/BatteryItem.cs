@@ -164,7 +164,7 @@ namespace Designer.Model
 
                 _batteryDerate = value;
                 UpdateBatteryCalculations();
-                RaisePropertyChanged("BatteryDerate");
+                RaisePropertyChanged("BatteryDeRate");
             }
         }
 

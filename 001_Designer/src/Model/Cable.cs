@@ -51,7 +51,7 @@ namespace Designer.Model
         {
             // This starting value only gives the variable a definite assignment; the range check
             // means one of the cases always matches.
-            CableType val = CableType.MiniCore0;
+            CableType val = CableType.Area05mm2;
 
             // Only indexes 0 to 4 are valid; anything else throws before the switch.
             if ( csa < 0 || csa > 4 )
@@ -62,23 +62,23 @@ namespace Designer.Model
             switch ( csa )
             {
             case 0:
-                val = CableType.MiniCore0;
+                val = CableType.Area05mm2;
                 break;
 
             case 1:
-                val = CableType.MiniCore;
+                val = CableType.Area10mm2;
                 break;
 
             case 2:
-                val = CableType.MiniCore1_5;
+                val = CableType.Area15mm2;
                 break;
 
             case 3:
-                val = CableType.MiniCore2;
+                val = CableType.Area20mm2;
                 break;
 
             case 4:
-                val = CableType.MiniCore2_5;
+                val = CableType.Area25mm2;
                 break;
             }
 
@@ -93,23 +93,23 @@ namespace Designer.Model
             // reached by other arithmetic can miss by rounding and throw.
             if ( csa == 0.0000005 )
             {
-                cable = new Cable( CableType.MiniCore0 );
+                cable = new Cable( CableType.Area05mm2 );
             }
             else if ( csa == 0.0000010 )
             {
-                cable = new Cable( CableType.MiniCore );
+                cable = new Cable( CableType.Area10mm2 );
             }
             else if ( csa == 0.0000015 )
             {
-                cable = new Cable( CableType.MiniCore1_5 );
+                cable = new Cable( CableType.Area15mm2 );
             }
             else if ( csa == 0.0000020 )
             {
-                cable = new Cable( CableType.MiniCore2 );
+                cable = new Cable( CableType.Area20mm2 );
             }
             else if ( csa == 0.0000025 )
             {
-                cable = new Cable( CableType.MiniCore2_5 );
+                cable = new Cable( CableType.Area25mm2 );
             }
             else
             {
@@ -120,7 +120,7 @@ namespace Designer.Model
         }
 
         /// <summary>
-        /// The area is in square metres, so MiniCore1_5 gives 0.0000015 m², which is 1.5 mm².
+        /// The area is in square metres, so Area15mm2 gives 0.0000015 m², which is 1.5 mm².
         /// </summary>
         public static double ConvertToCSA( CableType cable )
         {
@@ -130,23 +130,23 @@ namespace Designer.Model
 
             switch ( cable )
             {
-            case CableType.MiniCore0:
+            case CableType.Area05mm2:
                 csa = 0.0000005;
                 break;
 
-            case CableType.MiniCore:
+            case CableType.Area10mm2:
                 csa = 0.0000010;
                 break;
 
-            case CableType.MiniCore1_5:
+            case CableType.Area15mm2:
                 csa = 0.0000015;
                 break;
 
-            case CableType.MiniCore2:
+            case CableType.Area20mm2:
                 csa = 0.0000020;
                 break;
 
-            case CableType.MiniCore2_5:
+            case CableType.Area25mm2:
                 csa = 0.0000025;
                 break;
             }
@@ -170,15 +170,15 @@ namespace Designer.Model
         {
             switch ( this.CableType )
             {
-            case CableType.MiniCore0:
+            case CableType.Area05mm2:
                 return "0.5 mm2";
-            case CableType.MiniCore:
+            case CableType.Area10mm2:
                 return "1.0 mm2";
-            case CableType.MiniCore1_5:
+            case CableType.Area15mm2:
                 return "1.5 mm2";
-            case CableType.MiniCore2:
+            case CableType.Area20mm2:
                 return "2.0 mm2";
-            case CableType.MiniCore2_5:
+            case CableType.Area25mm2:
                 return "2.5 mm2";
             default:
                 throw new ArgumentException( "Invalid cabletype: " + this.CableType.ToString() );

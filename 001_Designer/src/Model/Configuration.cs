@@ -153,7 +153,7 @@ namespace Designer.Model
             _defaultTemperature = defaultTemp;
             // Must be stored before New(), which reads it. New() runs before anyone can subscribe,
             // so it only sets state.
-            _defaultTone = defaultTone;
+            _defaultTone = DefaultTone = defaultTone;
             New();  
         }
 
@@ -234,7 +234,7 @@ namespace Designer.Model
         public void New()
         {
             Tone = _defaultTone;
-            // The Tone setter compares against DefaultTone, not the constructor default, so the
+            // The Tone setter compares against DefaultTone, which a caller may have changed, so the
             // flag is cleared explicitly.
             ToneChanged = false;
 
@@ -298,7 +298,7 @@ namespace Designer.Model
         {
             // The battery must have a selection. The text uses the same tab-and-brackets layout as
             // the battery list entries.
-            return String.Format("{0}\t[{1}]", inputBatteryItem.SelectedBattery.ItemCode, inputBatteryItem.SelectedBattery.Description);
+            return String.Format("{0}\t[{1}]", inputBatteryItem.SelectedBattery.PartNumber, inputBatteryItem.SelectedBattery.Description);
         }
 
         #endregion

@@ -133,97 +133,97 @@ namespace Designer.Model
 
                 if (columnNames.Contains("PanelID") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN PanelID byte NOT NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN PanelID byte NOT NULL");
                 }
 
                 if (columnNames.Contains("SelectedBattery") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN SelectedBattery Text(255) NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN SelectedBattery Text(255) NULL");
                 }
 
                 if (columnNames.Contains("SelectedPSU") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN SelectedPSU Text(255) NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN SelectedPSU Text(255) NULL");
                 }
 
                 if (columnNames.Contains("SelectedLIB1") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN SelectedLIB1 Text(255) NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN SelectedLIB1 Text(255) NULL");
                 }
 
                 if (columnNames.Contains("SelectedLIB2") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN SelectedLIB2 Text(255) NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN SelectedLIB2 Text(255) NULL");
                 }
 
                 if (columnNames.Contains("SelectedLIB3") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN SelectedLIB3 Text(255) NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN SelectedLIB3 Text(255) NULL");
                 }
 
                 if (columnNames.Contains("SelectedLIB4") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN SelectedLIB4 Text(255) NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN SelectedLIB4 Text(255) NULL");
                 }
 
                 if (columnNames.Contains("NumberOfLoops") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN NumberOfLoops int NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN NumberOfLoops int NULL");
                 }
 
                 if (columnNames.Contains("NumberOfLoopLEDsInAlarm") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN NumberOfLoopLEDsInAlarm int NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN NumberOfLoopLEDsInAlarm int NULL");
                 }
 
                 if (columnNames.Contains("BatteryDerate") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN BatteryDerate double NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN BatteryDerate double NULL");
                 }
 
                 if (columnNames.Contains("BatteryAlarmBackUp") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN BatteryAlarmBackUp double NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN BatteryAlarmBackUp double NULL");
                 }
 
                 if (columnNames.Contains("BatteryQuiesBackUp") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN BatteryQuiesBackUp double NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN BatteryQuiesBackUp double NULL");
                 }
 
                 if (columnNames.Contains("BatteryAutoSelect") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN BatteryAutoSelect bit NULL DEFAULT ((0))");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN BatteryAutoSelect bit NULL DEFAULT ((0))");
                 }
                 if (columnNames.Contains("SounderTone") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN SounderTone int NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN SounderTone int NULL");
                 }
 
                 if (columnNames.Contains("Sounder1Current") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN Sounder1Current double NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN Sounder1Current double NULL");
                 }
 
                 if (columnNames.Contains("Sounder2Current") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN Sounder2Current double NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN Sounder2Current double NULL");
                 }
                 if (columnNames.Contains("Sounder3Current") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN Sounder3Current double NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN Sounder3Current double NULL");
                 }
                 if (columnNames.Contains("Sounder4Current") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN Sounder4Current double NULL");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN Sounder4Current double NULL");
                 }
                 if (columnNames.Contains("Sounder3Active") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN Sounder3Active bit NULL DEFAULT ((0))");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN Sounder3Active bit NULL DEFAULT ((0))");
                 }
                 if (columnNames.Contains("Sounder4Active") == false)
                 {
-                    sqlUpgrades.Add("ALTER TABLE tblPanels ADD COLUMN Sounder4Active bit NULL DEFAULT ((0))");
+                    sqlUpgrades.Add("ALTER TABLE tblLBC_PanelConfig ADD COLUMN Sounder4Active bit NULL DEFAULT ((0))");
                 }
 
                 // Nothing is missing, so no statement runs.

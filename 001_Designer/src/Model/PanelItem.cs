@@ -815,21 +815,21 @@ namespace Designer.Model
         {
             switch (id)
             {
-                case LoopID.One:
+                case LoopID.LoopOne:
                     return _loops[0];
-                case LoopID.Two:
+                case LoopID.LoopTwo:
                     return _loops[1];
-                case LoopID.Three:
+                case LoopID.LoopThree:
                     return _loops[2];
-                case LoopID.Four:
+                case LoopID.LoopFour:
                     return _loops[3];
-                case LoopID.Five:
+                case LoopID.LoopFive:
                     return _loops[4];
-                case LoopID.Six:
+                case LoopID.LoopSix:
                     return _loops[5];
-                case LoopID.Seven:
+                case LoopID.LoopSeven:
                     return _loops[6];
-                case LoopID.Eight:
+                case LoopID.LoopEight:
                     return _loops[7];
                 default:
                     throw new ArgumentException("Invalid loopID: " + id);
@@ -1026,28 +1026,28 @@ namespace Designer.Model
             // Starts the count at zero; the constructor's AddLoop then brings it to one.
             _numberOfLoops = 0;
 
-            _loopOne = CreateLoop(LoopID.One);
+            _loopOne = CreateLoop(LoopID.LoopOne);
             _loops.Add(_loopOne);
 
-            _loopTwo = _panelData.MaxNumberOfLoops > 1 ? CreateLoop(LoopID.Two) : null;
+            _loopTwo = _panelData.MaxNumberOfLoops > 1 ? CreateLoop(LoopID.LoopTwo) : null;
             _loops.Add(_loopTwo);
 
-            _loopThree = _panelData.MaxNumberOfLoops > 2 ? CreateLoop(LoopID.Three) : null;
+            _loopThree = _panelData.MaxNumberOfLoops > 2 ? CreateLoop(LoopID.LoopThree) : null;
             _loops.Add(_loopThree);
 
-            _loopFour = _panelData.MaxNumberOfLoops > 3 ? CreateLoop(LoopID.Four) : null;
+            _loopFour = _panelData.MaxNumberOfLoops > 3 ? CreateLoop(LoopID.LoopFour) : null;
             _loops.Add(_loopFour);
 
-            _loopFive = _panelData.MaxNumberOfLoops > 4 ? CreateLoop(LoopID.Five) : null;
+            _loopFive = _panelData.MaxNumberOfLoops > 4 ? CreateLoop(LoopID.LoopFive) : null;
             _loops.Add(_loopFive);
 
-            _loopSix = _panelData.MaxNumberOfLoops > 5 ? CreateLoop(LoopID.Six) : null;
+            _loopSix = _panelData.MaxNumberOfLoops > 5 ? CreateLoop(LoopID.LoopSix) : null;
             _loops.Add(_loopSix);
 
-            _loopSeven = _panelData.MaxNumberOfLoops > 6 ? CreateLoop(LoopID.Seven) : null;
+            _loopSeven = _panelData.MaxNumberOfLoops > 6 ? CreateLoop(LoopID.LoopSeven) : null;
             _loops.Add(_loopSeven);
 
-            _loopEight = _panelData.MaxNumberOfLoops > 7 ? CreateLoop(LoopID.Eight) : null;
+            _loopEight = _panelData.MaxNumberOfLoops > 7 ? CreateLoop(LoopID.LoopEight) : null;
             _loops.Add(_loopEight);
         }
 
@@ -1075,9 +1075,9 @@ namespace Designer.Model
         /// <returns></returns>
         private LoopItem CreateLoop(LoopID id)
         {
-            // "CLIP" in any letter case selects the inverted protocol; any other string selects
-            // open. A null Protocol throws here.
-            var protocol = _panelData.Protocol.ToUpper() == "CLIP" ? Zaldedor.Tools.LBC.Calculations.Protocol.Inverted : Zaldedor.Tools.LBC.Calculations.Protocol.Open;
+            // "CLIP" in any letter case selects the CLIP protocol; any other string selects
+            // Opal. A null Protocol throws here.
+            var protocol = _panelData.Protocol.ToUpper() == "CLIP" ? Zaldedor.Tools.LBC.Calculations.Protocol.CLIP : Zaldedor.Tools.LBC.Calculations.Protocol.Opal;
             var cable = new Cable(_settingsReader.DefaultCableType);
             var cableTemperature = _settingsReader.DefaultCableTemperature;
 
@@ -1311,8 +1311,8 @@ namespace Designer.Model
         private void ConfigureInitialNumberLoopLeDsInAlarm()
         {
             // These four models start with 2 loop LEDs; all others start with 10.
-            var isPanelSingleLoop = Model == PanelModel.FX_2028_1_13 || Model == PanelModel.FX_2029_1_23 ||
-                                    Model == PanelModel.FX_2028_2_13 || Model == PanelModel.FX_2029_2_23;
+            var isPanelSingleLoop = Model == PanelModel.ID50 || Model == PanelModel.ID60 ||
+                                    Model == PanelModel.ID50_Opal || Model == PanelModel.ID60_Opal;
             NumberOfLoopLEDs = isPanelSingleLoop ? 2 : 10;
         }
         #endregion

@@ -40,17 +40,17 @@ namespace Designer.Services
             List<List<TableCell>> auxilaryTable = BuildAuxilaryTable();
             List<List<TableCell>> peripheralTable = BuildPeripheralTable();
 
-            List<List<TableCell>> loopTable1 = BuildListLoopDevices(LoopID.Loop1);
+            List<List<TableCell>> loopTable1 = BuildListLoopDevices(LoopID.LoopOne);
             // Loop tables beyond the panel's loop count are left empty, and the matching sections
             // below are skipped under the same NumberOfLoops test. The two sets of conditions must
             // stay in step.
-            List<List<TableCell>> loopTable2 = _configuration.SelectedPanel.NumberOfLoops > 1 ? BuildListLoopDevices(LoopID.Loop2) : new List<List<TableCell>>();
-            List<List<TableCell>> loopTable3 = _configuration.SelectedPanel.NumberOfLoops > 2 ? BuildListLoopDevices(LoopID.Loop3) : new List<List<TableCell>>();
-            List<List<TableCell>> loopTable4 = _configuration.SelectedPanel.NumberOfLoops > 3 ? BuildListLoopDevices(LoopID.Loop4) : new List<List<TableCell>>();
-            List<List<TableCell>> loopTable5 = _configuration.SelectedPanel.NumberOfLoops > 4 ? BuildListLoopDevices(LoopID.Loop5) : new List<List<TableCell>>();
-            List<List<TableCell>> loopTable6 = _configuration.SelectedPanel.NumberOfLoops > 5 ? BuildListLoopDevices(LoopID.Loop6) : new List<List<TableCell>>();
-            List<List<TableCell>> loopTable7 = _configuration.SelectedPanel.NumberOfLoops > 6 ? BuildListLoopDevices(LoopID.Loop7) : new List<List<TableCell>>();
-            List<List<TableCell>> loopTable8 = _configuration.SelectedPanel.NumberOfLoops > 7 ? BuildListLoopDevices(LoopID.Loop8) : new List<List<TableCell>>();
+            List<List<TableCell>> loopTable2 = _configuration.SelectedPanel.NumberOfLoops > 1 ? BuildListLoopDevices(LoopID.LoopTwo) : new List<List<TableCell>>();
+            List<List<TableCell>> loopTable3 = _configuration.SelectedPanel.NumberOfLoops > 2 ? BuildListLoopDevices(LoopID.LoopThree) : new List<List<TableCell>>();
+            List<List<TableCell>> loopTable4 = _configuration.SelectedPanel.NumberOfLoops > 3 ? BuildListLoopDevices(LoopID.LoopFour) : new List<List<TableCell>>();
+            List<List<TableCell>> loopTable5 = _configuration.SelectedPanel.NumberOfLoops > 4 ? BuildListLoopDevices(LoopID.LoopFive) : new List<List<TableCell>>();
+            List<List<TableCell>> loopTable6 = _configuration.SelectedPanel.NumberOfLoops > 5 ? BuildListLoopDevices(LoopID.LoopSix) : new List<List<TableCell>>();
+            List<List<TableCell>> loopTable7 = _configuration.SelectedPanel.NumberOfLoops > 6 ? BuildListLoopDevices(LoopID.LoopSeven) : new List<List<TableCell>>();
+            List<List<TableCell>> loopTable8 = _configuration.SelectedPanel.NumberOfLoops > 7 ? BuildListLoopDevices(LoopID.LoopEight) : new List<List<TableCell>>();
             
             List<List<TableCell>> batteryCalculationReport = BuildBatteryCalculationReport();
             List<List<TableCell>> psuTable = BuildPowerSupplyTable();
@@ -61,7 +61,7 @@ namespace Designer.Services
             using (var doc = new DocXReporting(filepath))
             {
                 // Add title
-                doc.AddHeader(String.Format("{0} {1} {2}", DisplayText.CalculationReport, ": ", title), DocumentHeadingType.Heading1);
+                doc.AddHeader(String.Format("{0} {1} {2}", DisplayText.CalculationReport, ": ", title), DocumentHeadingType.All);
 
                 doc.AddBlankLines();
 
@@ -119,10 +119,10 @@ namespace Designer.Services
 
                 doc.AddBlankLines(2);
 
-                doc.AddParagraph(LoopID.Loop1 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop1).Name, TextStyles.ItalicBold);
+                doc.AddParagraph(LoopID.LoopOne + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopOne).Name, TextStyles.ItalicBold);
                 // A loop with no devices prints "none fitted" instead of a table that would
                 // contain only the header row.
-                if (_configuration.SelectedPanel.GetLoop(LoopID.Loop1).Devices.Count == 0)
+                if (_configuration.SelectedPanel.GetLoop(LoopID.LoopOne).Devices.Count == 0)
                     doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                 else
                     doc.AddTable(loopTable1);
@@ -130,8 +130,8 @@ namespace Designer.Services
                 if (_configuration.SelectedPanel.NumberOfLoops > 1)
                 {
                     doc.AddBlankLines();
-                    doc.AddParagraph(LoopID.Loop2 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop2).Name, TextStyles.ItalicBold);
-                    if (_configuration.SelectedPanel.GetLoop(LoopID.Loop2).Devices.Count == 0)
+                    doc.AddParagraph(LoopID.LoopTwo + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopTwo).Name, TextStyles.ItalicBold);
+                    if (_configuration.SelectedPanel.GetLoop(LoopID.LoopTwo).Devices.Count == 0)
                         doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                     else
                         doc.AddTable(loopTable2);
@@ -140,8 +140,8 @@ namespace Designer.Services
                 if (_configuration.SelectedPanel.NumberOfLoops > 2)
                 {
                     doc.AddBlankLines();
-                    doc.AddParagraph(LoopID.Loop3 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop3).Name, TextStyles.ItalicBold);
-                    if (_configuration.SelectedPanel.GetLoop(LoopID.Loop3).Devices.Count == 0)
+                    doc.AddParagraph(LoopID.LoopThree + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopThree).Name, TextStyles.ItalicBold);
+                    if (_configuration.SelectedPanel.GetLoop(LoopID.LoopThree).Devices.Count == 0)
                         doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                     else
                         doc.AddTable(loopTable3);
@@ -150,8 +150,8 @@ namespace Designer.Services
                 if (_configuration.SelectedPanel.NumberOfLoops > 3)
                 {
                     doc.AddBlankLines();
-                    doc.AddParagraph(LoopID.Loop4 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop4).Name, TextStyles.ItalicBold);
-                    if (_configuration.SelectedPanel.GetLoop(LoopID.Loop4).Devices.Count == 0)
+                    doc.AddParagraph(LoopID.LoopFour + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopFour).Name, TextStyles.ItalicBold);
+                    if (_configuration.SelectedPanel.GetLoop(LoopID.LoopFour).Devices.Count == 0)
                         doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                     else
                         doc.AddTable(loopTable4);
@@ -160,8 +160,8 @@ namespace Designer.Services
                 if (_configuration.SelectedPanel.NumberOfLoops > 4)
                 {
                     doc.AddBlankLines();
-                    doc.AddParagraph(LoopID.Loop5 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop5).Name, TextStyles.ItalicBold);
-                    if (_configuration.SelectedPanel.GetLoop(LoopID.Loop5).Devices.Count == 0)
+                    doc.AddParagraph(LoopID.LoopFive + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopFive).Name, TextStyles.ItalicBold);
+                    if (_configuration.SelectedPanel.GetLoop(LoopID.LoopFive).Devices.Count == 0)
                         doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                     else
                         doc.AddTable(loopTable5);
@@ -170,8 +170,8 @@ namespace Designer.Services
                 if (_configuration.SelectedPanel.NumberOfLoops > 5)
                 {
                     doc.AddBlankLines();
-                    doc.AddParagraph(LoopID.Loop6 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop6).Name, TextStyles.ItalicBold);
-                    if (_configuration.SelectedPanel.GetLoop(LoopID.Loop6).Devices.Count == 0)
+                    doc.AddParagraph(LoopID.LoopSix + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopSix).Name, TextStyles.ItalicBold);
+                    if (_configuration.SelectedPanel.GetLoop(LoopID.LoopSix).Devices.Count == 0)
                         doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                     else
                         doc.AddTable(loopTable6);
@@ -180,8 +180,8 @@ namespace Designer.Services
                 if (_configuration.SelectedPanel.NumberOfLoops > 6)
                 {
                     doc.AddBlankLines();
-                    doc.AddParagraph(LoopID.Loop7 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop7).Name, TextStyles.ItalicBold);
-                    if (_configuration.SelectedPanel.GetLoop(LoopID.Loop7).Devices.Count == 0)
+                    doc.AddParagraph(LoopID.LoopSeven + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopSeven).Name, TextStyles.ItalicBold);
+                    if (_configuration.SelectedPanel.GetLoop(LoopID.LoopSeven).Devices.Count == 0)
                         doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                     else
                         doc.AddTable(loopTable7);
@@ -190,8 +190,8 @@ namespace Designer.Services
                 if (_configuration.SelectedPanel.NumberOfLoops > 7)
                 {
                     doc.AddBlankLines();
-                    doc.AddParagraph(LoopID.Loop8 + ": " + _configuration.SelectedPanel.GetLoop(LoopID.Loop8).Name, TextStyles.ItalicBold);
-                    if (_configuration.SelectedPanel.GetLoop(LoopID.Loop8).Devices.Count == 0)
+                    doc.AddParagraph(LoopID.LoopEight + ": " + _configuration.SelectedPanel.GetLoop(LoopID.LoopEight).Name, TextStyles.ItalicBold);
+                    if (_configuration.SelectedPanel.GetLoop(LoopID.LoopEight).Devices.Count == 0)
                         doc.AddParagraph(DisplayText.NoneFitted, TextStyles.Italic);
                     else
                         doc.AddTable(loopTable8);
@@ -258,7 +258,7 @@ namespace Designer.Services
                 // The footer text depends on the flag passed in, not on the stored field, although
                 // both hold the same value here.
                 doc.AddFooter(isZaldedor ?  DisplayText.Zaldedor : 
-                                            DisplayText.Honeywell, DocumentHeadingType.Heading1);
+                                            DisplayText.Honeywell, DocumentHeadingType.All);
             }
 
             // Always returns an empty string; the report is written to filepath as a side effect.
@@ -345,14 +345,14 @@ namespace Designer.Services
         
         private List<List<TableCell>> BuildReportSummary()
         {
-            TableTextColor batteryTextColour = TableTextColor.Black;
+            TableTextColor batteryTextColour = TableTextColor.NormalColor;
 
             // Too small takes precedence and shows orange; too large shows red only when too small
             // is not also set.
             if (_configuration.Battery.BatterySelectedTooSmall)
-                batteryTextColour = TableTextColor.Orange;
+                batteryTextColour = TableTextColor.WarningColor;
             else if (_configuration.Battery.BatterySelectedTooLarge)
-                batteryTextColour = TableTextColor.Red;
+                batteryTextColour = TableTextColor.ErrorColor;
 
             // The four on-board sounder currents are summed in amps and then shown in whole
             // milliamps.
@@ -361,12 +361,12 @@ namespace Designer.Services
                                                             _configuration.SelectedPanel.OnBoardSounderThreeCurrent +
                                                             _configuration.SelectedPanel.OnBoardSounderFourCurrent, 0);
 
-            TableTextColor sounderCurrentTextColour = _configuration.SelectedPanel.SounderCurrentLimitExceeded ? TableTextColor.Red : TableTextColor.Black;
-            // Any blink colour other than Amber, Red or Green is reported as SameAsAlarm.
-            string blinkColour = LEDBlinkColour.SameAsAlarm.ToString();
+            TableTextColor sounderCurrentTextColour = _configuration.SelectedPanel.SounderCurrentLimitExceeded ? TableTextColor.ErrorColor : TableTextColor.NormalColor;
+            // Any blink colour other than Yellow, Red or Green is reported as Off.
+            string blinkColour = LEDBlinkColour.Off.ToString();
 
-            if (_configuration.SelectedPanel.BlinkColour == LEDBlinkColour.Amber)
-                blinkColour = LEDBlinkColour.Amber.ToString();
+            if (_configuration.SelectedPanel.BlinkColour == LEDBlinkColour.Yellow)
+                blinkColour = LEDBlinkColour.Yellow.ToString();
             else if (_configuration.SelectedPanel.BlinkColour == LEDBlinkColour.Red)
                 blinkColour = LEDBlinkColour.Red.ToString();
             else if (_configuration.SelectedPanel.BlinkColour == LEDBlinkColour.Green)
@@ -404,15 +404,15 @@ namespace Designer.Services
             {
                 LoopItem currentLoop = _configuration.SelectedPanel.GetLoop(loop);
 
-                TableTextColor alarmCurrentColour = TableTextColor.Black;
+                TableTextColor alarmCurrentColour = TableTextColor.NormalColor;
 
                 // Loads above 83 % up to 100 % inclusive show orange and anything over 100 % shows
                 // red; exactly 83 % stays black. The same thresholds are repeated in the CLIP
                 // table, so a change to one should be made in both.
                 if (currentLoop.AlarmCurrentPercentage > 83d && currentLoop.AlarmCurrentPercentage <= 100d)
-                    alarmCurrentColour = TableTextColor.Orange;
+                    alarmCurrentColour = TableTextColor.WarningColor;
                 else if (currentLoop.AlarmCurrentPercentage > 100d)
-                    alarmCurrentColour = TableTextColor.Red;
+                    alarmCurrentColour = TableTextColor.ErrorColor;
 
                 var row = new List<TableCell>
                 {
@@ -445,14 +445,14 @@ namespace Designer.Services
             {
                 LoopItem currentLoop = _configuration.SelectedPanel.GetLoop(loop);
 
-                TableTextColor alarmCurrentColour = TableTextColor.Black;
+                TableTextColor alarmCurrentColour = TableTextColor.NormalColor;
 
                 // Same colour thresholds as the OPAL table: above 83 % and up to 100 % is orange,
                 // and above 100 % is red.
                 if (currentLoop.AlarmCurrentPercentage > 83d && currentLoop.AlarmCurrentPercentage <= 100d)
-                    alarmCurrentColour = TableTextColor.Orange;
+                    alarmCurrentColour = TableTextColor.WarningColor;
                 else if (currentLoop.AlarmCurrentPercentage > 100d)
-                    alarmCurrentColour = TableTextColor.Red;
+                    alarmCurrentColour = TableTextColor.ErrorColor;
 
                 var row = new List<TableCell>
                           {
@@ -652,15 +652,15 @@ namespace Designer.Services
         {
             switch (cable)
             {
-                case CableType.CSA05:
+                case CableType.Area05mm2:
                     return "0.5 mm2";
-                case CableType.CSA10:
+                case CableType.Area10mm2:
                     return "1.0 mm2";
-                case CableType.CSA15:
+                case CableType.Area15mm2:
                     return "1.5 mm2";
-                case CableType.CSA20:
+                case CableType.Area20mm2:
                     return "2.0 mm2";
-                case CableType.CSA25:
+                case CableType.Area25mm2:
                     return "2.5 mm2";
                 default:
                     // An unmapped cable type throws an exception, which stops the whole report

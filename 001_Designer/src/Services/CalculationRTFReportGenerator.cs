@@ -26,10 +26,9 @@ namespace Designer.Services
         {
             _config = config;
             SetUpMemberVariables(_config);
-            // Only the first ".doc" match is renamed in place, and every occurrence is replaced; a
-            // path without ".doc" keeps its own extension, and that path is the one written and
-            // then opened.
-            filepath = filepath.Replace(".doc", ".rtf");
+            // ".docx" and ".doc" both become ".rtf"; a path without ".doc" keeps its own
+            // extension, and that path is the one written and then opened.
+            filepath = filepath.Replace(".docx", ".rtf").Replace(".doc", ".rtf");
 
             _rtfDoc = new Common.RTFObject();
             
@@ -99,15 +98,15 @@ namespace Designer.Services
             // since ToString_mA multiplies by 1000 and rounds to whole mA.
             WriteText(string.Format("{0}: {1}", Properties.DisplayText.OnBoardSoundersmA, ToString_mA(_config.SelectedPanel.TotalSounderCurrent, 0))); 
            
-            // Any blink colour other than Red or Amber is reported as Off.
+            // Any blink colour other than Red or Yellow is reported as Off.
             string blink = string.Empty;
             if (_panel.BlinkColour == LEDBlinkColour.Red)
             {
                 blink = LEDBlinkColour.Red.ToString();
             }
-            else if (_config.SelectedPanel.BlinkColour == LEDBlinkColour.Amber)
+            else if (_config.SelectedPanel.BlinkColour == LEDBlinkColour.Yellow)
             {
-                blink = LEDBlinkColour.Amber.ToString();
+                blink = LEDBlinkColour.Yellow.ToString();
             }
             else
             {
@@ -179,9 +178,7 @@ namespace Designer.Services
 
                 if (loop.ExceedsDDLimit)
                 {
-                    // The dual-device note prints LengthSFT, while the CLIP section prints
-                    // LengthDD for the same condition.
-                    WriteText(String.Format("{0} {1} m.", Properties.DisplayText.DualDeviceDetectionNotGuaranteedIfLengthExceeds, loop.LengthSFT));
+                    WriteText(String.Format("{0} {1} m.", Properties.DisplayText.DualDeviceDetectionNotGuaranteedIfLengthExceeds, loop.LengthDD));
                 }       
             }
         }
@@ -285,35 +282,35 @@ namespace Designer.Services
         /// </summary>
         private void InsertListAllLoopDevices()
         {
-            InsertListLoopDevices(LoopID.First);
+            InsertListLoopDevices(LoopID.LoopOne);
 
             if (_panel.NumberOfLoops > 1)
             {
-                InsertListLoopDevices(LoopID.Second);
+                InsertListLoopDevices(LoopID.LoopTwo);
             }
             if (_panel.NumberOfLoops > 2)
             {
-                InsertListLoopDevices(LoopID.Third);
+                InsertListLoopDevices(LoopID.LoopThree);
             }
             if (_panel.NumberOfLoops > 3)
             {
-                InsertListLoopDevices(LoopID.Fourth);
+                InsertListLoopDevices(LoopID.LoopFour);
             }
             if (_panel.NumberOfLoops > 4)
             {
-                InsertListLoopDevices(LoopID.Fifth);
+                InsertListLoopDevices(LoopID.LoopFive);
             }
             if (_panel.NumberOfLoops > 5)
             {
-                InsertListLoopDevices(LoopID.Sixth);
+                InsertListLoopDevices(LoopID.LoopSix);
             }
             if (_panel.NumberOfLoops > 6)
             {
-                InsertListLoopDevices(LoopID.Seventh);
+                InsertListLoopDevices(LoopID.LoopSeven);
             }
             if (_panel.NumberOfLoops > 7)
             {
-                InsertListLoopDevices(LoopID.Eighth);
+                InsertListLoopDevices(LoopID.LoopEight);
             }
         }
 
@@ -472,15 +469,15 @@ namespace Designer.Services
         {
             switch(cable)
             {
-                case Zaldedor.Tools.LBC.Common.CableType._0_5:
+                case Zaldedor.Tools.LBC.Common.CableType.Area05mm2:
                     return "0.5 mm2";
-                case Zaldedor.Tools.LBC.Common.CableType._1:
+                case Zaldedor.Tools.LBC.Common.CableType.Area10mm2:
                     return "1.0 mm2";
-                case Zaldedor.Tools.LBC.Common.CableType._1_5:
+                case Zaldedor.Tools.LBC.Common.CableType.Area15mm2:
                     return "1.5 mm2";
-                case Zaldedor.Tools.LBC.Common.CableType._2:
+                case Zaldedor.Tools.LBC.Common.CableType.Area20mm2:
                     return "2.0 mm2";
-                case Zaldedor.Tools.LBC.Common.CableType._2_5:
+                case Zaldedor.Tools.LBC.Common.CableType.Area25mm2:
                     return "2.5 mm2";
                 default:
                     throw new ArgumentException("Invalid cabletype: " + cable.ToString());

@@ -158,18 +158,18 @@ namespace Designer.Services
             }
 
             WordInterface.AddTableCellBold(doc, t1, 10, 1, DisplayText.Blink);
-            // Any blink colour other than Green or Amber is reported as None.
+            // Any blink colour other than Green or Yellow is reported as Off.
             if (_config.SelectedPanel.BlinkColour == LEDBlinkColour.Green)
             {
                 WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.Green.ToString());
             }
-            else if (_config.SelectedPanel.BlinkColour == LEDBlinkColour.Amber)
+            else if (_config.SelectedPanel.BlinkColour == LEDBlinkColour.Yellow)
             {
-                WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.Amber.ToString());
+                WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.Yellow.ToString());
             }
             else
             {
-                WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.None.ToString());
+                WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.Off.ToString());
             }
 
             // Opal panels get an extra column for "poll loop as CLIP", so this table has 7 columns
@@ -420,14 +420,14 @@ namespace Designer.Services
         /// </summary>
         private void InsertListAllLoopDevices(Document doc)
         {
-            InsertListLoopDevices(doc, LoopID.One);
-            if (_config.SelectedPanel.NumberOfLoops > 1) InsertListLoopDevices(doc, LoopID.Two);
-            if (_config.SelectedPanel.NumberOfLoops > 2) InsertListLoopDevices(doc, LoopID.Three);
-            if (_config.SelectedPanel.NumberOfLoops > 3) InsertListLoopDevices(doc, LoopID.Four);
-            if (_config.SelectedPanel.NumberOfLoops > 4) InsertListLoopDevices(doc, LoopID.Five);
-            if (_config.SelectedPanel.NumberOfLoops > 5) InsertListLoopDevices(doc, LoopID.Six);
-            if (_config.SelectedPanel.NumberOfLoops > 6) InsertListLoopDevices(doc, LoopID.Seven);
-            if (_config.SelectedPanel.NumberOfLoops > 7) InsertListLoopDevices(doc, LoopID.Eight);
+            InsertListLoopDevices(doc, LoopID.LoopOne);
+            if (_config.SelectedPanel.NumberOfLoops > 1) InsertListLoopDevices(doc, LoopID.LoopTwo);
+            if (_config.SelectedPanel.NumberOfLoops > 2) InsertListLoopDevices(doc, LoopID.LoopThree);
+            if (_config.SelectedPanel.NumberOfLoops > 3) InsertListLoopDevices(doc, LoopID.LoopFour);
+            if (_config.SelectedPanel.NumberOfLoops > 4) InsertListLoopDevices(doc, LoopID.LoopFive);
+            if (_config.SelectedPanel.NumberOfLoops > 5) InsertListLoopDevices(doc, LoopID.LoopSix);
+            if (_config.SelectedPanel.NumberOfLoops > 6) InsertListLoopDevices(doc, LoopID.LoopSeven);
+            if (_config.SelectedPanel.NumberOfLoops > 7) InsertListLoopDevices(doc, LoopID.LoopEight);
         }
         /// <summary>
         /// Each loop starts on a new page. A loop that GetLoop cannot find is skipped entirely,
@@ -627,15 +627,15 @@ namespace Designer.Services
         {
             switch (cable)
             {
-                case CableType.CSA_0_5CU_1C:
+                case CableType.Area05mm2:
                     return "0.5 mm2";
-                case CableType.CSA_0_75CU_1CPAIR:
+                case CableType.Area10mm2:
                     return "1.0 mm2";
-                case CableType.CSA_1_0CU_1CPAIR:
+                case CableType.Area15mm2:
                     return "1.5 mm2";
-                case CableType.CSA_1_5CU_1CPAIR:
+                case CableType.Area20mm2:
                     return "2.0 mm2";
-                case CableType.CSA_2_0CU_1CPAIR:
+                case CableType.Area25mm2:
                     return "2.5 mm2";
             }
             throw new ArgumentException("Invalid cabletype: " + cable);

@@ -47,27 +47,27 @@ namespace Designer.Services
             // value, including one that is close but not equal, falls back to 1.5 mm².
             if (csa == 0.5e-6)
             {
-                return new Cable(CableType._0_5);
+                return new Cable(CableType.Area05mm2);
             }
             else if (csa == 1.0e-6)
             {
-                return new Cable(CableType._1);
+                return new Cable(CableType.Area10mm2);
             }
             else if (csa == 1.5e-6)
             {
-                return new Cable(CableType._1_5);
+                return new Cable(CableType.Area15mm2);
             }
             else if (csa == 2.0e-6)
             {
-                return new Cable(CableType._2);
+                return new Cable(CableType.Area20mm2);
             }
             else if (csa == 2.5e-6)
             {
-                return new Cable(CableType._2_5);
+                return new Cable(CableType.Area25mm2);
             }
             else
             {
-                return new Cable(CableType._1_5);
+                return new Cable(CableType.Area15mm2);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Designer.Services
                 case 0:
                     return Zaldedor.Tools.LBC.Common.LEDBlinkColour.Red;
                 case 1:
-                    return Zaldedor.Tools.LBC.Common.LEDBlinkColour.Amber;
+                    return Zaldedor.Tools.LBC.Common.LEDBlinkColour.Yellow;
                 default:
                     return Zaldedor.Tools.LBC.Common.LEDBlinkColour.Off;
             }
@@ -96,21 +96,21 @@ namespace Designer.Services
         {
             switch (loopId)
             {
-                case LoopID.First:
+                case LoopID.LoopOne:
                     return 0 + deviceId;
-                case LoopID.Second:
+                case LoopID.LoopTwo:
                     return 100 + deviceId;
-                case LoopID.Third:
+                case LoopID.LoopThree:
                     return 200 + deviceId;
-                case LoopID.Fourth:
+                case LoopID.LoopFour:
                     return 300 + deviceId;
-                case LoopID.Fifth:
+                case LoopID.LoopFive:
                     return 400 + deviceId;
-                case LoopID.Sixth:
+                case LoopID.LoopSix:
                     return 500 + deviceId;
-                case LoopID.Seventh:
+                case LoopID.LoopSeven:
                     return 600 + deviceId;
-                case LoopID.Eighth:
+                case LoopID.LoopEight:
                     return 700 + deviceId;
                 default:
                     throw new System.ArgumentException(string.Format("{0} {1}", Properties.DisplayText.ErrorMessage_InvalidLoopId, loopId));

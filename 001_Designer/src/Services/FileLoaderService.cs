@@ -7,6 +7,7 @@ using Designer.Model;
 using Designer.Model.Interfaces;
 using Designer.Properties;
 using Designer.Services.Interfaces;
+using MoreLinq;
 using Zaldedor.Tools.LBC.Common;
 using Zaldedor.Tools.LBC.Common.DTOs;
 using Zaldedor.Tools.LBC.Common.Enums;
@@ -45,7 +46,7 @@ namespace Designer.Services
         /// <summary>
         /// Placeholder configuration; each load path replaces it before it reads anything.
         /// </summary>
-        private IConfiguration _config = new Configuration(0, 0, new Cable(CableType.F1_0mmCSA), 0, 8);
+        private IConfiguration _config = new Configuration(0, 0, new Cable(CableType.Area05mm2), 0, 8);
         public List<string> UnLoadedDevices { get { return _unloadedDevices; } }
 
         public FileLoaderService(IItsDao dao, ISettingsReader settingsReader, IPanelMapper panelMapper,
@@ -108,7 +109,7 @@ namespace Designer.Services
                 var id = (byte)_dao.GetDataSet(command).Tables[0].Rows[0]["PanelID"];
 
                 // Start from a fresh configuration so nothing from an earlier load carries over.
-                _config = new Configuration(0, 0, new Cable(CableType.F1_0mmCSA), 0, 8);
+                _config = new Configuration(0, 0, new Cable(CableType.Area05mm2), 0, 8);
 
                 _config = LoadPanelFromDatabaseAndConvertToUiData(id, _config);
 
@@ -149,7 +150,7 @@ namespace Designer.Services
                 {
                     var itemCode = row["ItemCode"].ToString();
                     var p = _periphMapper.GetPeriphBasic(itemCode, _settingsReader.Market, _settingsReader.Language,
-                        PanelModel.NotAssigned,
+                        PanelModel.All,
                         _settingsReader.Risk);
                     // The catalogue currents are scaled by 1000, for example 0.05 becomes 50, to
                     // match the units the UI data holds.
@@ -164,7 +165,7 @@ namespace Designer.Services
             {
                 // A failure here is shown to the user, and the load carries on without the
                 // remaining peripherals.
-                Message.Show(e.Message);
+                System.Windows.MessageBox.Show(e.Message);
             }
         }
 
@@ -180,7 +181,7 @@ namespace Designer.Services
             {
                 var itemCode = row["ItemCode"].ToString();
                 var p = _auxMapper.GetAuxBasic(itemCode, _settingsReader.Market, _settingsReader.Language,
-                       PanelModel.NotAssigned,
+                       PanelModel.All,
                        _settingsReader.Risk);
                 // Currents are scaled by 1000 in the same way as for peripherals.
                 var loadedAux = new AuxUIData(p.ItemCode, p.PartNumber, p.Description, p.Details,
@@ -203,7 +204,7 @@ namespace Designer.Services
             {
                 var itemCode = row["ItemCode"].ToString();
                 var p = _equipmentMapper.GetEquipmentBasic(itemCode, _settingsReader.Market, _settingsReader.Language,
-                       PanelModel.NotAssigned,
+                       PanelModel.All,
                        _settingsReader.Risk);
                 var loadedLib = new EquipmentUIData(p.ItemCode, p.PartNumber, p.Description, p.Details,
                     p.Image, p.AlarmCurrent * 1000d, p.QuiescentCurrent * 1000d, p.ValidQuantity,
@@ -343,7 +344,7 @@ namespace Designer.Services
         private BatteryItem LoadAdditionalPanelSettings_Battery(string itemCode)
         {
             BatteryItem batterytem = _factoryService.CreateBatteryItem(_config.SelectedPanel);
-            batterytem.SelectedBattery = _batteryMapper.GetBattery(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.NotAssigned);
+            batterytem.SelectedBattery = _batteryMapper.GetBattery(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.All);
             return batterytem;
         }
 
@@ -354,9 +355,9 @@ namespace Designer.Services
         private LibBasic LoadAdditionalPanelSettings_Lib(string itemCode)
         {
             if (string.IsNullOrEmpty(itemCode)) { itemCode = "none"; }
-            return _libMapper.GetLibBasic(itemCode, _settingsReader.Market, PanelModel.NotAssigned, _settingsReader.Language, _settingsReader.Risk)
+            return _libMapper.GetLibBasic(itemCode, _settingsReader.Market, PanelModel.All, _settingsReader.Language, _settingsReader.Risk)
                 ?? _libMapper.GetLibBasic(_config.SelectedPanel.LibItemCode, 
-                _settingsReader.Market, PanelModel.NotAssigned,
+                _settingsReader.Market, PanelModel.All,
                 _settingsReader.Language, _settingsReader.Risk);
         }
 
@@ -366,10 +367,10 @@ namespace Designer.Services
         private PSUItem LoadAdditionalPanelSettings_Psu(string itemCode)
         {
             return new PSUItem(
-                _psuMapper.GetPsuBasic(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.NotAssigned)
+                _psuMapper.GetPsuBasic(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.All)
                    ??
                     _psuMapper.GetPsuBasic(_config.SelectedPanel.DefaultPSU, _settingsReader.Market,
-                    _settingsReader.Language, PanelModel.NotAssigned));
+                    _settingsReader.Language, PanelModel.All));
         }
 
         /// <summary>
@@ -457,29 +458,29 @@ namespace Designer.Services
             var data = new List<DeviceUIData>();
             // Every item code is grouped into the 16 combinations of isolated, remote LED and
             // volume. Each combination that occurs becomes one entry carrying its count. For
-            // example, 3 isolated devices at Volume.One and 2 plain devices at Volume.Zero give
+            // example, 3 isolated devices at Volume.Low and 2 plain devices at Volume.Na give
             // two entries, with quantities 3 and 2.
             foreach (var itemCode in uniqueDevice)
             {
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Zero);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Zero);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Zero);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Zero);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Na);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Na);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Na);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Na);
          
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.One);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.One);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.One);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.One);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Low);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Low);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Low);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Low);
          
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Two);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Two);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Two);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Two);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Med);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Med);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Med);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Med);
          
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Three);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Three);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Three);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Three);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.High);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.High);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.High);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.High);
             }
             // The loop gets both the grouped entries and the individual devices.
             loop.InitialiseDevices(data, loadedDevices);
@@ -498,7 +499,7 @@ namespace Designer.Services
 
             var command = _dao.GetDbCommand(boosterSql);
             DataSet dataSet = _dao.GetDataSet(command);
-            var p = _boosterMapper.GetBooster(BoosterItemCode, PanelModel.NotAssigned, _settingsReader.Market, _settingsReader.Risk);
+            var p = _boosterMapper.GetBooster(BoosterItemCode, PanelModel.All, _settingsReader.Market, _settingsReader.Risk);
 
             for (int m = 0; m < dataSet.Tables[0].Rows.Count; m++)
             {
@@ -522,13 +523,13 @@ namespace Designer.Services
             // Volume 0 uses the lookup without a tone. Any other volume uses the tone-specific
             // entry.
             DeviceBasic p = consumptionLevel == 0 
-                ? _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.NotAssigned, _settingsReader.Risk)
-                : _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.NotAssigned, _config.Tone,                 _settingsReader.Risk);
+                ? _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.All, _settingsReader.Risk)
+                : _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.All, _config.Tone,                 _settingsReader.Risk);
             if (p == null) { return null;}
             // Sounders always use the tone-specific entry, whatever their volume.
-            if(p.Category == DeviceCategory.Sounder || p.Category == DeviceCategory.Sounder2)
+            if(p.Category == DeviceCategory.Sounders || p.Category == DeviceCategory.SounderStrobes)
             {
-                p = _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.NotAssigned, _config.Tone, _settingsReader.Risk);
+                p = _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.All, _config.Tone, _settingsReader.Risk);
             }
 
             // Numeric columns that do not parse default to 1. The maximum start address is half of
@@ -555,10 +556,10 @@ namespace Designer.Services
                 int.TryParse(row["RemoteOpMode"].ToString(), out number) ? number : 1,
                 int.TryParse(row["ZoneAddress"].ToString(), out number) ? number : 1 );
 
-            // A sounder saved without a volume is shown at Volume.Three, even though the lookup
+            // A sounder saved without a volume is shown at Volume.High, even though the lookup
             // above treated it as volume 0.
-            if(p.Category == DeviceCategory.Sounder || p.Category == DeviceCategory.Sounder2)
-            { if(string.IsNullOrEmpty(row["Volume"].ToString())) {device.Volume = Volume.Three;} }
+            if(p.Category == DeviceCategory.Sounders || p.Category == DeviceCategory.SounderStrobes)
+            { if(string.IsNullOrEmpty(row["Volume"].ToString())) {device.Volume = Volume.High;} }
 
             return device;
         }
@@ -603,7 +604,7 @@ namespace Designer.Services
         /// </summary>
         private IConfiguration Legacy_LoadOldFormatConfiguration(string name)
         {
-            _config = new Configuration(0, 0, new Cable(CableType.F1_0mmCSA), 0, 8);
+            _config = new Configuration(0, 0, new Cable(CableType.Area05mm2), 0, 8);
             return Legacy_LoadPanelSettings(name) ? _config : null;
         }
 
@@ -630,7 +631,9 @@ namespace Designer.Services
                 // The tone is set here, before the devices are read at the end, because device
                 // lookups depend on it.
                 _config.Tone = (short)row["KACToneSetting"];
-                _config.SelectedPanel.NumberOfLoops = (short)row["NumberOfLoops"];
+                // The setter moves one step at a time, so the count is raised as on the current path.
+                for (int i = 1; i < (short)row["NumberOfLoops"]; i++)
+                    _config.SelectedPanel.NumberOfLoops++;
                 _config.SelectedPanel.NumberOfLoopLEDs = (short)row["MaxNumberOfLoopLEDsInAlarm"];
                 _config.Battery.BatteryBackUpAlarm = (double)row["BackupPeriodRequiredA"];
                 _config.Battery.BatteryBackUpQuies = (double)row["BackupPeriodRequiredQ"];
@@ -768,7 +771,7 @@ namespace Designer.Services
             DataSet dataSet = _dao.GetDataSet(command);
 
             var loadedDevices = new List<DeviceUIData>();
-            var loopId = LoopID.One;
+            var loopId = LoopID.LoopOne;
             // Devices are grouped into runs of consecutive rows on the same loop. Each run is
             // handed to its loop when the loop changes and once more at the end. A loop that shows
             // up in two separate runs is initialised twice.
@@ -791,7 +794,7 @@ namespace Designer.Services
                     var zone = int.TryParse(dataRow["InternalZoneNum"].ToString(), out number) ? number : 1;
                     if (isBooster)
                     {
-                        var p = _boosterMapper.GetBooster(BoosterItemCode,PanelModel.NotAssigned, _settingsReader.Market, _settingsReader.Risk);
+                        var p = _boosterMapper.GetBooster(BoosterItemCode,PanelModel.All, _settingsReader.Market, _settingsReader.Risk);
                         var b = new BoosterUIData(p.ItemCode, p.BoostCurrent, p.SupplyVoltage, p.Ri_Ohms,
                             p.QuiescentCurrent, p.DutyFactor, p.LoopCardResistance,
                             p.LoopCardVoltageDrop, zone);
@@ -824,25 +827,25 @@ namespace Designer.Services
             var data = new List<DeviceUIData>();
             foreach (var itemCode in uniqueDevice)
             {
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Zero);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Zero);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Zero);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Zero);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Na);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Na);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Na);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Na);
         
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.One);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.One);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.One);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.One);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Low);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Low);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Low);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Low);
         
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Two);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Two);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Two);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Two);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Med);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Med);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Med);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Med);
         
-                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.Three);
-                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.Three);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.Three);
-                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.Three);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, false, Volume.High);
+                AddMatchingVariants(data, loadedDevices, itemCode, false, true, Volume.High);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, false, Volume.High);
+                AddMatchingVariants(data, loadedDevices, itemCode, true, true, Volume.High);
             }
             _config.SelectedPanel.GetLoop(loopId).InitialiseDevices(data, loadedDevices);
         }
@@ -860,8 +863,8 @@ namespace Designer.Services
             // Consumption level 0 uses the lookup without a tone; any other level uses the
             // tone-specific entry.
             DeviceBasic p = (short)row["ConsumptionLevel"] == 0
-                ? _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.NotAssigned, _settingsReader.Risk)
-                : _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.NotAssigned, _config.Tone, _settingsReader.Risk);
+                ? _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.All, _settingsReader.Risk)
+                : _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.All, _config.Tone, _settingsReader.Risk);
 
             var maxStartAddresses = _config.SelectedPanel.MaxLoopAddresses/2;
             int zoneValue = Legacy_ReadIntField("InternalZoneNum", row);
@@ -903,33 +906,33 @@ namespace Designer.Services
         {
             if (deviceId >= 0 && deviceId < 100)
             {
-                return LoopID.One;
+                return LoopID.LoopOne;
             }
             if (deviceId >= 100 && deviceId < 200)
             {
-                return LoopID.One;
+                return LoopID.LoopTwo;
             }
             if (deviceId >= 100 && deviceId < 300)
             {
-                return LoopID.Two;
+                return LoopID.LoopThree;
             }
             if (deviceId >= 100 && deviceId < 400)
             {
-                return LoopID.Three;
+                return LoopID.LoopFour;
             }
             if (deviceId >= 100 && deviceId < 500)
             {
-                return LoopID.Four;
+                return LoopID.LoopFive;
             }
             if (deviceId >= 100 && deviceId < 600)
             {
-                return LoopID.Five;
+                return LoopID.LoopSix;
             }
             if (deviceId >= 100 && deviceId < 700)
             {
-                return LoopID.Six;
+                return LoopID.LoopSeven;
             }
-            return deviceId >= 100 && deviceId < 800 ? LoopID.Seven : LoopID.One;
+            return deviceId >= 100 && deviceId < 800 ? LoopID.LoopEight : LoopID.LoopOne;
         }
 
         /// <summary>
@@ -941,7 +944,7 @@ namespace Designer.Services
         {
             bool refreshLibs = _config.RefreshLIBs;
             if (refreshLibs) { _config.RefreshLIBs = false; }
-            var loadedLibs = _libMapper.GetLibs(_settingsReader.Market, _settingsReader.Language, PanelModel.NotAssigned,
+            var loadedLibs = _libMapper.GetLibs(_settingsReader.Market, _settingsReader.Language, PanelModel.All,
                 _settingsReader.Risk, refreshLibs);
             LibBasic lib = null;
             foreach (var item in loadedLibs)
@@ -956,7 +959,7 @@ namespace Designer.Services
         }
 
         /// <summary>
-        /// Levels 0–3 map to volumes directly; any other level falls back to Volume.Zero instead of
+        /// Levels 0–3 map to volumes directly; any other level falls back to Volume.Na instead of
         /// throwing.
         /// </summary>
         private Volume Legacy_ConvertConsumptionToVolume(int consumption)
@@ -964,15 +967,15 @@ namespace Designer.Services
             switch (consumption)
             {
                 case 0:
-                    return Volume.Zero;
+                    return Volume.Na;
                 case 1:
-                    return Volume.One;
+                    return Volume.Low;
                 case 2:
-                    return Volume.Two;
+                    return Volume.Med;
                 case 3:
-                    return Volume.Three;
+                    return Volume.High;
                 default:
-                    return Volume.Zero;
+                    return Volume.Na;
             }
         }
         #endregion
@@ -982,15 +985,15 @@ namespace Designer.Services
             switch (cable)
             {
                 case 0:
-                    return new Cable(CableType.F1_0mmCSA);
+                    return new Cable(CableType.Area05mm2);
                 case 1:
-                    return new Cable(CableType.F1_5mmCSA);
+                    return new Cable(CableType.Area10mm2);
                 case 2:
-                    return new Cable(CableType.F2_5mmCSA);
+                    return new Cable(CableType.Area15mm2);
                 case 3:
-                    return new Cable(CableType.F16AWG);
+                    return new Cable(CableType.Area20mm2);
                 case 4:
-                    return new Cable(CableType.F2_5mmCSASingleCore);
+                    return new Cable(CableType.Area25mm2);
                 default:
                     throw new ArgumentException(string.Format("Invalid cable size: {0}", cable));
             }
@@ -1001,13 +1004,13 @@ namespace Designer.Services
             switch (vol)
             {
                 case 0:
-                    return Volume.Zero;
+                    return Volume.Na;
                 case 1:
-                    return Volume.One;
+                    return Volume.Low;
                 case 2:
-                    return Volume.Two;
+                    return Volume.Med;
                 case 3:
-                    return Volume.Three;
+                    return Volume.High;
                 default:
                     throw new ArgumentException(string.Format("invalid volume: {0}", vol));
             }
@@ -1021,7 +1024,7 @@ namespace Designer.Services
             switch (blinkCode)
             {
                 case 0:
-                    return LEDBlinkColour.None;
+                    return LEDBlinkColour.Off;
                 case 1:
                     return LEDBlinkColour.Green;
                 case 2:

@@ -64,17 +64,17 @@ namespace Designer.Services
         {
             switch (id)
             {
-                case LoopID.L1:
-                case LoopID.L2:
+                case LoopID.LoopOne:
+                case LoopID.LoopTwo:
                     return _config.SelectedPanel.LibOne;
-                case LoopID.L3:
-                case LoopID.L4:
+                case LoopID.LoopThree:
+                case LoopID.LoopFour:
                     return _config.SelectedPanel.LibTwo;
-                case LoopID.L5:
-                case LoopID.L6:
+                case LoopID.LoopFive:
+                case LoopID.LoopSix:
                     return _config.SelectedPanel.LibThree;
-                case LoopID.L7:
-                case LoopID.L8:
+                case LoopID.LoopSeven:
+                case LoopID.LoopEight:
                     return _config.SelectedPanel.LibFour;
                 default:
                     return _config.SelectedPanel.LibOne;
@@ -102,10 +102,10 @@ namespace Designer.Services
                                                         ? loopSettings.Boosters[0].SupplyVoltage
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardResistance
+                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
+                                                        ? loopSettings.Boosters[0].LoopCardResistance
                                                         : 0,
                                                     loopSettings.QuiesTotalPeakLoopCurrent,
                                                     loopSettings.TotalDeviceImpedance,
@@ -168,10 +168,10 @@ namespace Designer.Services
                                                         ? loopSettings.Boosters[0].SupplyVoltage
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardResistance
+                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
+                                                        ? loopSettings.Boosters[0].LoopCardResistance
                                                         : 0,
                                                     loopSettings.AlarmTotalAverageLoopCurrent,
                                                     loopSettings.TotalDeviceImpedance,
@@ -197,10 +197,10 @@ namespace Designer.Services
                                                         ? loopSettings.Boosters[0].SupplyVoltage
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardResistance
+                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
+                                                        ? loopSettings.Boosters[0].LoopCardResistance
                                                         : 0,
                                                     loopSettings.AlarmTotalAverageLoopCurrent,
                                                     loopSettings.TotalDeviceImpedance,
@@ -226,10 +226,10 @@ namespace Designer.Services
                                                         ? loopSettings.Boosters[0].SupplyVoltage
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardResistance
+                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
                                                         : 0,
                                                     loopSettings.Boosters.Count > 0
-                                                        ? loopSettings.Boosters[0].LoopCardVoltageDrop
+                                                        ? loopSettings.Boosters[0].LoopCardResistance
                                                         : 0,
                                                     loopSettings.AlarmTotalAverageLoopCurrent,
                                                     loopSettings.TotalDeviceImpedance,

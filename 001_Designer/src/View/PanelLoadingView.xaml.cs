@@ -57,9 +57,9 @@ namespace Designer.View
                 this.grdPnlLoading.RowDefinitions[3].Height = gridLength;
             }
 
-            // This compares the full culture name, so "sv-SE" takes the remove branch while the
-            // row check above treats it as Swedish; only the bare name "sv" adds all equipment.
-            if (strCurrentlyLoadedCulture.ToLower() != "sv")
+            // The language part decides, as for the row above: a Swedish UI culture adds all
+            // equipment, every other culture removes it.
+            if (!strCurrentlyLoadedCulture.Split('-')[0].ToLower().Equals("sv"))
             {
                 // DataContext is expected to be a PanelLoadingViewModel; any other type makes vm
                 // null and the next line throws.

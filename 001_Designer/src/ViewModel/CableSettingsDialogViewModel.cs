@@ -154,20 +154,20 @@ namespace Designer.ViewModel
         /// </summary>
         private Zaldedor.Tools.LBC.Common.CableType ConvertNameToCableType( string name )
         {
-            if( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Hydra ) )
-                return Zaldedor.Tools.LBC.Common.CableType.Hydra;
+            if( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Area05mm2 ) )
+                return Zaldedor.Tools.LBC.Common.CableType.Area05mm2;
 
-            if( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Cobra ) )
-                return Zaldedor.Tools.LBC.Common.CableType.Cobra;
+            if( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Area10mm2 ) )
+                return Zaldedor.Tools.LBC.Common.CableType.Area10mm2;
 
-            if( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Viper ) )
-                return Zaldedor.Tools.LBC.Common.CableType.Viper;
+            if( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Area15mm2 ) )
+                return Zaldedor.Tools.LBC.Common.CableType.Area15mm2;
 
-            if ( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Python ) )
-                return Zaldedor.Tools.LBC.Common.CableType.Python;
+            if ( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Area20mm2 ) )
+                return Zaldedor.Tools.LBC.Common.CableType.Area20mm2;
 
-            if ( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.FOT ) )
-                return Zaldedor.Tools.LBC.Common.CableType.FOT;
+            if ( name == EnumHelper.GetStringValue( Zaldedor.Tools.LBC.Common.CableType.Area25mm2 ) )
+                return Zaldedor.Tools.LBC.Common.CableType.Area25mm2;
 
             throw new ArgumentException( "invalid cable type name" );
         }

@@ -226,13 +226,13 @@ namespace Designer.ViewModel
 
         public bool ShowCLIPPercentage
         {
-            get { return _loopSettings.Protcol == Protocol.OPAL; }
+            get { return _loopSettings.Protcol == Protocol.Opal; }
         }
         public bool ShowPollAsCLIPButton
         {
             // Computed from the loop's protocol and booster count, not from the backing field. The
             // setter only raises the change so that bindings read this value again.
-            get { return _loopSettings.Protcol == Protocol.OPAL && _loopSettings.Boosters.Count == 0;  }
+            get { return _loopSettings.Protcol == Protocol.Opal && _loopSettings.Boosters.Count == 0;  }
             set
             {
                 _showPollAsClipButton = value;
@@ -497,7 +497,7 @@ namespace Designer.ViewModel
         {
             _volumeList = new ObservableCollection<DropDownVolumeListItem>
             {
-                    new DropDownVolumeListItem { Description = DisplayText.DropDown_Volume_Na, Volume = Volume.NA},
+                    new DropDownVolumeListItem { Description = DisplayText.DropDown_Volume_Na, Volume = Volume.Na},
                     new DropDownVolumeListItem { Description = DisplayText.DropDown_Volume_Low, Volume = Volume.Low},
                     new DropDownVolumeListItem { Description = DisplayText.DropDown_Volume_Med, Volume = Volume.Med},
                     new DropDownVolumeListItem { Description = DisplayText.DropDown_Volume_High, Volume = Volume.High}
@@ -554,9 +554,9 @@ namespace Designer.ViewModel
             IModalWindow deviceDetailsWindow = _container.DeviceDetailsWindow;
             ((Window)deviceDetailsWindow).Owner = Application.Current.MainWindow;
 
-            // Only devices with a volume setting have three alarm currents. For Volume.NA only
+            // Only devices with a volume setting have three alarm currents. For Volume.Na only
             // Ia[0] is read, so Ia may hold a single entry for those devices.
-            if (deviceToShow.Volume == Volume.NA)
+            if (deviceToShow.Volume == Volume.Na)
             {
                 voltage = String.Format("{0} {1} {2}", Math.Round(deviceToShow.Ia[0] * 1000, 2), " ", DisplayText.mA);
             }
@@ -580,8 +580,8 @@ namespace Designer.ViewModel
                 ItemName = ItemDescription,
                 ItemText = ItemDetails,
                 ItemImage = ItemImage,
-                DisplayIa2 = deviceToShow.Volume != Volume.NA,
-                DisplayIa3 = deviceToShow.Volume != Volume.NA,
+                DisplayIa2 = deviceToShow.Volume != Volume.Na,
+                DisplayIa3 = deviceToShow.Volume != Volume.Na,
                 ItemIq = current,
                 ItemIa = voltage,
                 ItemIa2 = ia2,
@@ -601,7 +601,7 @@ namespace Designer.ViewModel
             // cancel.
             LoopItem originalBoosterCount = LoopSettings.Clone();
 
-            if (originalBoosterCount.Protcol == Protocol.OPAL && originalBoosterCount.PolledAsCLIP == false)
+            if (originalBoosterCount.Protcol == Protocol.Opal && originalBoosterCount.PolledAsCLIP == false)
             {
                 MessageBox.Show("The loop booster is not compatible with OPAL loop");
                 return;
@@ -616,16 +616,16 @@ namespace Designer.ViewModel
 
             List<uint> ClipModules =
                 LoopSettings.Devices.Where
-                    (m => m.Category != DeviceCategory.Detector && 
-                     m.Category != DeviceCategory.BeamDetector &&
-                     m.Category != DeviceCategory.LoopPowerIsolator &&
+                    (m => m.Category != DeviceCategory.Detectors && 
+                     m.Category != DeviceCategory.Detectors &&
+                     m.Category != DeviceCategory.Isolator &&
                      m.Protocol.ToLower() == "clip").Select(m => m.Quantity).ToList();
 
             List<uint> AllModules =
                 LoopSettings.Devices.Where
-                    (m => m.Category != DeviceCategory.Detector &&
-                     m.Category != DeviceCategory.BeamDetector &&
-                     m.Category != DeviceCategory.LoopPowerIsolator).Select(m => m.Quantity).ToList();
+                    (m => m.Category != DeviceCategory.Detectors &&
+                     m.Category != DeviceCategory.Detectors &&
+                     m.Category != DeviceCategory.Isolator).Select(m => m.Quantity).ToList();
 
             // first priority check modules
             if(AllModules.Sum(x => (long)x) >= 159)
@@ -714,7 +714,7 @@ namespace Designer.ViewModel
 
                         // Boosters hide the option to poll OPAL devices as CLIP. Raising the
                         // change makes the button reflect the new booster count.
-                        if (LoopSettings.Protcol == Protocol.OPAL)
+                        if (LoopSettings.Protcol == Protocol.Opal)
                         {
                             ShowPollAsCLIPButton = boosters.Count == 0 ? true : false;
                         }
@@ -810,26 +810,26 @@ namespace Designer.ViewModel
                 {
                     switch (device.Category)
                     {
-                        case DeviceCategory.Detector:
+                        case DeviceCategory.Detectors:
                             if (ShowDetectors)
                                 _availableDevicesOc.Add(device);
                             break;
-                        // VESDA detectors are listed under modules, not detectors.
-                        case DeviceCategory.VESDADetector:
+                        // Modules, VESDA detectors among them, are listed under modules.
+                        case DeviceCategory.Modules:
                             if(ShowModules )
                                 _availableDevicesOc.Add(device);
                             break;
-                        case DeviceCategory.ManualCallPoint:
+                        case DeviceCategory.CallPoints:
                             if (ShowCallPoints)
                                 _availableDevicesOc.Add(device);
                             break;
-                        case DeviceCategory.LocalEI:
-                        case DeviceCategory.RemoteReset:
-                        case DeviceCategory.RemoteEI:
+                        case DeviceCategory.Sounders:
+                        case DeviceCategory.SounderStrobes:
+                        case DeviceCategory.Strobes:
                             if (ShowAV)
                                 _availableDevicesOc.Add(device);
                             break;
-                        case DeviceCategory.LoopPowerIsolator:
+                        case DeviceCategory.Isolator:
                             if (ShowIsol)
                                 _availableDevicesOc.Add(device);
                             break;
@@ -847,10 +847,10 @@ namespace Designer.ViewModel
         /// </summary>
         private void CalculateTotalQuantity(DeviceUIData currentDevice, bool update)
         {
-            var isClip = currentDevice.Category != Zaldedor.Tools.LBC.Common.DeviceCategory.Detector;
+            var isClip = currentDevice.Category != Zaldedor.Tools.LBC.Common.DeviceCategory.Detectors;
 
-            List<uint> opalsAddr = _selectedDevicesOs.Where(s => s.Category.Equals(DeviceCategory.Detector)).Select(s => s.Quantity).ToList();
-            List<uint> clipsAddr = _selectedDevicesOs.Where(s => s.Category != DeviceCategory.Detector && s.Category != DeviceCategory.BeamDetector && s.Category != DeviceCategory.LoopPowerIsolator).Select(s => s.Quantity).ToList();
+            List<uint> opalsAddr = _selectedDevicesOs.Where(s => s.Category.Equals(DeviceCategory.Detectors)).Select(s => s.Quantity).ToList();
+            List<uint> clipsAddr = _selectedDevicesOs.Where(s => s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Isolator).Select(s => s.Quantity).ToList();
 
             TotalQuantity = isClip ? clipsAddr.Sum(x => (long)x) : opalsAddr.Sum(x => (long)x);
 
@@ -947,17 +947,17 @@ namespace Designer.ViewModel
 
             // CLIP CHECK
             List<uint> CLIPcallPoints =
-                LoopSettings.Devices.Where(c => c.Category == DeviceCategory.Detector && c.Protocol.ToLower() == "clip").Select(c => c.Quantity).ToList();
+                LoopSettings.Devices.Where(c => c.Category == DeviceCategory.Detectors && c.Protocol.ToLower() == "clip").Select(c => c.Quantity).ToList();
 
             List<uint> ClipModules =
                 LoopSettings.Devices.Where
-                    (m => m.Category != DeviceCategory.Detector &&
-                     m.Category != DeviceCategory.BeamDetector &&
-                     m.Category != DeviceCategory.LoopPowerIsolator &&
+                    (m => m.Category != DeviceCategory.Detectors &&
+                     m.Category != DeviceCategory.Detectors &&
+                     m.Category != DeviceCategory.Isolator &&
                      m.Protocol.ToLower() == "clip").Select(m => m.Quantity).ToList();
 
             // CLIP checking detectors
-            if (currentDevice.Category == DeviceCategory.Detector)
+            if (currentDevice.Category == DeviceCategory.Detectors)
             {
                 // CLIP detectors and CLIP modules each have their own budget of 99. For example,
                 // 95 detectors plus 5 more gives 100 and fails.

@@ -673,12 +673,12 @@ namespace Designer.ViewModel
         /// A null item is skipped, which lets panels with fewer than eight loops pass their missing
         /// loops through unchanged.
         /// </summary>
-        private void AttachPropertyChangedHandler(Model.LoopItem item, EventHandler<PropertyChangedEventArgs> handler)
+        private void AttachPropertyChangedHandler(Model.LoopItem item, PropertyChangedEventHandler handler)
         {
             if (item != null)
             {
-                item.PropertyChanged -= handler.Invoke;
-                item.PropertyChanged += handler.Invoke;
+                item.PropertyChanged -= handler;
+                item.PropertyChanged += handler;
             }
 
         }
@@ -1073,9 +1073,9 @@ namespace Designer.ViewModel
         /// </summary>
         private void SetVolumeIfSounderType(ref Common.DeviceUIData device)
         {
-            if(device.Category == DeviceCategory.Sounder || device.Category == DeviceCategory.SoundVisual)
+            if(device.Category == DeviceCategory.Sounders || device.Category == DeviceCategory.SounderStrobes)
             {
-                device.Volume = Volume.Half;
+                device.Volume = Volume.Med;
             }
         }
 
@@ -1158,7 +1158,7 @@ namespace Designer.ViewModel
             var uniqueDevices = new List<Common.DeviceUIData>();
             foreach(var device in loopSettings.Devices)
             {
-                if(device.Category == DeviceCategory.Sounder || device.Category == DeviceCategory.SoundVisual)
+                if(device.Category == DeviceCategory.Sounders || device.Category == DeviceCategory.SounderStrobes)
                 {
 					// Each sounder's ItemCode must be present in the new device list. If it is
 					// not, Find returns null and the conversion fails.
@@ -1180,7 +1180,7 @@ namespace Designer.ViewModel
             var replicatedDevices = new List<Common.DeviceUIData>();
             foreach(var device in loopSettings.Devices)
             {
-                if(device.Category == DeviceCategory.Sounder || device.Category == DeviceCategory.SoundVisual)
+                if(device.Category == DeviceCategory.Sounders || device.Category == DeviceCategory.SounderStrobes)
                 {
                     for(int i=0; i < device.Quantity; i++)
                     {
@@ -1249,33 +1249,33 @@ namespace Designer.ViewModel
 
             switch (language)
             {
-                // French and Dutch both map to the EU market with French language.
+                // French and Dutch both map to the Benelux market with French language.
                 case "fr":
                 case "nl":
-                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.EU;
-                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.Fr;
+                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.Benelux;
+                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.French;
                     break;
-                // Every English culture, whatever its region, maps to AP.
+                // Every English culture, whatever its region, maps to UK.
                 case "en":
-                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.AP;
-                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.En;
+                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.UK;
+                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.English;
                     break;
                 case "de":
-                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.GE;
-                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.Ge;
+                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.Germany;
+                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.German;
                     break;
-                // Swedish maps to the NO market and No language.
+                // Swedish maps to the Nordic market and Swedish language.
                 case "sv":
-                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.NO;
-                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.No;
+                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.Nordic;
+                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.Swedish;
                     break;
                 case "it":
-                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.It;
-                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.It;
+                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.Italy;
+                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.Italian;
                     break;
                 case "es":
-                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.ES;
-                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.Es;
+                    settingsReader.Market = Zaldedor.Tools.LBC.Common.Enums.Market.Spain;
+                    settingsReader.Language = Zaldedor.Tools.LBC.Common.Enums.Language.Spanish;
                     break;
                 default:
                     break;

@@ -1,15 +1,10 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Zaldedor.Tools.WPF.Controls;
-using Zaldedor.Tools.WPF.Controls.Helpers;
 using Zaldedor.Tools.WPF.MVVM;
-using Zaldedor.Tools.WPF.MVVM.Command;
 using Designer.Model;
-using Designer.Model.Algorithm;
 using Designer.Model.Interfaces;
 using Zaldedor.Tools.Services.DAO;
-using Zaldedor.Tools.Services.DAO.Console;
-using Designer.Model.Transformers;
 
 namespace Designer.ViewModel
 {
@@ -60,7 +55,7 @@ namespace Designer.ViewModel
             }
             else if (e.PropertyName == "LoopCurrentTooHigh"
                 || e.PropertyName == "NotEnoughIsolators" || e.PropertyName == "TooManyModules"
-                || e.PropertyName == "TooManyDetectors" || e.PropertyName == "PercentageCLIPAddresses")
+                || e.PropertyName == "TooManyDetectors" || e.PropertyName == "TooManyClipDevices")
             {
                 // These flags feed both the message lists and the light colour.
                 UpdateMessages();

@@ -93,27 +93,27 @@ namespace Designer.ViewModel
 			// checks.
 			switch (_panelModel)
 			{
-				case PanelModel.OusterPlus:
-				case PanelModel.OusterKai:
+				case PanelModel.ID50:
+				case PanelModel.ID60:
 					if (amount > 500)
 					{
 						return string.Format("{0} {1}", DisplayText.MustBeLessThanOrEqualTo, "500");
 					}
 					break;
-				case PanelModel.AccuraXrEvo:
-				case PanelModel.AccuraXrPlusKai:
-				case PanelModel.AccuraXrPlusPlus:
-				case PanelModel.InferPlus:
+				case PanelModel.ID2000:
+				case PanelModel.ID3000:
+				case PanelModel.ID50_Opal:
+				case PanelModel.ID60_Opal:
 					if (amount > 700)
 					{
 						return string.Format("{0} {1}", DisplayText.MustBeLessThanOrEqualTo, "700");
 					}
 					break;
-				case PanelModel.AccuraXrPlus:
-				case PanelModel.AccuraXrPlusKaiPlus:
-				case PanelModel.AccuraXrKai:
-				case PanelModel.AccuraXrPlusVi:
-				case PanelModel.AccuraXrtPlus:
+				case PanelModel.ID3000_Opal:
+				case PanelModel.Pearl:
+				case PanelModel.FB2L:
+				case PanelModel.XLS80e:
+				case PanelModel.XLS80e_AP:
 					if (amount > 1000)
 					{
 						return string.Format("{0} {1}", DisplayText.MustBeLessThanOrEqualTo, "1000");

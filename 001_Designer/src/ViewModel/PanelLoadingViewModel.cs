@@ -7,11 +7,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Input;
 using Designer.Common;
-using Designer.Common.Enums;
-using Designer.ExportToWord;
 using Designer.Model;
 using Designer.Model.Interfaces;
-using Designer.Model.Interfaces.DAO;
 using Designer.Properties;
 using Designer.Services.Interfaces;
 using Zaldedor.Tools.LBC.Common.DTOs;
@@ -439,33 +436,33 @@ namespace Designer.ViewModel
             switch (Thread.CurrentThread.CurrentUICulture.Name.Split('-')[0])
             {
                 case "en":
-                    settingsReader.Market = Market.INTERNATIONAL;
-                    settingsReader.Language = Language.ENGLISH;
+                    settingsReader.Market = Market.UK;
+                    settingsReader.Language = Language.English;
                     break;
                 case "fr":
-                    settingsReader.Market = Market.FRANCE;
-                    settingsReader.Language = Language.FRENCH;
+                    settingsReader.Market = Market.Benelux;
+                    settingsReader.Language = Language.French;
                     break;
                 case "de":
-                    settingsReader.Market = Market.GERMANY;
-                    settingsReader.Language = Language.GERMAN;
+                    settingsReader.Market = Market.Germany;
+                    settingsReader.Language = Language.German;
                     break;
                 case "it":
-                    settingsReader.Market = Market.ITALY;
-                    settingsReader.Language = Language.ITALIAN;
+                    settingsReader.Market = Market.Italy;
+                    settingsReader.Language = Language.Italian;
                     break;
                 case "es":
-                    settingsReader.Market = Market.SPAIN;
-                    settingsReader.Language = Language.SPANISH;
+                    settingsReader.Market = Market.Spain;
+                    settingsReader.Language = Language.Spanish;
                     break;
                 case "sv":
-                    settingsReader.Market = Market.SCANDINAVIA;
-                    settingsReader.Language = Language.SWEDISH;
+                    settingsReader.Market = Market.Nordic;
+                    settingsReader.Language = Language.Swedish;
                     break;
                 // "nl" is mapped to the same market and language pair as "fr".
                 case "nl":
-                    settingsReader.Market = Market.FRANCE;
-                    settingsReader.Language = Language.FRENCH;
+                    settingsReader.Market = Market.Benelux;
+                    settingsReader.Language = Language.French;
                     break;
             }
         }

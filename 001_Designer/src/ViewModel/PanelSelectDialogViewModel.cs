@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Designer.Common;
 using Designer.Properties;
-using Zaldedor.Tools.WPF;
 using System.Windows.Controls;
 
 namespace Designer.ViewModel

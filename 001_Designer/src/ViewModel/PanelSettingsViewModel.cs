@@ -192,10 +192,6 @@ namespace Designer.ViewModel
     /// </summary>
     private void Configuration_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-      if (e.PropertyName == "LEDBlinkColour")
-      {
-        InitialiseBlinkColour();
-      }
       if (e.PropertyName == "SelectedPanel")
       {
         if (Configuration.SelectedPanel == null)
@@ -228,6 +224,10 @@ namespace Designer.ViewModel
       if (e.PropertyName == "NumberOfLoops")
       {
         LIBButtonEnabled = (Configuration.SelectedPanel.NumberOfLoops > 2);
+      }
+      if (e.PropertyName == "BlinkColour")
+      {
+        InitialiseBlinkColour();
       }
     }
 
@@ -707,11 +707,11 @@ namespace Designer.ViewModel
 
       switch (assignedValue)
       {
-        // Dutch and French cultures both map to the Belgian market in French.
+        // Dutch and French cultures both map to the Benelux market in French.
         case "nl":
         case "fr":
           {
-            settingsReader.Market = Market.Belgium;
+            settingsReader.Market = Market.Benelux;
             settingsReader.Language = Language.French;
 
             _settingsReader = settingsReader;
@@ -719,7 +719,7 @@ namespace Designer.ViewModel
           break;
         case "en":
           {
-            settingsReader.Market = Market.UnitedKingdom;
+            settingsReader.Market = Market.UK;
             settingsReader.Language = Language.English;
 
             _settingsReader = settingsReader;
@@ -736,7 +736,7 @@ namespace Designer.ViewModel
         // The "sv" prefix maps to this market and language pair as written.
         case "sv":
           {
-            settingsReader.Market = Market.Switzerland;
+            settingsReader.Market = Market.Nordic;
             settingsReader.Language = Language.Swedish;
 
             _settingsReader = settingsReader;

@@ -1,5 +1,4 @@
 using Designer.ViewModel;
-using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Interop.Word;
 using Zaldedor.Tools.LBC.Common;
 using Zaldedor.Tools.LBC.Common.DTOs;

@@ -1,0 +1,26 @@
+using System.Windows;
+using Zaldedor.Tools.WPF.MVVM.Services;
+
+namespace Designer.View
+{
+    /// <summary>
+    /// Interaction logic for ToneDialog.xaml
+    /// </summary>
+    public partial class ToneDialog : Window, IModalWindow
+    {
+        public ToneDialog()
+        {
+            InitializeComponent();
+        }
+
+        private void OK_Button_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+
+        private void Cancel_Button_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = false;
+        }
+    }
+}
