@@ -683,8 +683,8 @@ namespace Designer.Services
                 // into the conversion.
                 _config.SelectedPanel.BlinkColour = DBConversion.ConvertLegacyBlinkColour(blinking, (byte)row["LEDBlinkColour"]);
 
-                // Only a card slot that is already filled is reset to the panel's own card.
-                if (_config.SelectedPanel.LibOne != null)
+                // An empty card slot gets the panel's own card.
+                if (_config.SelectedPanel.LibOne == null)
                 {
                     _config.SelectedPanel.LibOne = LoadAdditionalPanelSettings_Lib(_config.SelectedPanel.LibItemCode);
                 }
