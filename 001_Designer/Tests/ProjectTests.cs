@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,9 +20,19 @@ namespace Designer.Tests
     [TestFixture]
     public class ProjectTests
     {
+        private static IDbCommand Command(IItsDao dao, string sql, string name, object value)
+        {
+            var command = dao.GetDbCommand(sql);
+            var parameter = command.CreateParameter();
+            parameter.ParameterName = name;
+            parameter.Value = value;
+            command.Parameters.Add(parameter);
+            return command;
+        }
+
         private static int Count(IItsDao dao, string table, int panelId)
         {
-            return dao.GetDataSet(dao.GetDbCommand(string.Format("SELECT * FROM {0} WHERE PanelID = {1}", table, panelId))).Tables[0].Rows.Count;
+            return dao.GetDataSet(Command(dao, "SELECT * FROM " + table + " WHERE PanelID = @PanelID", "@PanelID", panelId)).Tables[0].Rows.Count;
         }
 
         [Test]
@@ -47,23 +58,27 @@ namespace Designer.Tests
 
         private static IItsDao LegacyProject(string panelCode)
         {
-            return Catalogue.OpenDatabase(
+            var dao = Catalogue.OpenDatabase(
                 "CREATE TABLE tblPanelHeader (PanelName TEXT, PanelItemCode TEXT);" +
                 "CREATE TABLE tblAdditionalPanelAndLoopSettings (PanelName TEXT, KACToneSetting SMALLINT, NumberOfLoops SMALLINT, MaxNumberOfLoopLEDsInAlarm SMALLINT," +
                 " BackupPeriodRequiredA DOUBLE, BackupPeriodRequiredQ DOUBLE, BatteryDeratingCoefficient DOUBLE, CableSizeLoop1 DOUBLE, CableTempLoop1 SMALLINT," +
                 " CableSizeLoop2 DOUBLE, CableTempLoop2 SMALLINT, BlinkingLEDsMode BIT, LEDBlinkColour TINYINT);" +
                 "CREATE TABLE tblSounderCircuits (PanelName TEXT, OnBoardSoundOneCurrent DOUBLE, OnBoardSoundTwoCurrent DOUBLE, OnBoardSoundThreeCurrent DOUBLE, OnBoardSoundFourCurrent DOUBLE);" +
                 "CREATE TABLE tblLoopSettings (PanelName TEXT, PollLoop1AsCLIP BIT, PollLoop2AsCLIP BIT, LIBCardType3_4 BIT, LIBCardType5_6 BIT, LIBCardType7_8 BIT);" +
-                "CREATE TABLE tblDevices (PanelName TEXT, DeviceID SMALLINT, DeviceItemCode TEXT);" +
-                "INSERT INTO tblPanelHeader VALUES ('Bay''s', '" + panelCode + "');" +
+                "CREATE TABLE tblDevices (PanelName TEXT, DeviceID SMALLINT, DeviceItemCode TEXT, InternalZoneNum SMALLINT);" +
+                "INSERT INTO tblDevices VALUES ('Bay''s', 105, '002-629', 3);" +
                 "INSERT INTO tblAdditionalPanelAndLoopSettings VALUES ('Bay''s', 5, 2, 4, 1.0, 48, 1.5, 1.0e-6, 25, 2.5e-6, 30, 1, 1);" +
                 "INSERT INTO tblSounderCircuits VALUES ('Bay''s', 100, 200, 0, 0);" +
                 "INSERT INTO tblLoopSettings VALUES ('Bay''s', 0, 1, 0, 0, 0);");
+            dao.ExecuteNonQuery(Command(dao, "INSERT INTO tblPanelHeader VALUES ('Bay''s', @PanelItemCode)", "@PanelItemCode", panelCode));
+            return dao;
         }
 
         [Test]
         public void LegacyLoad_PanelLoopsBatteryAndSounders()
         {
+            // The program's own configuration, with a panel chosen; its battery items are built on it.
+            var shared = Catalogue.NewConfiguration("P-50");
             var config = Catalogue.Loader(LegacyProject("P-50")).Load("Bay's", DBVersion.Old);
             var panel = config.SelectedPanel;
             Assert.That(panel.ItemCode, Is.EqualTo("P-50"));
@@ -80,6 +95,13 @@ namespace Designer.Tests
             Assert.That(config.Battery.BatteryDeRate, Is.EqualTo(1.5));
             Assert.That(config.SelectedPsu.ItemCode, Is.EqualTo("PSU-1"));
             Assert.That(panel.LibOne.ItemCode, Is.EqualTo(panel.LibItemCode));
+
+            // Open copies the loaded design into the program's configuration.
+            shared.Initialise(config);
+            Assert.That(shared.Tone, Is.EqualTo(5));
+            Assert.That(shared.SelectedPanel.LoopTwo.Cable.CableType, Is.EqualTo(CableType.Area25mm2));
+            Assert.That(shared.SelectedPanel.LoopTwo.Boosters.Single().ItemCode, Is.EqualTo("002-629"));
+            Assert.That(shared.SelectedPanel.LoopOne.Boosters, Is.Empty);
         }
 
         [Test]
@@ -115,10 +137,34 @@ namespace Designer.Tests
         }
 
         [Test]
+        public void WordReport_SummaryLoopsAndBatteryCalculation()
+        {
+            var path = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + " report.docx");
+            var config = Catalogue.NewConfiguration("P-50");
+            config.SelectedPanel.OnBoardSounderOneCurrent = 350;
+            try
+            {
+                new CalculationReportGenerator().Generate(path, "Site 1", config, true);
+            }
+            catch (Win32Exception)
+            {
+                // The file is saved before it is opened; no program here opens it.
+            }
+            var text = File.ReadAllText(path);
+            File.Delete(path);
+            StringAssert.Contains("Selected battery\tBAT-7", text);
+            StringAssert.Contains("On-board sounders (mA)\t350" + System.Environment.NewLine, text);
+            StringAssert.Contains("Loop 1\tFalse\t0\t20\t1.5 mm2", text);
+            StringAssert.Contains("Minimum required battery size = 4.88 Ah", text);
+        }
+
+        [Test]
         public void DocxReport_SummaryLoopsAndBatteryCalculation()
         {
             var path = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + " report.docx");
-            Assert.That(new CalculationDocXReportGenerator().Generate(path, "Site 1", Catalogue.NewConfiguration("P-50"), true), Is.Empty);
+            var config = Catalogue.NewConfiguration("P-50");
+            config.SelectedPanel.OnBoardSounderOneCurrent = 350;
+            Assert.That(new CalculationDocXReportGenerator().Generate(path, "Site 1", config, true), Is.Empty);
             string text;
             using (var doc = WordprocessingDocument.Open(path, false))
             {
@@ -128,7 +174,8 @@ namespace Designer.Tests
             StringAssert.Contains("BAT-7", text);
             StringAssert.Contains("PSU-1", text);
             StringAssert.Contains("Loop 1", text);
-            StringAssert.Contains("4.29", text);
+            StringAssert.Contains("4.88", text);
+            StringAssert.Contains("On-board sounders (mA)350Blink", text);
         }
     }
 }

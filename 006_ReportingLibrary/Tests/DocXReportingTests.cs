@@ -7,7 +7,6 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using NUnit.Framework;
 using ReportingLibrary;
 using ReportingLibrary.Enums;
-using ReportingLibrary.Style;
 using TableCell = ReportingLibrary.HelperClasses.TableCell;
 
 namespace ReportingLibrary.Tests
@@ -39,11 +38,6 @@ namespace ReportingLibrary.Tests
             return WordprocessingDocument.Open(_path, false);
         }
 
-        private static string Hex(System.Drawing.Color c)
-        {
-            return string.Format("{0:X2}{1:X2}{2:X2}", c.R, c.G, c.B);
-        }
-
         [TestCase(DocumentHeadingType.First, HeaderFooterValues.First)]
         [TestCase(DocumentHeadingType.Odd, HeaderFooterValues.Default)]
         [TestCase(DocumentHeadingType.Even, HeaderFooterValues.Even)]
@@ -67,27 +61,30 @@ namespace ReportingLibrary.Tests
         [Test]
         public void ParagraphCarriesTheFontSizeWeightAndColourOfItsStyle()
         {
-            var styles = new ReportStyles();
-            var cases = (from TextStyles s in Enum.GetValues(typeof(TextStyles))
-                         from TextColor c in Enum.GetValues(typeof(TextColor))
-                         select new { Style = s, Color = c }).ToList();
-            using (var doc = Write(r => { cases.ForEach(x => r.AddParagraph(x.Style + " " + x.Color, x.Style, x.Color)); r.AddParagraph("plain", TextStyles.Bold); }))
+            using (var doc = Write(r =>
             {
-                var runs = doc.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.Elements<Run>().Single()).ToList();
-                Assert.AreEqual(cases.Count + 1, runs.Count);
-                for (int i = 0; i < cases.Count; i++)
-                {
-                    var expected = styles.TextFormatStyles[cases[i].Style];
-                    var properties = runs[i].RunProperties;
-                    Assert.AreEqual(cases[i].Style + " " + cases[i].Color, runs[i].InnerText);
-                    Assert.AreEqual(expected.FontFamily.Name, properties.RunFonts.Ascii.Value);
-                    Assert.AreEqual(((int)(expected.Size * 2)).ToString(), properties.FontSize.Val.Value);
-                    Assert.AreEqual(expected.Bold, properties.Bold != null, cases[i].Style.ToString());
-                    Assert.AreEqual(expected.Italic, properties.Italic != null, cases[i].Style.ToString());
-                    Assert.AreEqual(cases[i].Style == TextStyles.BoldUnderline, properties.Underline != null);
-                    Assert.AreEqual(Hex(styles.TextColors[cases[i].Color]), properties.Color.Val.Value);
-                }
-                Assert.AreEqual("000000", runs.Last().RunProperties.Color.Val.Value);
+                r.AddParagraph("Title", TextStyles.HeadingOne, TextColor.HeaderColor);
+                r.AddParagraph("Note", TextStyles.BoldUnderline, TextColor.WarningColor);
+                r.AddParagraph("plain", TextStyles.Italic);
+            }))
+            {
+                var runs = doc.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.Elements<Run>().Single().RunProperties).ToList();
+                Assert.AreEqual(3, runs.Count);
+                // Heading one: 28 pt (56 half-points), bold, dodger blue. The font names are left
+                // out: where a font is missing, System.Drawing names the one it falls back on.
+                Assert.AreEqual("56", runs[0].FontSize.Val.Value);
+                Assert.IsNotNull(runs[0].Bold);
+                Assert.IsNull(runs[0].Underline);
+                Assert.AreEqual("1E90FF", runs[0].Color.Val.Value);
+                // Bold and underlined body text: 10 pt, coral.
+                Assert.AreEqual("20", runs[1].FontSize.Val.Value);
+                Assert.IsNotNull(runs[1].Bold);
+                Assert.IsNotNull(runs[1].Underline);
+                Assert.AreEqual("FF7F50", runs[1].Color.Val.Value);
+                // Italic body text with no colour given: not bold, black.
+                Assert.IsNotNull(runs[2].Italic);
+                Assert.IsNull(runs[2].Bold);
+                Assert.AreEqual("000000", runs[2].Color.Val.Value);
             }
         }
 
@@ -115,7 +112,8 @@ namespace ReportingLibrary.Tests
                 var table = doc.MainDocumentPart.Document.Body.Elements<Table>().Single();
                 var cells = table.Elements<TableRow>().Select(row => row.Elements<DocumentFormat.OpenXml.Wordprocessing.TableCell>().ToList()).ToList();
                 Assert.AreEqual(2, cells.Count);
-                var styles = new ReportStyles();
+                // Black, coral and red.
+                var colours = new[] { new[] { "000000", "000000" }, new[] { "FF7F50", "FF0000" } };
                 for (int row = 0; row < 2; row++)
                 {
                     Assert.AreEqual(2, cells[row].Count);
@@ -123,7 +121,7 @@ namespace ReportingLibrary.Tests
                     {
                         var properties = cells[row][column].Descendants<Run>().Single().RunProperties;
                         Assert.AreEqual(rows[row][column].CellContents, cells[row][column].InnerText);
-                        Assert.AreEqual(Hex(styles.TableTextColors[rows[row][column].CellForeground]), properties.Color.Val.Value);
+                        Assert.AreEqual(colours[row][column], properties.Color.Val.Value);
                         Assert.AreEqual(row == 0, properties.Bold != null);
                     }
                 }

@@ -354,12 +354,9 @@ namespace Designer.Services
             else if (_configuration.Battery.BatterySelectedTooLarge)
                 batteryTextColour = TableTextColor.ErrorColor;
 
-            // The four on-board sounder currents are summed in amps and then shown in whole
+            // The on-board sounder currents are held in mA; their total in amps is shown in whole
             // milliamps.
-            string sounderCurrent = ToString_mA(_configuration.SelectedPanel.OnBoardSounderOneCurrent +
-                                                            _configuration.SelectedPanel.OnBoardSounderTwoCurrent +
-                                                            _configuration.SelectedPanel.OnBoardSounderThreeCurrent +
-                                                            _configuration.SelectedPanel.OnBoardSounderFourCurrent, 0);
+            string sounderCurrent = ToString_mA(_configuration.SelectedPanel.TotalSounderCurrent, 0);
 
             TableTextColor sounderCurrentTextColour = _configuration.SelectedPanel.SounderCurrentLimitExceeded ? TableTextColor.ErrorColor : TableTextColor.NormalColor;
             // Any blink colour other than Yellow, Red or Green is reported as Off.

@@ -146,15 +146,15 @@ namespace Designer.Services
 
             WordInterface.AddTableCellBold(doc, t1, 9, 1, DisplayText.OnBoardSoundersmA);
 
-            // The four on-board sounder currents are summed in amps and shown in mA. For example,
-            // 0.1 + 0.1 + 0.05 + 0 A is shown as 250.
+            // The on-board sounder currents are held in mA; their total in amps is shown in mA. For
+            // example, 100 + 100 + 50 + 0 mA is shown as 250.
             if (_config.SelectedPanel.SounderCurrentLimitExceeded)
             {
-                WordInterface.AddTableCellColoured(doc, t1, 9, 2, ErrorColour, ToString_mA(_config.SelectedPanel.OnBoardSounderOneCurrent + _config.SelectedPanel.OnBoardSounderTwoCurrent + _config.SelectedPanel.OnBoardSounderThreeCurrent + _config.SelectedPanel.OnBoardSounderFourCurrent, 0));
+                WordInterface.AddTableCellColoured(doc, t1, 9, 2, ErrorColour, ToString_mA(_config.SelectedPanel.TotalSounderCurrent, 0));
             }
             else
             {
-                WordInterface.AddTableCell(doc, t1, 9, 2, ToString_mA(_config.SelectedPanel.OnBoardSounderOneCurrent + _config.SelectedPanel.OnBoardSounderTwoCurrent + _config.SelectedPanel.OnBoardSounderThreeCurrent + _config.SelectedPanel.OnBoardSounderFourCurrent, 0));
+                WordInterface.AddTableCell(doc, t1, 9, 2, ToString_mA(_config.SelectedPanel.TotalSounderCurrent, 0));
             }
 
             WordInterface.AddTableCellBold(doc, t1, 10, 1, DisplayText.Blink);

@@ -635,6 +635,8 @@ namespace Designer.Services
                 for (int i = 1; i < (short)row["NumberOfLoops"]; i++)
                     _config.SelectedPanel.NumberOfLoops++;
                 _config.SelectedPanel.NumberOfLoopLEDs = (short)row["MaxNumberOfLoopLEDsInAlarm"];
+                // The legacy layout stores no battery, so it is built as for a panel with no saved config.
+                _config.Battery = LoadAdditionalPanelSettings_Battery(string.Empty);
                 _config.Battery.BatteryBackUpAlarm = (double)row["BackupPeriodRequiredA"];
                 _config.Battery.BatteryBackUpQuies = (double)row["BackupPeriodRequiredQ"];
                 _config.Battery.BatteryDeRate = (double)row["BatteryDeratingCoefficient"];
@@ -779,7 +781,7 @@ namespace Designer.Services
             {
                 bool isBooster;
                 DeviceUIData device = LoadLegacyDevice(dataRow, out isBooster);
-                if (device != null)
+                if (device != null || isBooster)
                 {
                     var id = Legacy_GetLoopID((short)dataRow["DeviceID"]);
                     if(id != loopId && loadedDevices.Count > 0)
@@ -788,7 +790,6 @@ namespace Designer.Services
                         loadedDevices.Clear();
                     }
                     loopId = id;
-                    loadedDevices.Add(device);
 
                     int number;
                     var zone = int.TryParse(dataRow["InternalZoneNum"].ToString(), out number) ? number : 1;
@@ -799,6 +800,10 @@ namespace Designer.Services
                             p.QuiescentCurrent, p.DutyFactor, p.LoopCardResistance,
                             p.LoopCardVoltageDrop, zone);
                         _config.SelectedPanel.GetLoop(loopId).Boosters.Add(b);
+                    }
+                    else
+                    {
+                        loadedDevices.Add(device);
                     }
                 }
             }

@@ -26,6 +26,15 @@ namespace Designer.View
         }
 
         /// <summary>
+        /// A name picked in the list goes into the text box, whose binding passes it on to the
+        /// view model.
+        /// </summary>
+        private void Items_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            this.txtConfigurationName.Text = (string)this.items.SelectedItem;
+        }
+
+        /// <summary>
         /// Lets the user drag the dialog by clicking anywhere on its surface.
         /// </summary>
         private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -171,12 +171,14 @@ namespace Designer.ViewModel
         }
 
         /// <summary>
-        /// Called while the main window closes. Unsaved changes are offered for saving: Yes saves,
-        /// No discards, Cancel returns false so the window stays open.
+        /// Called while the main window closes. Unsaved changes to the configuration, its panel or
+        /// the panel's loops are offered for saving: Yes saves, No discards, Cancel returns false
+        /// so the window stays open.
         /// </summary>
         public bool SaveAndClose()
         {
-            if (!_configuration.IsDirty || !CanExecuteWithPanel(null))
+            if (!CanExecuteWithPanel(null) || !(_configuration.IsDirty || _configuration.SelectedPanel.IsDirty
+                                                || _configuration.SelectedPanel.CheckLoopItemIsDirty()))
             {
                 return true;
             }
@@ -242,8 +244,10 @@ namespace Designer.ViewModel
             }
 
             _configuration.Initialise(loaded);
+            // The loader pointed the shared loop calculator at its own copy of the design.
+            _container.ItemLoopCalculator.AssignNewConfig(_configuration);
             _configuration.Name = viewModel.Config;
-            _configuration.ResetDirtyFlag();
+            ResetDirtyFlags();
             _databasePath = path;
             _settingsReader.AddProjectToListOfProjects(viewModel.Config, path);
             RaiseEvt1();
@@ -480,9 +484,19 @@ namespace Designer.ViewModel
             _fileSaverService.Save(_container.ItemFileRemoveService, name, _configuration);
 
             _configuration.Name = name;
-            _configuration.ResetDirtyFlag();
+            ResetDirtyFlags();
             _databasePath = path;
             _settingsReader.AddProjectToListOfProjects(name, path);
+        }
+
+        /// <summary>
+        /// Marks the configuration, its panel and the panel's loops as saved.
+        /// </summary>
+        private void ResetDirtyFlags()
+        {
+            _configuration.ResetDirtyFlag();
+            _configuration.SelectedPanel.ResetDirtyFlag();
+            _configuration.SelectedPanel.ResetLoopItemDirtyFlag();
         }
 
         #endregion private methods
