@@ -67,7 +67,7 @@ namespace Designer.Tests
                 "CREATE TABLE tblLoopSettings (PanelName TEXT, PollLoop1AsCLIP BIT, PollLoop2AsCLIP BIT, LIBCardType3_4 BIT, LIBCardType5_6 BIT, LIBCardType7_8 BIT);" +
                 "CREATE TABLE tblDevices (PanelName TEXT, DeviceID SMALLINT, DeviceItemCode TEXT, InternalZoneNum SMALLINT);" +
                 "INSERT INTO tblDevices VALUES ('Bay''s', 105, '002-629', 3);" +
-                "INSERT INTO tblAdditionalPanelAndLoopSettings VALUES ('Bay''s', 5, 2, 4, 1.0, 48, 1.5, 1.0e-6, 25, 2.5e-6, 30, 1, 1);" +
+                "INSERT INTO tblAdditionalPanelAndLoopSettings VALUES ('Bay''s', 5, 2, 4, 1.0, 26, 1.4, 1.0e-6, 25, 2.5e-6, 30, 1, 1);" +
                 "INSERT INTO tblSounderCircuits VALUES ('Bay''s', 100, 200, 0, 0);" +
                 "INSERT INTO tblLoopSettings VALUES ('Bay''s', 0, 1, 0, 0, 0);");
             dao.ExecuteNonQuery(Command(dao, "INSERT INTO tblPanelHeader VALUES ('Bay''s', @PanelItemCode)", "@PanelItemCode", panelCode));
@@ -91,14 +91,15 @@ namespace Designer.Tests
             Assert.That(panel.LoopTwo.Temperature, Is.EqualTo(30));
             Assert.That(new[] { panel.LoopOne.PolledAsCLIP, panel.LoopTwo.PolledAsCLIP }, Is.EqualTo(new[] { false, true }));
             Assert.That(panel.TotalSounderCurrent, Is.EqualTo(0.3).Within(1e-9));
-            Assert.That(config.Battery.BatteryBackUpQuies, Is.EqualTo(48));
-            Assert.That(config.Battery.BatteryDeRate, Is.EqualTo(1.5));
+            Assert.That(config.Battery.BatteryBackUpQuies, Is.EqualTo(26));
+            Assert.That(config.Battery.BatteryDeRate, Is.EqualTo(1.4));
             Assert.That(config.SelectedPsu.ItemCode, Is.EqualTo("PSU-1"));
             Assert.That(panel.LibOne.ItemCode, Is.EqualTo(panel.LibItemCode));
 
-            // Open copies the loaded design into the program's configuration.
+            // Open copies the loaded design into the program's configuration, which already needs the same battery.
             shared.Initialise(config);
             Assert.That(shared.Tone, Is.EqualTo(5));
+            Assert.That(shared.Battery.SelectedBattery.ItemCode, Is.EqualTo("BAT-7"));
             Assert.That(shared.SelectedPanel.LoopTwo.Cable.CableType, Is.EqualTo(CableType.Area25mm2));
             Assert.That(shared.SelectedPanel.LoopTwo.Boosters.Single().ItemCode, Is.EqualTo("002-629"));
             Assert.That(shared.SelectedPanel.LoopOne.Boosters, Is.Empty);

@@ -338,13 +338,13 @@ namespace Designer.Services
         }
 
         /// <summary>
-        /// Needs _config.SelectedPanel to be set already. An empty item code is passed straight to
-        /// the mapper.
+        /// Needs _config.SelectedPanel to be set already. If the mapper returns null for the code
+        /// (an empty code included), the recommended battery is used instead.
         /// </summary>
         private BatteryItem LoadAdditionalPanelSettings_Battery(string itemCode)
         {
             BatteryItem batterytem = _factoryService.CreateBatteryItem(_config.SelectedPanel);
-            batterytem.SelectedBattery = _batteryMapper.GetBattery(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.All);
+            batterytem.SelectedBattery = _batteryMapper.GetBattery(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.All) ?? batterytem.RecommendedBattery;
             return batterytem;
         }
 
