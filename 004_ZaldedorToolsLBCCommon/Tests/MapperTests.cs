@@ -94,6 +94,56 @@ namespace Zaldedor.Tools.LBC.Common.Tests
         }
 
         [Test]
+        public void Booster_FailedQuery_ReachesCaller()
+        {
+            var dao = new ItsDao(DataProviderType.Microsoft);
+            dao.SetDatabasePath(Path.GetTempFileName());
+            Assert.That(() => new BoosterMapper(dao, Brand.Zaldedor, _calc).GetBooster("002-629", PanelModel.ID50, Market.UK, 0), Throws.Exception);
+        }
+
+        [Test]
+        public void CacheOfAnotherMarketOrPanel_IsReloaded()
+        {
+            var panels = new PanelMapper(_dao, Brand.Zaldedor, _pictures);
+            panels.GetPanels(Market.UK, Language.English);
+            Assert.That(panels.GetPanels(Market.Germany, Language.German).Select(p => p.ItemCode), Is.EqualTo(new[] { "P-50" }));
+
+            var batteries = new BatteryMapper(_dao, Brand.Zaldedor, _pictures);
+            batteries.GetBatteries(Market.UK, Language.English, PanelModel.ID50, false);
+            Assert.That(batteries.GetBattery("BAT-38", Market.Germany, Language.German, PanelModel.ID50), Is.Null);
+            Assert.That(batteries.GetBatteries(Market.UK, Language.English, PanelModel.Pearl, false), Is.Empty);
+
+            var psus = new PsuMapper(_dao, Brand.Zaldedor);
+            psus.GetPsus(Market.UK, Language.English, PanelModel.ID50, false);
+            Assert.That(psus.GetPsuBasic("PSU-1", Market.Italy, Language.English, PanelModel.ID50), Is.Null);
+            Assert.That(psus.GetPsus(Market.UK, Language.English, PanelModel.Pearl, false), Is.Empty);
+
+            var aux = new AuxMapper(_dao, Brand.Zaldedor, _pictures, _calc);
+            aux.GetAux(Market.UK, Language.English, PanelModel.ID50, 0, false);
+            Assert.That(aux.GetAuxBasic("AUX-1", Market.Italy, Language.English, PanelModel.ID50, 0), Is.Null);
+            Assert.That(aux.GetAux(Market.UK, Language.English, PanelModel.Pearl, 0, false), Is.Empty);
+
+            var equipment = new EquipmentMapper(_dao, Brand.Zaldedor, _pictures, _calc);
+            equipment.GetEquipment(Market.UK, Language.English, PanelModel.ID50, 0, false);
+            Assert.That(equipment.GetEquipmentBasic("EXT-1", Market.Italy, Language.English, PanelModel.ID50, 0), Is.Null);
+            Assert.That(equipment.GetEquipment(Market.UK, Language.English, PanelModel.Pearl, 0, false), Is.Empty);
+
+            var periph = new PeriphMapper(_dao, Brand.Zaldedor, _pictures, _calc);
+            periph.GetPeriph(Market.UK, Language.English, PanelModel.ID50, 0, false);
+            Assert.That(periph.GetPeriphBasic("PER-1", Market.Italy, Language.English, PanelModel.ID50, 0), Is.Null);
+            Assert.That(periph.GetPeriph(Market.UK, Language.English, PanelModel.Pearl, 0, false), Is.Empty);
+
+            var libs = new LibMapper(_dao, Brand.Zaldedor, _calc);
+            libs.GetLibs(Market.UK, Language.English, PanelModel.ID50, 0, false);
+            Assert.That(libs.GetLibs(Market.UK, Language.English, PanelModel.Pearl, 0, false), Is.Empty);
+
+            // No booster fits a Pearl panel: the empty result throws, as on a fresh mapper.
+            var boosters = new BoosterMapper(_dao, Brand.Zaldedor, _calc);
+            boosters.GetBooster("002-629", PanelModel.ID50, Market.UK, 0);
+            Assert.That(() => boosters.GetBooster("002-629", PanelModel.Pearl, Market.UK, 0), Throws.Exception);
+        }
+
+        [Test]
         public void Devices_ForBrandMarketAndPanel_SounderCurrentsForTone()
         {
             var sounders = new SounderMapper(_dao);
@@ -115,6 +165,64 @@ namespace Zaldedor.Tools.LBC.Common.Tests
             Assert.That(device.PartNumber, Is.EqualTo("DE-ISO-1"));
             Assert.That(device.Ri_Ohms, Is.EqualTo(0.05));
             Assert.That(mapper.GetDeviceBasic("NO-SUCH", Market.Germany, PanelModel.ID3000, 100), Is.Null);
+        }
+
+        [Test]
+        public void Devices_AnotherMarketOrPanel_Reload_ReturnedListKept()
+        {
+            var mapper = new DeviceMapper(_dao, Brand.Zaldedor, new SounderMapper(_dao), _pictures, _calc);
+            var list = mapper.GetDevices(Market.UK, PanelModel.ID50, Language.English, 0, 1, false);
+            Assert.That(mapper.GetDevices(Market.UK, PanelModel.ID3000, Language.English, 0, 1, false).Select(d => d.ItemCode), Does.Contain("ISO-1"));
+            Assert.That(list.Count, Is.EqualTo(4));
+            Assert.That(mapper.GetDevices(Market.Germany, PanelModel.ID3000, Language.German).Select(d => d.ItemCode), Is.EquivalentTo(new[] { "DET-1", "CAL-1", "MOD-1", "ISO-1" }));
+            Assert.That(mapper.GetDeviceBasic("ISO-1", Market.Germany, PanelModel.ID50, 0), Is.Null);
+        }
+
+        [Test]
+        public void Devices_Refresh_TakesChangedValues()
+        {
+            var mapper = new DeviceMapper(_dao, Brand.Honeywell, new SounderMapper(_dao), _pictures, _calc);
+            mapper.GetDevices(Market.UK, PanelModel.ID50, Language.English, 0, 1, false);
+            SetValidQuantity("DET-2", 99);
+            try
+            {
+                Assert.That(mapper.GetDevices(Market.UK, PanelModel.ID50, Language.English, 0, 1, true).Single().ValidQuantity, Is.EqualTo(99));
+            }
+            finally
+            {
+                SetValidQuantity("DET-2", 250);
+            }
+        }
+
+        private void SetValidQuantity(string itemCode, int quantity)
+        {
+            var command = _dao.GetDbCommand("UPDATE tblEquipment SET ValidQuantity = @Quantity WHERE ItemCode = @ItemCode");
+            foreach (var parameter in new Dictionary<string, object> { { "@Quantity", quantity }, { "@ItemCode", itemCode } })
+            {
+                var dbParameter = command.CreateParameter();
+                dbParameter.ParameterName = parameter.Key;
+                dbParameter.Value = parameter.Value;
+                command.Parameters.Add(dbParameter);
+            }
+            _dao.ExecuteNonQuery(command);
+        }
+
+        [Test]
+        public void Equals_NullOrOtherType_IsFalse()
+        {
+            var devices = new DeviceMapper(_dao, Brand.Zaldedor, new SounderMapper(_dao), _pictures, _calc);
+            var items = new object[]
+            {
+                new BoosterMapper(_dao, Brand.Zaldedor, _calc).GetBooster("002-629", PanelModel.ID50, Market.UK, 0),
+                devices.GetDeviceBasic("DET-1", Market.UK, PanelModel.ID50, 0),
+                devices.GetDevices(Market.UK, PanelModel.ID50, Language.English)[0],
+                new PanelMapper(_dao, Brand.Zaldedor, _pictures).GetPanelBasic("P-50", Market.UK, Language.English)
+            };
+            foreach (var item in items)
+            {
+                Assert.That(item.Equals(null), Is.False);
+                Assert.That(item.Equals("P-50"), Is.False);
+            }
         }
 
         [Test]

@@ -34,6 +34,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
         public override bool Equals(object obj)
         {
             var info = obj as BoosterDevice;
+            if (info == null) return false;
             if (ItemCode != info.ItemCode) return false;
             if (BoostCurrent != info.BoostCurrent) return false;
             if (SupplyVoltage != info.SupplyVoltage) return false;

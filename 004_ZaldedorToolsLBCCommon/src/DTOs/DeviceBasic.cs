@@ -73,6 +73,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
         public override bool Equals(object obj)
         {
             var info = obj as DeviceBasic;
+            if (info == null) return false;
             if (ItemCode != info.ItemCode) return false;
             if (Description != info.Description) return false;
             if (Details != info.Details) return false;

@@ -46,6 +46,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
         public override bool Equals(object obj)
         {
             var info = obj as DeviceInfo;
+            if (info == null) return false;
             if (ItemCode != info.ItemCode) return false;
             if (Description != info.Description) return false;
             if (Details != info.Details) return false;

@@ -71,6 +71,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
         public override bool Equals(object obj)
         {
             var info = obj as FirePanel;
+            if (info == null) return false;
             if (ItemCode != info.ItemCode) return false;
             if (PartNumber != info.PartNumber) return false;
             if (Model != info.Model) return false;

@@ -25,12 +25,13 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private Market _market;
         private Language _language;
         private PanelModel _panelModel;
+        private (Market, PanelModel) _loadedFor;
 
         #region Interface implementation
 
         /// <summary>
-        /// The cache is keyed only by item code. A hit therefore returns a row filtered under the
-        /// market and panel of the earlier load, converted with the market and language passed now.
+        /// The cache is keyed by item code. A hit counts only when the cache was loaded for the
+        /// market and panel passed now, and is converted with the market and language passed now.
         /// </summary>
         public AuxBasic GetAuxBasic(string itemCode, Market market, Language language, PanelModel model,int risk)
         {
@@ -61,8 +62,9 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _language = language;
             _panelModel = model;
 
-            // Reloads when the cache is empty or a refresh is requested.
-            if (_cachedData.Count == 0 | refreshData)
+            // Reloads when the cache is empty, a refresh is requested or it was loaded for another
+            // market or panel.
+            if (_cachedData.Count == 0 | refreshData | _loadedFor != (_market, _panelModel))
             {
                 LoadData();
             }
@@ -92,6 +94,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private void LoadData()
         {
             _cachedData.Clear();
+            _loadedFor = (_market, _panelModel);
 
             var query = GenerateQuery();
 
@@ -143,7 +146,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
         private AuxData TryToFind(string itemCode)
         {
-            return _cachedData.ContainsKey(itemCode) ? _cachedData[itemCode] : null;
+            return _loadedFor == (_market, _panelModel) && _cachedData.ContainsKey(itemCode) ? _cachedData[itemCode] : null;
         }
 
         private void Store(AuxData entity)

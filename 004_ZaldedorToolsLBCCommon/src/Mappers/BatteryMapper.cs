@@ -23,12 +23,13 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private Market _market;
         private Language _language;
         private PanelModel _panelModel;
+        private (Market, PanelModel) _loadedFor;
 
         #region Interface implementation
 
         /// <summary>
-        /// A cache hit is returned without reloading, even when market or panel differ from the
-        /// load that filled the cache.
+        /// A cache hit is returned without reloading only when the cache was loaded for the market
+        /// and panel passed now.
         /// </summary>
         public BatteryBasic GetBattery(string itemCode, Market market, Language language, PanelModel model)
         {
@@ -59,8 +60,9 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _language = language;
             _panelModel = model;
 
-            // Reloads when the cache is empty or a refresh is requested.
-            if (_cachedData.Count == 0 | refreshData)
+            // Reloads when the cache is empty, a refresh is requested or it was loaded for another
+            // market or panel.
+            if (_cachedData.Count == 0 | refreshData | _loadedFor != (_market, _panelModel))
             {
                 LoadData();
             }
@@ -87,6 +89,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             // Clearing first means that if query building or the database call throws, the cache
             // stays empty and the next call reloads.
             _cachedData.Clear();
+            _loadedFor = (_market, _panelModel);
 
             var query = GenerateQuery();
 
@@ -146,7 +149,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
         private BatteryData TryToFind(string itemCode)
         {
-            return _cachedData.ContainsKey(itemCode) ? _cachedData[itemCode] : null;
+            return _loadedFor == (_market, _panelModel) && _cachedData.ContainsKey(itemCode) ? _cachedData[itemCode] : null;
         }
 
         private void Store(BatteryData entity)

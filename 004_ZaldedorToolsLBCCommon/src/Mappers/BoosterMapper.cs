@@ -13,7 +13,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 {
 	/// <summary>
 	/// Maps booster rows from tblBoosters to BoosterDevice objects. Rows are cached by item code,
-	/// and the cache is tied to the last risk value that was used.
+	/// and the cache is tied to the last risk value, market and panel that were used.
 	/// </summary>
 	public class BoosterMapper:BaseMapper,IBoosterMapper
 	{
@@ -30,10 +30,12 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _market = market;
             _panelModel = panel;
 
-            // Checking for changes in risk factor in order to reload tolerances
-            if (risk != _lastTimeRisk) {
+            // Checking for changes in risk factor in order to reload tolerances, and in market or
+            // panel in order to reload the rows they filter
+            if (risk != _lastTimeRisk || _lastTimeFilter != (market, panel)) {
                 _cachedData = new Dictionary<string, BoosterData>();
                 _lastTimeRisk = risk;
+                _lastTimeFilter = (market, panel);
             }
             
             BoosterData data = TryToFind(itemCode);
@@ -42,8 +44,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             if (data != null) return ConvertToBoosterDevice(data, risk);
             
             LoadDeviceData();
-            // If the item is still not found after a reload, or the query failed and nothing was
-            // stored, the result is null.
+            // If the item is still not found after a reload, the result is null.
             data = TryToFind(itemCode);
             return data == null ? null : ConvertToBoosterDevice(data, risk);
         }
@@ -70,8 +71,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             Trace.WriteLine(query);
             IDbCommand command = _dao.GetDbCommand(query);
             List<BoosterData> devList=null;
-            // A failed query is only written to the console and leaves devList null, so the method
-            // returns quietly and nothing is cached.
+            // A failed query is written to the console and passed on to the caller; nothing is
+            // cached.
             try
             {
                 devList = _dao.GetList<BoosterData>(command);
@@ -79,6 +80,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             catch (Exception e)
             {
                 Console.WriteLine(e.Message.ToString());
+                throw;
             }
             if (devList == null)
                 return;
@@ -89,8 +91,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 throw new SystemException("No Booster Device information found in database");
 
             Trace.WriteLine($"Booster Devices Found {devList.Count}");
-            // Rows are added to the existing cache without clearing it, so rows from earlier
-            // market or panel filters stay in it.
+            // Rows are added to the existing cache without clearing it; GetBooster starts a new
+            // cache when the risk, market or panel change.
             foreach (BoosterData item in devList)
             {
                 Store(item.ItemCode, item);
@@ -156,6 +158,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         #region class fields
 
         private int _lastTimeRisk = -1;
+        private (Market, PanelModel) _lastTimeFilter;
         
         /// <summary>
         /// Cached data entries in order to optimize database access and minimize memory footprint.

@@ -28,6 +28,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private Market _market;
         private Language _language;
         private PanelModel _panelModel;
+        private (Market, PanelModel) _loadedFor;
         private readonly IItsDao _dao;
         private readonly Brand _brand;
         private readonly ISounderMapper _sndMapper;
@@ -43,8 +44,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _panelModel = panel;
             _language = language;
             LoadDeviceData();
-            // Every cached row is returned, including rows stored under earlier market or panel
-            // filters, because LoadDeviceData only ever adds rows.
+            // Every cached row is returned; LoadDeviceData keeps only the rows of this market and
+            // panel.
             return _cachedDeviceData.ToList().Select(ConvertToDeviceInfo).ToList();
         }
 
@@ -62,9 +63,9 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _market = market;
             _panelModel = panel;
             _language = language;
-            // The cached list is returned as is, even if risk, tone, market or panel differ from
-            // the call that built it. Pass refreshData to rebuild it.
-            if (_cachedDevices != null && _cachedDevices.Count != 0 && !refreshData)
+            // The cached list is returned as is, even if risk or tone differ from the call that
+            // built it, but not for another market or panel. Pass refreshData to rebuild it.
+            if (_cachedDevices != null && _cachedDevices.Count != 0 && !refreshData && _loadedFor == (_market, _panelModel))
             {
                 return _cachedDevices;
             }
@@ -121,8 +122,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
             try
             {
-                // Try again to load data (desparate measure)
-                if (_cachedDeviceData == null || _cachedDeviceData.Count == 0)
+                // Try again to load data (desparate measure), or load for another market or panel
+                if (_cachedDeviceData == null || _cachedDeviceData.Count == 0 || _loadedFor != (_market, _panelModel))
                     LoadDeviceData();
 
                 // Returns null, without an exception, when the item is not in the cache.
@@ -160,8 +161,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
             try
             {
-                // Try again to load data (desparate measure)
-                if (_cachedDeviceData == null || _cachedDeviceData.Count == 0)
+                // Try again to load data (desparate measure), or load for another market or panel
+                if (_cachedDeviceData == null || _cachedDeviceData.Count == 0 || _loadedFor != (_market, _panelModel))
                     LoadDeviceData();
 
                 if (_cachedDeviceData.Count == 0) return null;
@@ -199,12 +200,15 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
         private void LoadDeviceData()
         {
-            // The converted list is cleared before loading, so a reload drops any DeviceBasic
-            // values built for an earlier risk or tone.
-            _cachedDevices.Clear();
+            // The converted list and the rows are dropped before loading, so a reload drops any
+            // DeviceBasic values built for an earlier risk or tone, and rows of an earlier market or
+            // panel. A list already returned to a caller is left as it is.
+            _cachedDevices = new List<DeviceBasic>();
+            _cachedDeviceData.Clear();
+            _loadedFor = (_market, _panelModel);
             string query = GenerateQuery();
             IDbCommand command = _dao.GetDbCommand(query);
-            // Unlike BoosterMapper, a query failure here propagates. An empty result throws.
+            // As in BoosterMapper, a query failure here propagates. An empty result throws.
             List<DeviceData> devList = _dao.GetList<DeviceData>(command);
             if (devList.Count == 0)
                 throw new SystemException("No Loop Device information found in database");

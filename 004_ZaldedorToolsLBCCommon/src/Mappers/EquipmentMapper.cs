@@ -23,6 +23,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 		private Market _market;
 		private Language _language;
 		private PanelModel _panelModel;
+		private (Market, PanelModel) _loadedFor;
 		private readonly IItsDao _dao;
 		private readonly Brand _brand;
         private readonly ILBCalculatorService _riskCalculator;
@@ -55,8 +56,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 			_language = language;
 			_panelModel = model;
 
-			// load data (it checks for null and/or refreshing)
-			if(_cachedData.Count == 0 | refreshData) LoadData();
+			// load data (it checks for null and/or refreshing, or another market or panel)
+			if(_cachedData.Count == 0 | refreshData | _loadedFor != (_market, _panelModel)) LoadData();
 
 			// convert it to basic data for user viewing
 			return _cachedData.ToList().Select(auxData => ConvertToEquipmentBasic(auxData, risk)).ToList();
@@ -85,6 +86,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             // latest market and panel. An empty result just leaves the cache empty, with no
             // exception.
             _cachedData.Clear();
+			_loadedFor = (_market, _panelModel);
 			string query = GenerateQuery();
 			IDbCommand command = _dao.GetDbCommand(query);
 			List<EquipmentData> dataList = _dao.GetList<EquipmentData>(command);
@@ -120,7 +122,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         }
         private EquipmentData TryToFind(string itemCode)
         {
-            if(_cachedData.ContainsKey(itemCode)) return _cachedData[itemCode];
+            if(_loadedFor == (_market, _panelModel) && _cachedData.ContainsKey(itemCode)) return _cachedData[itemCode];
 
             return null;
         }

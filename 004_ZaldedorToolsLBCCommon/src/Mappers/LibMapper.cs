@@ -23,6 +23,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private Market _market;
         private Language _language;
         private PanelModel _panelModel;
+        private (Market, PanelModel) _loadedFor;
         private readonly IItsDao _dao; 
         private readonly Brand _brand;
         private int _lastTimeRisk = -1;
@@ -72,9 +73,9 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _market = market;
             _panelModel = panel;
             _language = language;
-            // Data loads on first use or on refresh. Otherwise, rows cached under earlier filters
-            // are converted with the current market and language.
-            if (_cachedData.Count == 0 || refreshData)
+            // Data loads on first use, on refresh or when the cache was loaded for another market
+            // or panel. Otherwise, the cached rows are converted with the current language.
+            if (_cachedData.Count == 0 || refreshData || _loadedFor != (_market, _panelModel))
             {
                 LoadData();
             }
@@ -91,6 +92,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             try
             {
                 _cachedData.Clear();
+                _loadedFor = (_market, _panelModel);
                 String query = GenerateQuery();
                 // ValidQuantity is excluded from mapping, and the query does not select that
                 // column.

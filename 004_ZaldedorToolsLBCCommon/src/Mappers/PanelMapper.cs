@@ -20,11 +20,12 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
     {
         #region fields
         /// <summary>
-        /// The cache is filled once and never cleared or refreshed. Later calls with a different
-        /// market reuse the rows filtered by the market of the first load.
+        /// The cache holds the rows filtered by the market of the latest load. A call with a
+        /// different market reloads it.
         /// </summary>
         private readonly Dictionary<string, PanelData> _cachedData = new Dictionary<string, PanelData>();
         private Market _market;
+        private Market _loadedMarket;
         private Language _language;
         private readonly IItsDao _dao; 
         private readonly Brand _brand;
@@ -43,8 +44,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         {
             _market = market;
             _language = language;
-            // Loads only when the cache is empty. A market change alone does not trigger a reload.
-            if (_cachedData == null || _cachedData.Count == 0)
+            // Loads when the cache is empty or was loaded for another market.
+            if (_cachedData == null || _cachedData.Count == 0 || _loadedMarket != _market)
             {
                 LoadData();
             }
@@ -57,7 +58,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         {
             _market = market;
             _language = language;
-            if (_cachedData.Count == 0)
+            if (_cachedData.Count == 0 || _loadedMarket != _market)
             {
                 LoadData();
             }
@@ -66,6 +67,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
         private void LoadData()
         {
+            _cachedData.Clear();
+            _loadedMarket = _market;
             String query = GenerateQuery();
             var propertiesToIgnore = GetPropertiesToIgnore();
 

@@ -28,6 +28,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private Market _market;
         private Language _language;
         private PanelModel _panelModel;
+        private (Market, PanelModel) _loadedFor;
         private readonly IItsDao _dao; 
         private readonly Brand _brand;
         private readonly ILBCalculatorService _riskCalculator;
@@ -55,9 +56,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _market = market;
             _language = language;
             _panelModel = model;
-            // A cache hit is returned even if it was loaded under another market or panel model.
-            // Only the part number, description and details are resolved again with the new
-            // settings.
+            // A cache hit counts only when the cache was loaded for this market and panel model.
+            // The part number, description and details are resolved again with the new settings.
             PeriphData periph = TryToFind(itemCode);
             if (periph != null)
             {
@@ -83,9 +83,9 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _market = market;
             _language = language;
             _panelModel = model;
-            // Data loads on first use or when refreshData is set. Otherwise, rows cached under an
-            // earlier filter set are converted with the current market and language.
-            if (_cachedData.Count == 0 |refreshData)
+            // Data loads on first use, when refreshData is set or when the cache was loaded for
+            // another market or panel model.
+            if (_cachedData.Count == 0 |refreshData | _loadedFor != (_market, _panelModel))
             {
                 LoadData();
             }
@@ -97,6 +97,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         {
             // The cache is cleared first so that a reload reflects only the current filters.
             _cachedData.Clear();
+            _loadedFor = (_market, _panelModel);
             String query = GenerateQuery();
             var command = _dao.GetDbCommand(query);
             var data = _dao.GetList<PeriphData>(command);
@@ -139,7 +140,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
 		private PeriphData TryToFind(String itemCode)
         {
-            if (_cachedData.ContainsKey(itemCode))
+            if (_loadedFor == (_market, _panelModel) && _cachedData.ContainsKey(itemCode))
             {
                 return _cachedData[itemCode];
             }

@@ -20,6 +20,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private Market _market;
         private Language _language;
         private PanelModel _panelModel;
+        private (Market, PanelModel) _loadedFor;
 
         /// <summary>
         /// Sets the market, panel and language filters before the cache lookup, so a reload and the
@@ -31,8 +32,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _panelModel = panel;
             _language = language;
 
-            // A cached hit is returned without querying again, even if the cache was filled under
-            // a different market or panel.
+            // A cached hit is returned without querying again when the cache was filled under
+            // this market and panel.
             var psuData = TryToFind(itemCode);
 
             if (psuData != null)
@@ -57,9 +58,9 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _panelModel = panel;
             _language = language;
 
-            // Reloads when nothing is cached or when the caller asks for it. A cache filled for an
-            // earlier market or panel is otherwise reused as it is.
-            if (_cachedData.Count == 0 | refreshData)
+            // Reloads when nothing is cached, when the caller asks for it or when the cache was
+            // filled for another market or panel.
+            if (_cachedData.Count == 0 | refreshData | _loadedFor != (_market, _panelModel))
             {
                 LoadData();
             }
@@ -86,6 +87,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private void LoadData()
         {
             _cachedData.Clear();
+            _loadedFor = (_market, _panelModel);
 
             var query = GenerateQuery();
             // ValidQuantity is excluded from the mapping because the query selects no such column.
@@ -138,11 +140,11 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         }
 
         /// <summary>
-        /// Returns null when the item code is not cached.
+        /// Returns null when the item code is not cached for the current market and panel.
         /// </summary>
         private PsuData TryToFind(string itemCode)
         {
-            if (!_cachedData.ContainsKey(itemCode)) return null;
+            if (_loadedFor != (_market, _panelModel) || !_cachedData.ContainsKey(itemCode)) return null;
 
             return _cachedData[itemCode];
         }
