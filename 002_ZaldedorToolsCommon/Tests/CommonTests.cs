@@ -19,6 +19,13 @@ namespace Zaldedor.Tools.Common.Tests
             public void HandleEvent(string subject) { Received.Add(subject); }
         }
 
+        private class OneShotListener : IListener<string>
+        {
+            public IEventAggregator Aggregator;
+            public int Received;
+            public void HandleEvent(string subject) { Received++; Aggregator.RemoveListener(this); }
+        }
+
         private enum Labelled
         {
             [StringValue("with label")] WithLabel,
@@ -48,6 +55,23 @@ namespace Zaldedor.Tools.Common.Tests
 
             Assert.AreEqual(new[] { "panel loaded" }, first.Received);
             Assert.IsEmpty(second.Received);
+            aggregator.RemoveAll();
+        }
+
+        [Test]
+        public void ListenerRemovedByItsOwnHandlerLeavesTheOthersServed()
+        {
+            IEventAggregator aggregator = EventAggregatorFactory.CreateEventAggregator(new SynchronizationContext());
+            var oneShot = new OneShotListener { Aggregator = aggregator };
+            var other = new Listener();
+            aggregator.AddListener(oneShot);
+            aggregator.AddListener(other);
+
+            aggregator.PublishEvent("first");
+            aggregator.PublishEvent("second");
+
+            Assert.AreEqual(1, oneShot.Received);
+            Assert.AreEqual(new[] { "first", "second" }, other.Received);
             aggregator.RemoveAll();
         }
 

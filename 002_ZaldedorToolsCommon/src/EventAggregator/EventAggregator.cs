@@ -26,9 +26,11 @@ namespace Zaldedor.Tools.Common.EventAggregator
         // Must be called from the UI thread
         public void PublishEvent<T>(T subject)
         {
-            // The list is read without the lock, so adding or removing listeners during publishing
-            // can break the enumeration.
-            foreach(object listener in _listeners)
+            // A copy taken under the lock is walked, so listeners added or removed while publishing
+            // (from another thread or from a handler) do not break the enumeration.
+            object[] listeners = null;
+            WithinLock(() => listeners = _listeners.ToArray());
+            foreach(object listener in listeners)
             {
                 if (listener is IListener<T>)
                 {

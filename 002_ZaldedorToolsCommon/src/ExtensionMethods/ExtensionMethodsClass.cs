@@ -13,9 +13,10 @@ namespace Zaldedor.Tools.Common.ExtensionMethods
         {
             Type type = value.GetType();
              
-            // A flags combination or undefined value has no matching field, so fieldInfo would be
-            // null.
+            // A flags combination or undefined value has no matching field, so it has no label.
             FieldInfo fieldInfo = type.GetField(value.ToString());
+            if (fieldInfo == null)
+                return null;
 
             StringValueAttribute[] attribs = fieldInfo.GetCustomAttributes(
                 typeof(StringValueAttribute), false) as StringValueAttribute[];
