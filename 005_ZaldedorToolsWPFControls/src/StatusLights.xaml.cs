@@ -67,9 +67,9 @@ namespace Zaldedor.Tools.WPF.Controls
         public StatusLights()
         {
             this.InitializeComponent();
-            // Shows red at start even though CurrentState is OFF, so the lamps do not match the
-            // property until it is first set.
-            this.SetColours(LightState.RED);
+            // The change callback does not run for the default OFF, so the lamps are set from it
+            // here.
+            this.SetColours(this.CurrentState);
         }
 
         /// <summary>

@@ -16,8 +16,8 @@ namespace Zaldedor.Tools.WPF.Controls
     }
 
     /// <summary>
-    /// Defaults to OFF; the constructor's SetColours call is what makes the control start with
-    /// green lit.
+    /// Defaults to OFF; the callback does not run for a default value, so the constructor sets the
+    /// lamps itself.
     /// </summary>
     public static readonly DependencyProperty CurrentStateProperty =
         DependencyProperty.Register
@@ -140,10 +140,8 @@ namespace Zaldedor.Tools.WPF.Controls
     public TrafficLights()
     {
       InitializeComponent();
-      // The property default is OFF, so this call is what lights green at startup; CurrentState
-      // still reads OFF until it is set. Setting it to OFF later raises no change callback, so the
-      // lamps stay green.
-      SetColours(LightState.GREEN);
+      // The change callback does not run for the default OFF, so the lamps are set from it here.
+      SetColours(CurrentState);
     }
 
     /// <summary>

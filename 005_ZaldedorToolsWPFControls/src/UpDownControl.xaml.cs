@@ -121,11 +121,12 @@ namespace Zaldedor.Tools.WPF.Controls
             if (e.Text != "\r")
             {
                 // Builds the text as it would be after the keystroke so the result can be checked
-                // before it is accepted. Return is let through.
-                string newValue = PART_TextBox.Text + e.Text;
+                // before it is accepted: the typed text goes in at the caret, in place of any
+                // selection. Return is let through.
+                string newValue = PART_TextBox.Text.Insert(PART_TextBox.CaretIndex, e.Text);
                 if (PART_TextBox.SelectedText.Length != 0)
                 {
-                    newValue = newValue.Replace(PART_TextBox.SelectedText, "");
+                    newValue = PART_TextBox.Text.Remove(PART_TextBox.SelectionStart, PART_TextBox.SelectionLength).Insert(PART_TextBox.SelectionStart, e.Text);
                 }
                 e.Handled = !ValueNumericAndInRange(newValue);
             }
@@ -149,7 +150,9 @@ namespace Zaldedor.Tools.WPF.Controls
             // If parsing fails, d stays 0 and is then range-checked as 0.
             double.TryParse(text, out d);
 
-            if (d < this.MinValue)
+            // A number below MinValue is let through while more digits can still bring it into
+            // range, so a value above 1 can be typed from its first digit.
+            if (d < this.MinValue && (d == 0 || d * 10 > this.MaxValue))
                 return false;
 
             if (d > this.MaxValue)
@@ -217,8 +220,11 @@ namespace Zaldedor.Tools.WPF.Controls
         private void PART_TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             int value;
-            // Text that cannot be parsed becomes 0, which is then clamped into range.
+            // Text that cannot be parsed becomes 0, which is then clamped into range. A number
+            // below MinValue that more digits can still bring into range is left as typed.
             int.TryParse(PART_TextBox.Text, out value);
+            if (value > 0 && value < this.MinValue && value * 10 <= this.MaxValue)
+                return;
             this.Value = this.CheckValue(value);
         }
 
