@@ -59,6 +59,16 @@ namespace ReportingLibrary.Tests
         }
 
         [Test]
+        public void FirstFooterKeepsTheFirstPageHeader()
+        {
+            using (var doc = Write(r => { r.AddHeader("head", DocumentHeadingType.First); r.AddFooter("foot", DocumentHeadingType.All); }))
+            {
+                var section = doc.MainDocumentPart.Document.Body.Elements<SectionProperties>().Single();
+                Assert.IsTrue(section.Elements<TitlePage>().Any());
+            }
+        }
+
+        [Test]
         public void ParagraphCarriesTheFontSizeWeightAndColourOfItsStyle()
         {
             using (var doc = Write(r =>

@@ -115,10 +115,13 @@ namespace ReportingLibrary
                 // the First, Odd or Even cases below.
                 _document.AddHeaders();
                 DocumentHeaderState = true;
-                // These flags are shared with footers, so the first footer call resets any First
-                // or Odd/Even setting already made for headers, and the reverse.
-                _document.DifferentFirstPage = false;
-                _document.DifferentOddAndEvenPages = false;
+                // These flags are shared with footers, so they are reset only while no footer has
+                // set them.
+                if (!DocumentFooterState)
+                {
+                    _document.DifferentFirstPage = false;
+                    _document.DifferentOddAndEvenPages = false;
+                }
             }
 
             switch (headingTypeType)
@@ -159,8 +162,11 @@ namespace ReportingLibrary
                 // Runs once per document, the same pattern as AddHeader.
                 _document.AddFooters();
                 DocumentFooterState = true;
-                _document.DifferentFirstPage = false;
-                _document.DifferentOddAndEvenPages = false;
+                if (!DocumentHeaderState)
+                {
+                    _document.DifferentFirstPage = false;
+                    _document.DifferentOddAndEvenPages = false;
+                }
             }
             switch (headingTypeType)
             {
