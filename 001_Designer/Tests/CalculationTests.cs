@@ -6,6 +6,7 @@ using Designer.Model;
 using NUnit.Framework;
 using Zaldedor.Tools.LBC.Calculations;
 using Zaldedor.Tools.LBC.Calculations.Estimator_Calculations;
+using Zaldedor.Tools.LBC.Common.DTOs;
 using Zaldedor.Tools.LBC.Common.Enums;
 
 namespace Designer.Tests
@@ -108,6 +109,32 @@ namespace Designer.Tests
             Assert.That(battery.SelectedBattery.ItemCode, Is.EqualTo("BAT-7"));
             Assert.That(battery.BatterySelectedTooSmall, Is.True);
             Assert.That(battery.BatteryChoiceStatus, Is.EqualTo("BatteryError"));
+
+            // Back to 24 h the recommendation is the 7 Ah again, which the manual choice meets.
+            battery.BatteryBackUpQuies = 24;
+            Assert.That(battery.BatterySelectedTooSmall, Is.False);
+            Assert.That(battery.BatteryChoiceStatus, Is.EqualTo("BatteryOK"));
+        }
+
+        [Test]
+        public void Battery_PsuWithASmallerBay_RecommendationAndManualChoiceRechecked()
+        {
+            // The same losses as PSU-1 (Klce 1.1, 1.2 / 1.3 / 1.4), but a 17 Ah bay.
+            var smallBay = new PsuBasic("PSU-S", "UK-PSU-S", "Small bay", 3, 17, 1, 1.1, 0.5, 1.2, 1.0, 1.3, 2.0, 1.4, 0.5);
+            var config = Catalogue.NewConfiguration("P-50");
+            config.Battery.BatteryBackUpQuies = 72;
+            Assert.That(config.Battery.RecommendedBattery.ItemCode, Is.EqualTo("BAT-38"));
+            config.SelectedPsu = new PSUItem(smallBay);
+            Assert.That(config.Battery.MinBatterySize, Is.LessThan(17));
+            Assert.That(config.Battery.RecommendedBattery, Is.Null);
+
+            var manual = Catalogue.NewConfiguration("P-50");
+            manual.Battery.AutoSelectBattery = false;
+            manual.Battery.SelectedBatteryModel = "UK-BAT-38\t[Battery 38 Ah]";
+            Assert.That(manual.Battery.BatterySelectedTooLarge, Is.False);
+            manual.SelectedPsu = new PSUItem(smallBay);
+            Assert.That(manual.Battery.BatterySelectedTooLarge, Is.True);
+            Assert.That(manual.Battery.BatteryChoiceStatus, Is.EqualTo("BatteryError"));
         }
 
         [Test]
@@ -123,6 +150,10 @@ namespace Designer.Tests
             Assert.That(main.Battery.Batteries, Does.Contain(main.Battery.SelectedBatteryModel));
             Assert.That(main.Battery.BatteryBackUpQuies, Is.EqualTo(48));
             Assert.That(main.SelectedPanel.LoopOne.LengthNSFT, Is.EqualTo(loaded.SelectedPanel.LoopOne.LengthNSFT).And.GreaterThan(0));
+
+            // A design that cannot be copied is told to the caller.
+            loaded.SelectedPsu = null;
+            Assert.Throws<System.NullReferenceException>(() => main.Initialise(loaded));
         }
 
         [Test]

@@ -65,8 +65,8 @@ namespace Designer.Tests
                 " CableSizeLoop2 DOUBLE, CableTempLoop2 SMALLINT, BlinkingLEDsMode BIT, LEDBlinkColour TINYINT);" +
                 "CREATE TABLE tblSounderCircuits (PanelName TEXT, OnBoardSoundOneCurrent DOUBLE, OnBoardSoundTwoCurrent DOUBLE, OnBoardSoundThreeCurrent DOUBLE, OnBoardSoundFourCurrent DOUBLE);" +
                 "CREATE TABLE tblLoopSettings (PanelName TEXT, PollLoop1AsCLIP BIT, PollLoop2AsCLIP BIT, LIBCardType3_4 BIT, LIBCardType5_6 BIT, LIBCardType7_8 BIT);" +
-                "CREATE TABLE tblDevices (PanelName TEXT, DeviceID SMALLINT, DeviceItemCode TEXT, InternalZoneNum SMALLINT);" +
-                "INSERT INTO tblDevices VALUES ('Bay''s', 105, '002-629', 3);" +
+                "CREATE TABLE tblDevices (PanelName TEXT, DeviceID SMALLINT, DeviceItemCode TEXT, InternalZoneNum SMALLINT, ConsumptionLevel SMALLINT);" +
+                "INSERT INTO tblDevices VALUES ('Bay''s', 105, '002-629', 3, 0), ('Bay''s', 7, 'NO-SUCH', 1, 0);" +
                 "INSERT INTO tblAdditionalPanelAndLoopSettings VALUES ('Bay''s', 5, 2, 4, 1.0, 26, 1.4, 1.0e-6, 25, 2.5e-6, 30, 1, 1);" +
                 "INSERT INTO tblSounderCircuits VALUES ('Bay''s', 100, 200, 0, 0);" +
                 "INSERT INTO tblLoopSettings VALUES ('Bay''s', 0, 1, 0, 0, 0);");
@@ -79,8 +79,10 @@ namespace Designer.Tests
         {
             // The program's own configuration, with a panel chosen; its battery items are built on it.
             var shared = Catalogue.NewConfiguration("P-50");
-            var config = Catalogue.Loader(LegacyProject("P-50")).Load("Bay's", DBVersion.Old);
+            var loader = Catalogue.Loader(LegacyProject("P-50"));
+            var config = loader.Load("Bay's", DBVersion.Old);
             var panel = config.SelectedPanel;
+            Assert.That(loader.UnLoadedDevices, Is.EqualTo(new[] { "NO-SUCH" }));
             Assert.That(panel.ItemCode, Is.EqualTo("P-50"));
             Assert.That(config.Tone, Is.EqualTo(5));
             Assert.That(panel.NumberOfLoops, Is.EqualTo(2));
@@ -157,6 +159,9 @@ namespace Designer.Tests
             StringAssert.Contains("On-board sounders (mA)\t350" + System.Environment.NewLine, text);
             StringAssert.Contains("Loop 1\tFalse\t0\t20\t1.5 mm2", text);
             StringAssert.Contains("Minimum required battery size = 4.88 Ah", text);
+
+            // A save that fails is reported, not taken for a success.
+            Assert.That(new CalculationReportGenerator().Generate(Path.Combine(path, "report.docx"), "Site 1", config, true), Is.Not.Empty);
         }
 
         [Test]

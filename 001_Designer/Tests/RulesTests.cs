@@ -46,6 +46,7 @@ namespace Designer.Tests
             {
                 Assert.That(Cable.ConvertToCable(Cable.ConvertToCSA(type)).CableType, Is.EqualTo(type));
                 Assert.That(Cable.ConvertToCableType((int)type), Is.EqualTo(type));
+                Assert.That(new Cable((int)type).CSA, Is.EqualTo(Cable.ConvertToCSA(type)));
             }
             Assert.That(new Cable(CableType.Area20mm2).ToString(), Is.EqualTo("2.0 mm2"));
             Assert.That(Assert.Throws<ArgumentException>(() => Cable.ConvertToCableType(5)).Message, Is.EqualTo("Invalid cable size: 5"));

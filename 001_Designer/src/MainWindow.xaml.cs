@@ -78,10 +78,13 @@ namespace Designer
             MainPageViewModel mainPageViewModel = DataContext as MainPageViewModel;
             if (mainPageViewModel != null)
             {
-                // Delegates are immutable, so this copies the handler list of
-                // UpdatePanelLoadingStrings as it stands now. Handlers added to that field later
-                // are not raised by Evt1.
-                mainPageViewModel.Evt1 += UpdatePanelLoadingStrings;
+                // The field is read when Evt1 fires, so views that subscribe to
+                // UpdatePanelLoadingStrings later are raised too.
+                mainPageViewModel.Evt1 += (s, args) =>
+                {
+                    if (UpdatePanelLoadingStrings != null)
+                        UpdatePanelLoadingStrings(s, args);
+                };
             }
         }
 

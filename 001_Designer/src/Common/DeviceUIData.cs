@@ -205,9 +205,12 @@ namespace Designer.Common
             }         
         }
 
+        /// <summary>
+        /// Built from the item code alone, which equal devices always share.
+        /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ItemCode == null ? 0 : ItemCode.GetHashCode();
         }
     }
 }

@@ -24,8 +24,8 @@ namespace Designer.Common
         /// </summary>
         public override bool Equals(object obj)
         {
-            Common.Message msg = (Message)obj;
-            if (this.Colour != msg.Colour || this.Text.Count != msg.Text.Count)
+            Common.Message msg = obj as Message;
+            if (msg == null || this.Colour != msg.Colour || this.Text.Count != msg.Text.Count)
             {
                 return false;
             }

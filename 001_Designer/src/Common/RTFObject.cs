@@ -34,7 +34,7 @@ namespace Designer.Common
                 else if (c <= 0x7f)
                     sb.Append(c);
                 else
-                    sb.Append("\\u" + Convert.ToUInt32(c) + "?");
+                    sb.Append("\\u" + (short)c + "?");
             }
             return sb.ToString();
         }
@@ -65,7 +65,7 @@ namespace Designer.Common
         }
         public void RTF_link(string displaytext, Uri uri)
         {
-            _sw.WriteLine(@"{\field{\*\fldinst {\cs1\ul\cf2 HYPERLINK " + uri + "}}{\\fldrslt {\\cs1\\ul\\cf2 " + displaytext + "}}}");
+            _sw.WriteLine(@"{\field{\*\fldinst {\cs1\ul\cf2 HYPERLINK " + GetRtfUnicodeEscapedString(uri.ToString()) + "}}{\\fldrslt {\\cs1\\ul\\cf2 " + GetRtfUnicodeEscapedString(displaytext) + "}}}");
         }
         public void RTF_i(string text)
         {
@@ -81,13 +81,13 @@ namespace Designer.Common
         public void RTF_Center(string text)
         {
             _sw.WriteLine(@"\qc");
-            _sw.WriteLine(text);
+            _sw.WriteLine(GetRtfUnicodeEscapedString(text));
         }
 
         public void RTF_Justify(string text)
         {
             _sw.WriteLine(@"\ql");
-            _sw.WriteLine(text);
+            _sw.WriteLine(GetRtfUnicodeEscapedString(text));
         }
 
         public void CloseFile()

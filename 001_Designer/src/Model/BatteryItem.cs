@@ -59,8 +59,9 @@ namespace Designer.Model
         public BatteryBasic RecommendedBattery
         {
             get { return _recommendedBattery; }
-            // A new recommendation replaces the selection only in auto mode. The event is raised
-            // after that, so listeners already see the matching selection.
+            // A new recommendation replaces the selection only in auto mode; a manual selection is
+            // checked against it again. The event is raised after that, so listeners already see
+            // the matching selection.
             private set
             {
                 if (_recommendedBattery == value)
@@ -71,6 +72,10 @@ namespace Designer.Model
                 if (AutoSelectBattery)
                 {
                     SelectReccomendedBattery();
+                }
+                else
+                {
+                    CheckBatterySelectedIsSuitable();
                 }
 
                 RaisePropertyChanged("RecommendedBattery");
@@ -236,8 +241,9 @@ namespace Designer.Model
                     return;
 
                 _batterySelectedTooSmall = value;
-                // Too-small always writes the status and so takes precedence.
-                BatteryChoiceStatus = value ? "BatteryError" : "BatteryOK";
+                // Too-small always writes the status and so takes precedence; cleared, it leaves the
+                // error of a battery that is still too large.
+                BatteryChoiceStatus = value || BatterySelectedTooLarge ? "BatteryError" : "BatteryOK";
                 RaisePropertyChanged("BatterySelectedTooSmall");
             }
         }
@@ -338,12 +344,15 @@ namespace Designer.Model
 
         void _config_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // A null panel is ignored: the previous panel and its figures are kept.
+            // A null panel is ignored: the previous panel and its figures are kept. The previous
+            // panel is no longer listened to.
             if (e.PropertyName == "SelectedPanel")
             {
                 if (_config.SelectedPanel == null)
                     return;
                 
+                if (_panel != null)
+                    _panel.PropertyChanged -= _panel_PropertyChanged;
                 _panel = _config.SelectedPanel;
                 _panel.PropertyChanged += _panel_PropertyChanged;
                 UpdateBatteryCalculations();
@@ -351,9 +360,13 @@ namespace Designer.Model
 
             if (e.PropertyName == "SelectedPsu")
             {
-                // The PSU may become null; draws are then computed without supply losses.
+                // The PSU may become null; draws are then computed without supply losses. Its
+                // battery bay may differ even when the minimum size does not, so the recommendation
+                // and the selection are checked against it again.
                 _psu = _config.SelectedPsu;
                 UpdateBatteryCalculations();  
+                DetermineRecommendedBattery();
+                CheckBatterySelectedIsSuitable();
             }
         }
 

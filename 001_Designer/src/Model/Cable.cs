@@ -26,8 +26,8 @@ namespace Designer.Model
 
         public Cable( int csa )
         {
-            this.CSA = csa;
             this.CableType = Cable.ConvertToCableType( csa );
+            this.CSA = Cable.ConvertToCSA( this.CableType );
         }
 
         #endregion Construction

@@ -163,7 +163,8 @@ namespace Designer.Model
             try
             {
                 // Panel, PSU and battery must all be non-null in the source. Any exception stops
-                // the copy, and values already assigned stay in place.
+                // the copy, values already assigned stay in place, and the exception is passed on
+                // to the caller.
                 var panel = config.SelectedPanel.Clone();
                 var psu = config.SelectedPsu.Clone();
                 var battery = config.Battery.Clone();
@@ -228,6 +229,7 @@ namespace Designer.Model
             catch (Exception exc)
             {
                 Console.WriteLine(exc.Message);
+                throw;
             }
         }
 

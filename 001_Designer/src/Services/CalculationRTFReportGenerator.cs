@@ -41,15 +41,21 @@ namespace Designer.Services
             _rtfDoc.RTF_bold(string.Format("{0} : {1}", Properties.DisplayText.CalculationReport, title));
             _rtfDoc.RTF_br();
 
-            InsertReportSummary();
-            WriteHeading(Properties.DisplayText.ConfiguredItems);
-            InsertPeripheralList();
-            InsertAuxiliaryList();
-            InsertListAllLoopDevices();
-            InsertBatteryCalculcation();
-            // The file must be closed before Process.Start, so that the viewer reads the complete
-            // document.
-            _rtfDoc.CloseFile();
+            try
+            {
+                InsertReportSummary();
+                WriteHeading(Properties.DisplayText.ConfiguredItems);
+                InsertPeripheralList();
+                InsertAuxiliaryList();
+                InsertListAllLoopDevices();
+                InsertBatteryCalculcation();
+            }
+            finally
+            {
+                // The file must be closed before Process.Start, so that the viewer reads the
+                // complete document; a section that throws still leaves it closed.
+                _rtfDoc.CloseFile();
+            }
             System.Diagnostics.Process.Start(filepath);
             return string.Empty;
         }

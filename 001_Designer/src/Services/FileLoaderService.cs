@@ -313,11 +313,12 @@ namespace Designer.Services
                     configuration.Battery.BatteryBackUpQuies = (double)row["BatteryQuiesBackUp"];
 
                     // Each card slot falls back to the panel's own card code when its stored code
-                    // is not recognised, as handled in LoadAdditionalPanelSettings_Lib.
-                    configuration.SelectedPanel.LibOne = LoadAdditionalPanelSettings_Lib((string)row["SelectedLIB1"]);
-                    configuration.SelectedPanel.LibTwo = LoadAdditionalPanelSettings_Lib((string)row["SelectedLIB2"]);
-                    configuration.SelectedPanel.LibThree = LoadAdditionalPanelSettings_Lib((string)row["SelectedLIB3"]);
-                    configuration.SelectedPanel.LibFour = LoadAdditionalPanelSettings_Lib((string)row["SelectedLIB4"]);
+                    // is not recognised or empty (null included), as handled in
+                    // LoadAdditionalPanelSettings_Lib.
+                    configuration.SelectedPanel.LibOne = LoadAdditionalPanelSettings_Lib(row["SelectedLIB1"] as string);
+                    configuration.SelectedPanel.LibTwo = LoadAdditionalPanelSettings_Lib(row["SelectedLIB2"] as string);
+                    configuration.SelectedPanel.LibThree = LoadAdditionalPanelSettings_Lib(row["SelectedLIB3"] as string);
+                    configuration.SelectedPanel.LibFour = LoadAdditionalPanelSettings_Lib(row["SelectedLIB4"] as string);
                     configuration.SelectedPsu = LoadAdditionalPanelSettings_Psu((string)row["SelectedPSU"]);
                     // This tone later selects the sounder variants in
                     // CreateDeviceUiDataFromDataRow, so it must be set before the devices load.
@@ -697,7 +698,8 @@ namespace Designer.Services
 
             command =
                 _dao.GetDbCommand(string.Format("SELECT * FROM tblSounderCircuits WHERE PanelName = '{0}'", EscapeSqlLiteral(panelName)));
-            row = _dao.GetDataSet(command).Tables[0].Rows[0];
+            // A panel with no row here keeps its values.
+            row = _dao.GetDataSet(command).Tables[0].Rows.Cast<DataRow>().FirstOrDefault();
             if(row != null) 
             {
                 _config.SelectedPanel.OnBoardSounderOneCurrent = (double)row["OnBoardSoundOneCurrent"];
@@ -707,7 +709,7 @@ namespace Designer.Services
             }
 
             command = _dao.GetDbCommand(string.Format("SELECT * FROM tblLoopSettings WHERE PanelName = '{0}'", EscapeSqlLiteral(panelName)));
-            row = _dao.GetDataSet(command).Tables[0].Rows[0];
+            row = _dao.GetDataSet(command).Tables[0].Rows.Cast<DataRow>().FirstOrDefault();
             if(row != null)
             {
                 _config.SelectedPanel.LoopOne.PolledAsCLIP = (bool) row["PollLoop1AsCLIP"];
@@ -856,8 +858,10 @@ namespace Designer.Services
         }
 
         /// <summary>
-        /// Returns null for booster rows and reports them through isBooster. The legacy layout has
-        /// no handle, auto-config, channel or remote mode, so these get Guid.Empty and zeros.
+        /// Returns null for booster rows and reports them through isBooster. It also returns null
+        /// when the mapper does not know the item code, which is recorded as not loaded. The legacy
+        /// layout has no handle, auto-config, channel or remote mode, so these get Guid.Empty and
+        /// zeros.
         /// </summary>
         private DeviceUIData LoadLegacyDevice(DataRow row, out bool isBooster)
         {
@@ -870,6 +874,11 @@ namespace Designer.Services
             DeviceBasic p = (short)row["ConsumptionLevel"] == 0
                 ? _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.All, _settingsReader.Risk)
                 : _deviceMapper.GetDeviceBasic(itemCode, _settingsReader.Market, PanelModel.All, _config.Tone, _settingsReader.Risk);
+            if (p == null)
+            {
+                _unloadedDevices.Add(itemCode);
+                return null;
+            }
 
             var maxStartAddresses = _config.SelectedPanel.MaxLoopAddresses/2;
             int zoneValue = Legacy_ReadIntField("InternalZoneNum", row);

@@ -23,7 +23,9 @@ namespace Designer.Services
 
       foreach (var propertyInfo in valueType.GetProperties())
       {
-        sb.AppendFormat("Property {0}:\tValue: {1}", propertyInfo.Name, propertyInfo.ToString());
+        // An indexer has no single value, so its signature stands in for one.
+        sb.AppendFormat("Property {0}:\tValue: {1}", propertyInfo.Name,
+          propertyInfo.GetIndexParameters().Length == 0 ? propertyInfo.GetValue(value, null) : propertyInfo.ToString());
       }
     }
   }

@@ -32,11 +32,10 @@ namespace Designer.Services
     {
       using (var writer = new StreamWriter(OutputFile, true))
       {
-        // The "hh" pattern is a 12-hour clock with no AM/PM marker, so 01:05 and 13:05 both print
-        // as "01:05".
+        // The "HH" pattern is a 24-hour clock, so 01:05 and 13:05 stay apart.
         writer.WriteLine(
           "{0}:\t{1}", 
-          DateTime.Now.ToString("yy-MM-dd hh:mm:ss"), 
+          DateTime.Now.ToString("yy-MM-dd HH:mm:ss"), 
           output);
       }
     }

@@ -87,6 +87,11 @@ namespace Designer.Services
         private LoopLengths CalculateQuiescentLoopLength(LoopItem loopSettings)
         {
             var lib = GetLib(loopSettings.Id);
+            // As on the alarm path, a loop without a loop card gets an all-zero result.
+            if (lib == null)
+            {
+                return new LoopLengths();
+            }
 
             // Only the first booster's figures are used; with no boosters those four values are
             // zero, and the booster count is passed separately.

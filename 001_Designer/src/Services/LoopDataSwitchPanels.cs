@@ -82,6 +82,8 @@ namespace Designer.Services
     {
       _container = container;
       _chosenPanelItem = chosenPanelItem;
+      // Cleared first, so a switch that fails reports nothing from an earlier one.
+      _deviceCompatibilityErrors = string.Empty;
       try
       {
         // Must run first: it resets the report sections and fills the compatible code list that
@@ -95,8 +97,8 @@ namespace Designer.Services
         chosenPanelItem = LoadExternalEquipment(_previousPanelItem, chosenPanelItem);
         chosenPanelItem = LoadSounderValues(_previousPanelItem, chosenPanelItem);
         
-        // Only reached when every step succeeded; on an exception the report keeps its previous
-        // value and the partly filled panel is still returned.
+        // Only reached when every step succeeded; on an exception the report stays empty and the
+        // partly filled panel is still returned.
         BuildErrorReportingResult();
       }
       catch (Exception ex)
@@ -128,7 +130,7 @@ namespace Designer.Services
       }
 
       // Loops run from 1 to MaxNumberOfLoops inclusive, so a panel with 2 loops visits only cases
-      // 1 and 2; devices on old loops beyond that are neither copied nor reported.
+      // 1 and 2; devices on old loops beyond that are not copied, and are reported below.
       for (var i = 1; i < (chosenPanel.MaxNumberOfLoops + 1); i++)
       {
         switch (i)
@@ -312,6 +314,13 @@ namespace Designer.Services
             chosenPanel.LoopEight.ForceRecalculation();
 
             continue;
+        }
+      }
+      for (var i = chosenPanel.MaxNumberOfLoops + 1; i <= previousPanel.NumberOfLoops; i++)
+      {
+        foreach (DeviceUIData device in previousPanel.GetLoop((Zaldedor.Tools.LBC.Common.LoopID)i).Devices)
+        {
+          ReportError(ReportDeviceTypeErrors.Devices, device.ItemCode, i);
         }
       }
       return chosenPanel;

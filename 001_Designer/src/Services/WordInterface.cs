@@ -135,8 +135,8 @@ namespace Designer.Services
             insertRange.InsertBreak(ref pageBreak);
         }
         /// <summary>
-        /// Returns an empty string on success or on any failure other than the file being open
-        /// elsewhere; only that case gives a message, which is found by its text.
+        /// Returns an empty string on success. A file open elsewhere, found by its text, gives its
+        /// own message; any other failure gives the exception's message.
         /// </summary>
         public static string SaveDocument(Document doc, string fileName)
         {
@@ -155,6 +155,7 @@ namespace Designer.Services
                 {
                     return "Cannot save report as already open. Close report then try again.";
                 }
+                return e.Message;
             }
             return string.Empty;
         }

@@ -308,14 +308,14 @@ namespace Designer.ViewModel
     }
 
     /// <summary>
-    /// The width argument is not applied to this column. The handler is attached to every generated
-    /// text box, so it fires for edits in any row.
+    /// The handler is attached to every generated text box, so it fires for edits in any row.
     /// </summary>
     protected void AddTexBoxColumn(ObservableCollection<DataGridColumn> cols, string header, DataGridLength width, string source, bool isreadonly, TextChangedEventHandler handler)
     {
       var textColumn = new DataGridTemplateColumn
       {
-        Header = header
+        Header = header,
+        Width = width
       };
       var factory = new FrameworkElementFactory(typeof(TextBox));
       factory.SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Stretch);
@@ -338,7 +338,8 @@ namespace Designer.ViewModel
     {
       var checkBoxColumn = new DataGridTemplateColumn
       {
-        Header = header
+        Header = header,
+        Width = width
       };
       var factory = new FrameworkElementFactory(typeof(CheckBox));
       factory.SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Center);
@@ -370,7 +371,8 @@ namespace Designer.ViewModel
     {
       var checkBoxColumn = new DataGridTemplateColumn
       {
-        Header = header
+        Header = header,
+        Width = width
       };
       var factory = new FrameworkElementFactory(typeof(CheckBox));
       factory.SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Center);
@@ -407,12 +409,12 @@ namespace Designer.ViewModel
 	private class IsolatorStateConverter : IMultiValueConverter
 	{
 		/// <summary>
-		/// Both values must be bools; an unset binding value would make the casts throw.
+		/// A value that is not a bool, such as an unset binding value, counts as false.
 		/// </summary>
 		public object Convert(object[] values, System.Type targetType, object parameter, CultureInfo culture)
 		{
-			var canCheck = (bool)values[0];
-			var isChecked = (bool)values[1];
+			var canCheck = values[0] is bool && (bool)values[0];
+			var isChecked = values[1] is bool && (bool)values[1];
 
 			// Hidden rather than collapsed, so the cell keeps its size when the box disappears.
 			return (!canCheck && !isChecked) ? Visibility.Hidden : Visibility.Visible;	
@@ -432,7 +434,8 @@ namespace Designer.ViewModel
     {
       var comboColumn = new DataGridTemplateColumn
       {
-        Header = header
+        Header = header,
+        Width = width
       };
       var factory = new FrameworkElementFactory(typeof (ComboBox));
       var srcBind = new Binding
@@ -466,7 +469,8 @@ namespace Designer.ViewModel
     {
       var buttonColumn = new DataGridTemplateColumn
       {
-        Header = header
+        Header = header,
+        Width = width
       };
       var factory = new FrameworkElementFactory(typeof(Button));
       factory.AddHandler( ButtonBase.ClickEvent, new RoutedEventHandler( handler ) );

@@ -862,13 +862,13 @@ namespace Designer.ViewModel
 
         private void SelectedDevicesRemoveDeviceFromList(DeviceUIData currentDevice)
         {
-            //remove the current device
-            TotalQuantity -= currentDevice.Quantity;
+            //remove the current device, then count its group's total afresh
             _selectedDevicesOs.Remove(currentDevice);
+            CalculateTotalQuantity(currentDevice, true);
             SelectedDevicesIcv.Refresh();
 
             // The OK button is disabled once nothing is left on the loop.
-            _disableOkBtn = TotalQuantity == 0;
+            _disableOkBtn = _selectedDevicesOs.Count == 0;
             RaisePropertyChangedEvent("DisableOKButton");
             UpdateLoopSettingsDeviceCounts();
         }
@@ -888,9 +888,11 @@ namespace Designer.ViewModel
                 //update total quantity
                 CalculateTotalQuantity(currentDevice, false);
 
-                // Test Against CLIP 99 or OPAL 40
+                // Test Against CLIP 99 or OPAL 40. A refused add takes its pending units back out
+                // of the total.
                 if (IsCLIPDeviceWithinLimit(currentDevice, false) == false)
                 {
+                    TotalQuantity -= currentDevice.Quantity;
                     return;
                 }
 
@@ -898,6 +900,7 @@ namespace Designer.ViewModel
                 // device's ValidQuantity is refused without a message.
                 if (TotalQuantity > currentDevice.ValidQuantity || currentDevice.ValidationError)
                 {
+                    TotalQuantity -= currentDevice.Quantity;
                     return;
                 }
                 _disableOkBtn = TotalQuantity > currentDevice.ValidQuantity ? true : false;
@@ -975,10 +978,11 @@ namespace Designer.ViewModel
             List<uint> OPALcallPoints =
                 LoopSettings.Devices.Where(c => c.Protocol.ToLower() == "clip").Select(c => c.Quantity).ToList();
 
-            // On a loop that also holds OPAL devices, the CLIP units must not exceed 40.
+            // On a loop that also holds OPAL devices, the CLIP units, with those being added, must
+            // not exceed 40.
             if (OPALdev.Sum(x => (long)x) != 0)
             {
-                if (OPALcallPoints.Sum(y => (long)y) > 40)
+                if (OPALcallPoints.Sum(y => (long)y) + currentQuantity > 40)
                 {
                     return false;
                 }

@@ -920,7 +920,8 @@ namespace Designer.ViewModel
         /// </summary>
         private void ExecuteCopyLoopCommand(object id)
         {
-            _copiedLoopSettings = Configuration.SelectedPanel.GetLoop(GetLoopID(id));
+            // A copy is kept, so later edits to the loop do not change what is pasted.
+            _copiedLoopSettings = Configuration.SelectedPanel.GetLoop(GetLoopID(id)).Clone();
             UpdateCanExecutes();
         }
 

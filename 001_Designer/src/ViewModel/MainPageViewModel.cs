@@ -243,7 +243,16 @@ namespace Designer.ViewModel
                 return;
             }
 
-            _configuration.Initialise(loaded);
+            try
+            {
+                _configuration.Initialise(loaded);
+            }
+            catch (Exception e)
+            {
+                // A copy that fails is told, and the open stops before the name is taken over.
+                _messageShower.ShowMessage(_container, e.Message, false);
+                return;
+            }
             // The loader pointed the shared loop calculator at its own copy of the design.
             _container.ItemLoopCalculator.AssignNewConfig(_configuration);
             _configuration.Name = viewModel.Config;

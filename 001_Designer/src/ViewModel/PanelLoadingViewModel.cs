@@ -846,10 +846,9 @@ namespace Designer.ViewModel
             var dialog = _container.ItemSelectWindow;
             // Set window owner  
             ((System.Windows.Window)dialog).Owner = System.Windows.Application.Current.MainWindow;
-            // The dialog title here uses DisplayText.ChooseAux.
             _modalService.ShowDialog(dialog, new EquipmentSelectDialogViewModel
             {
-                DialogTitle = DisplayText.ChooseAux,
+                DialogTitle = DisplayText.ExternalEquipment,
                 ExpanderText = DisplayText.ItemDetails,
                 DisplayData = deviceDisplayData
             },
