@@ -223,7 +223,7 @@ namespace Zaldedor.Tools.WPF.Controls
             // Text that cannot be parsed becomes 0, which is then clamped into range. A number
             // below MinValue that more digits can still bring into range is left as typed.
             int.TryParse(PART_TextBox.Text, out value);
-            if (value > 0 && value < this.MinValue && value * 10 <= this.MaxValue)
+            if (value < this.MinValue && ValueNumericAndInRange(PART_TextBox.Text))
                 return;
             this.Value = this.CheckValue(value);
         }
