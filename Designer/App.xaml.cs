@@ -284,8 +284,8 @@ namespace Designer
             LoopLoadingViewModel llvm = new LoopLoadingViewModel(unity);
             unity.RegisterLoopLoadingViewModel(llvm);
 
-            BatterySelectViewModel bsvm = new BatterySelectViewModel(unity, loopCalculator);
-            unity.RegisterBatterySelectViewModel(bsvm);
+            BatterySelectViewModel batterySelectViewModel = new BatterySelectViewModel(unity, loopCalculator);
+            unity.RegisterBatterySelectViewModel(batterySelectViewModel);
 
             PreferencesViewModel preferencesViewModel = new PreferencesViewModel();
             unity.RegisterPreferencesViewModel(preferencesViewModel);
@@ -296,8 +296,8 @@ namespace Designer
             PanelSettingsViewModel psvm = new PanelSettingsViewModel(unity);
             unity.RegisterPanelSettingsViewModel(psvm);
 
-            BatterySettingsViewModel bsvm2 = new BatterySettingsViewModel(unity, unity.ItemLoopCalculator);
-            unity.RegisterBatterySettingsViewModel(bsvm2);
+            BatterySettingsViewModel batterySettingsViewModel = new BatterySettingsViewModel(unity, unity.ItemLoopCalculator);
+            unity.RegisterBatterySettingsViewModel(batterySettingsViewModel);
      
             MainPageViewModel mainPage = new MainPageViewModel(unity, unity.ItemModalDialogService, unity.ItemFileDialogService, unity.ItemConfiguration, unity.ItemSettingsReader, unity.ItemFileLoaderService,
                                     unity.ItemFileSaverService, unity.ItemLoopLoadingViewModel, unity.ItemPanelSettingsViewModel, unity.ItemBatterySettingsViewModel, unity.ItemBatterySelectViewModel);
