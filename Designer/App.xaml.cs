@@ -229,8 +229,7 @@ namespace Designer
 
             ISettingsReader settings = unity.ItemSettingsReader;
 
-            // The second argument evaluates to 24.
-            IConfiguration configuration = new Model.Configuration(0.5f, (5.0f / 5.0f) * 24f, new Cable((Int32)settings.CableCSA), settings.Temperature, settings.DefaultTone);
+            IConfiguration configuration = new Model.Configuration(0.5f, 24f, new Cable((Int32)settings.CableCSA), settings.Temperature, settings.DefaultTone);
             unity.RegisterItemConfiguration(configuration);
 
             Preferences preferences = new Preferences(settings);
