@@ -46,14 +46,14 @@ namespace Designer
         {
             InitializeComponent();
 
-            string currentCultureAppear = CultureInfo.CurrentUICulture.Name;
+            string currentCultureName = CultureInfo.CurrentUICulture.Name;
 
            
             // The first pass looks for an exact culture match, such as "de-DE" against the Tag
             // "de-DE". If several items match, the last one wins.
             foreach (ComboBoxItem cb in cmbLanguageSettings.Items)
             {
-                if (cb.Tag.Equals(currentCultureAppear))
+                if (cb.Tag.Equals(currentCultureName))
                 {
                     cmbLanguageSettings.SelectedItem = cb;
                 }
@@ -63,7 +63,7 @@ namespace Designer
             // their XAML defaults.
             if (cmbLanguageSettings.SelectedItem == null)
             {
-                string[] wildcardCulture = currentCultureAppear.Split('-');
+                string[] wildcardCulture = currentCultureName.Split('-');
                 foreach (ComboBoxItem cb in cmbLanguageSettings.Items)
                 {
                     if (cb.Tag.ToString().Split('-')[0].Equals(wildcardCulture[0]))
