@@ -258,8 +258,7 @@ namespace Designer
             //Close and save
             var vm = (MainPageViewModel)DataContext;
             // If SaveAndClose returns false, the close is cancelled and the window stays open.
-            bool result = vm.SaveAndClose();
-            e.Cancel = !result;
+            e.Cancel = !vm.SaveAndClose();
         }
 
         private void AbtClose_Click(object sender, RoutedEventArgs e)
