@@ -327,13 +327,11 @@ namespace Designer.Model
         {
             try
             {
-                var retVal = new BatteryItem(_config, _calculator, _availableBatteries)
+                return new BatteryItem(_config, _calculator, _availableBatteries)
                 {
                     SelectedBattery = this.SelectedBattery,
                     AutoSelectBattery = this.AutoSelectBattery
                 };
-
-                return retVal;
             }
             catch (Exception exc)
             {
