@@ -466,15 +466,15 @@ namespace Designer.Model
             // 7.3, batteries 7, 12 and 17, PSU maximum 17 gives 12. Batteries of 999 Ah or more
             // are never picked. If none fits, the recommendation becomes null and the text is left
             // as it was.
-            var minDistance = 999.0;
+            var smallestSize = 999.0;
             foreach (var battery in _availableBatteries)
             {
                 // If battery is Suitable Size and Size fits battery bay
                 if (battery.SizeAH >= MinBatterySize && battery.SizeAH <= _psu.MaxBateryCapacity)
                 {
-                    if (battery.SizeAH < minDistance)
+                    if (battery.SizeAH < smallestSize)
                     {
-                        minDistance = battery.SizeAH;
+                        smallestSize = battery.SizeAH;
                         recommendedBatteryTemp = battery;
                     }
                 }
