@@ -24,9 +24,9 @@ namespace Designer.Model
             this.CSA = Cable.ConvertToCSA( this.CableType );
         }
 
-        public Cable( int csa )
+        public Cable( int index )
         {
-            this.CableType = Cable.ConvertToCableType( csa );
+            this.CableType = Cable.ConvertToCableType( index );
             this.CSA = Cable.ConvertToCSA( this.CableType );
         }
 
@@ -47,19 +47,19 @@ namespace Designer.Model
         /// <summary>
         /// Maps an index to a CableType, in the order the switch lists them.
         /// </summary>
-        public static CableType ConvertToCableType( int csa )
+        public static CableType ConvertToCableType( int index )
         {
             // This starting value only gives the variable a definite assignment; the range check
             // means one of the cases always matches.
             CableType val = CableType.Area05mm2;
 
             // Only indexes 0 to 4 are valid; anything else throws before the switch.
-            if ( csa < 0 || csa > 4 )
+            if ( index < 0 || index > 4 )
             {
-                throw new ArgumentException( string.Format( DisplayText.Cable_ErrorMessage_InvalidCableSize, csa ) );
+                throw new ArgumentException( string.Format( DisplayText.Cable_ErrorMessage_InvalidCableSize, index ) );
             }
 
-            switch ( csa )
+            switch ( index )
             {
             case 0:
                 val = CableType.Area05mm2;
