@@ -783,9 +783,9 @@ namespace Designer.Model
         /// Index is zero-based. Values outside 0..7 throw, and a slot past MaxNumberOfLoops returns
         /// null.
         /// </summary>
-        public LoopItem GetLoop(int id)
+        public LoopItem GetLoop(int index)
         {
-            switch (id)
+            switch (index)
             {
                 case 0:
                     return _loops[0];
@@ -804,7 +804,7 @@ namespace Designer.Model
                 case 7:
                     return _loops[7];
                 default:
-                    throw new ArgumentException("Invalid loopID: " + id);
+                    throw new ArgumentException("Invalid loopID: " + index);
             }
         }
 
