@@ -620,16 +620,16 @@ namespace Designer.Model
         /// object. The passed object is kept only when its code is new. _equpUpdated is set before
         /// the calculations so they re-sum the dictionary.
         /// </summary>
-        public void AddEquipment(EquipmentUIData aux)
+        public void AddEquipment(EquipmentUIData equipment)
         {
             EquipmentUIData temp;
-            if (_equipments.TryGetValue(aux.ItemCode, out temp))
+            if (_equipments.TryGetValue(equipment.ItemCode, out temp))
             {
-                temp.Quantity = aux.Quantity;
+                temp.Quantity = equipment.Quantity;
             }
             else
             {
-                _equipments.Add(aux.ItemCode, aux);
+                _equipments.Add(equipment.ItemCode, equipment);
             }
 
             _equpUpdated = true;
@@ -640,11 +640,11 @@ namespace Designer.Model
         /// <summary>
         /// Removes by item code regardless of Quantity.
         /// </summary>
-        public void RemoveEquipment(EquipmentUIData aux)
+        public void RemoveEquipment(EquipmentUIData equipment)
         {
-            if (_equipments.ContainsKey(aux.ItemCode))
+            if (_equipments.ContainsKey(equipment.ItemCode))
             {
-                _equipments.Remove(aux.ItemCode);
+                _equipments.Remove(equipment.ItemCode);
 
                 _equpUpdated = true;
                 CalculateTotalAverageAlarmCurrentLoad();
@@ -654,17 +654,17 @@ namespace Designer.Model
 
         private void CopyEquipmentsToTempEquipments()
         {
-            foreach (var aux in Equipments)
+            foreach (var equipment in Equipments)
             {
-                tempEquipments.Add(aux.Key, aux.Value);
+                tempEquipments.Add(equipment.Key, equipment.Value);
             }
         }
 
         private void CopyTempEquipmentsToEquipments()
         {
-            foreach (var aux in tempEquipments)
+            foreach (var equipment in tempEquipments)
             {
-                Equipments.Add(aux.Key, aux.Value);
+                Equipments.Add(equipment.Key, equipment.Value);
             }
         }
 
