@@ -431,8 +431,7 @@ namespace Designer.Model
         /// </summary>
         private List<string> GetTableColumnNames(string sqlSelectStar)
         {
-            var sqlCmd = _dao.GetDbCommand(sqlSelectStar);
-            var ds = _dao.GetDataSet(sqlCmd);
+            var ds = _dao.GetDataSet(_dao.GetDbCommand(sqlSelectStar));
 
             if (ds == null)
             {
