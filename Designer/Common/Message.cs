@@ -32,7 +32,7 @@ namespace Designer.Common
            else
             {
                 return !this.Text.
-                    Where((t, m) => t != msg.Text[m]).Any();
+                    Where((line, index) => line != msg.Text[index]).Any();
             }
         }
     }
