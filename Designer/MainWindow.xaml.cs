@@ -78,9 +78,9 @@ namespace Designer
             MainPageViewModel mainPageViewModel = DataContext as MainPageViewModel;
             if (mainPageViewModel != null)
             {
-                // The field is read when Evt1 fires, so views that subscribe to
+                // The field is read when ConfigurationLoaded fires, so views that subscribe to
                 // UpdatePanelLoadingStrings later are raised too.
-                mainPageViewModel.Evt1 += (s, args) =>
+                mainPageViewModel.ConfigurationLoaded += (s, args) =>
                 {
                     if (UpdatePanelLoadingStrings != null)
                         UpdatePanelLoadingStrings(s, args);

@@ -107,7 +107,7 @@ namespace Designer.ViewModel
         /// Raised after a configuration has been opened or a new one started, so the panel loading
         /// view applies the current culture to the panel now selected.
         /// </summary>
-        public event EventHandler Evt1;
+        public event EventHandler ConfigurationLoaded;
 
         /// <summary>
         /// Set by the main window with its title; passed to the report generators for the footer.
@@ -210,7 +210,7 @@ namespace Designer.ViewModel
             _configuration.New();
             _configuration.Name = null;
             _databasePath = null;
-            RaiseEvt1();
+            RaiseConfigurationLoaded();
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace Designer.ViewModel
             ResetDirtyFlags();
             _databasePath = path;
             _settingsReader.AddProjectToListOfProjects(viewModel.Config, path);
-            RaiseEvt1();
+            RaiseConfigurationLoaded();
 
             // The devices whose item codes the catalogue no longer knows were left out of their
             // loops; the list is emptied once told, so the next load reports only its own.
@@ -406,11 +406,11 @@ namespace Designer.ViewModel
 
         #region private methods
 
-        private void RaiseEvt1()
+        private void RaiseConfigurationLoaded()
         {
-            if (Evt1 != null)
+            if (ConfigurationLoaded != null)
             {
-                Evt1(this, EventArgs.Empty);
+                ConfigurationLoaded(this, EventArgs.Empty);
             }
         }
 
