@@ -599,9 +599,9 @@ namespace Designer.ViewModel
         {
             // Snapshot taken before the dialog opens, so the booster list can be restored on
             // cancel.
-            LoopItem originalBoosterCount = LoopSettings.Clone();
+            LoopItem originalLoopSettings = LoopSettings.Clone();
 
-            if (originalBoosterCount.Protcol == Protocol.Opal && originalBoosterCount.PolledAsCLIP == false)
+            if (originalLoopSettings.Protcol == Protocol.Opal && originalLoopSettings.PolledAsCLIP == false)
             {
                 MessageBox.Show("The loop booster is not compatible with OPAL loop");
                 return;
@@ -611,7 +611,7 @@ namespace Designer.ViewModel
             List<uint> opalsAddr = LoopSettings.Devices.Where(dev=>dev.Protocol.ToLower() == "opal").Select(dev=>dev.Quantity).ToList();
 
             // CLIP CHECK
-            List<uint> CLIPcallPoints =
+            List<uint> clipDevices =
                 LoopSettings.Devices.Where(c => c.Protocol.ToLower() == "clip").Select(c => c.Quantity).ToList();
 
             List<uint> ClipModules =
@@ -639,7 +639,7 @@ namespace Designer.ViewModel
             // dialog.
             if (opalsAddr.Sum(y=>(long)y) != 0)
             {
-                long totalClips = CLIPcallPoints.Sum(x => (long) x);
+                long totalClips = clipDevices.Sum(x => (long) x);
                 if (totalClips + LoopSettings.Boosters.Count() >= 40)
                 {
                     MessageBox.Show(String.Format
@@ -722,7 +722,7 @@ namespace Designer.ViewModel
                     else
                     {
                         // User decided to cancel the loop booster selection
-                        LoopSettings.InitialiseBoosters(originalBoosterCount.Boosters);
+                        LoopSettings.InitialiseBoosters(originalLoopSettings.Boosters);
                     }
                 }
             });
@@ -847,12 +847,12 @@ namespace Designer.ViewModel
         /// </summary>
         private void CalculateTotalQuantity(DeviceUIData currentDevice, bool update)
         {
-            var isClip = currentDevice.Category != Zaldedor.Tools.LBC.Common.DeviceCategory.Detectors;
+            var isModule = currentDevice.Category != Zaldedor.Tools.LBC.Common.DeviceCategory.Detectors;
 
-            List<uint> opalsAddr = _selectedDevicesOs.Where(s => s.Category.Equals(DeviceCategory.Detectors)).Select(s => s.Quantity).ToList();
-            List<uint> clipsAddr = _selectedDevicesOs.Where(s => s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Isolator).Select(s => s.Quantity).ToList();
+            List<uint> detectorQuantities = _selectedDevicesOs.Where(s => s.Category.Equals(DeviceCategory.Detectors)).Select(s => s.Quantity).ToList();
+            List<uint> moduleQuantities = _selectedDevicesOs.Where(s => s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Isolator).Select(s => s.Quantity).ToList();
 
-            TotalQuantity = isClip ? clipsAddr.Sum(x => (long)x) : opalsAddr.Sum(x => (long)x);
+            TotalQuantity = isModule ? moduleQuantities.Sum(x => (long)x) : detectorQuantities.Sum(x => (long)x);
 
             if (update == false)
             {
@@ -949,7 +949,7 @@ namespace Designer.ViewModel
                 return false;
 
             // CLIP CHECK
-            List<uint> CLIPcallPoints =
+            List<uint> clipDetectors =
                 LoopSettings.Devices.Where(c => c.Category == DeviceCategory.Detectors && c.Protocol.ToLower() == "clip").Select(c => c.Quantity).ToList();
 
             List<uint> ClipModules =
@@ -964,7 +964,7 @@ namespace Designer.ViewModel
             {
                 // CLIP detectors and CLIP modules each have their own budget of 99. For example,
                 // 95 detectors plus 5 more gives 100 and fails.
-                if (CLIPcallPoints.Sum(x => (long)x) + currentQuantity > 99)
+                if (clipDetectors.Sum(x => (long)x) + currentQuantity > 99)
                     return false;
             }
             // CLIP checking Modules
@@ -975,14 +975,14 @@ namespace Designer.ViewModel
             List<uint> OPALdev =
                 LoopSettings.Devices.Where(dev => dev.Protocol.ToLower() == "opal").Select(dev => dev.Quantity).ToList();
 
-            List<uint> OPALcallPoints =
+            List<uint> clipDevices =
                 LoopSettings.Devices.Where(c => c.Protocol.ToLower() == "clip").Select(c => c.Quantity).ToList();
 
             // On a loop that also holds OPAL devices, the CLIP units, with those being added, must
             // not exceed 40.
             if (OPALdev.Sum(x => (long)x) != 0)
             {
-                if (OPALcallPoints.Sum(y => (long)y) + currentQuantity > 40)
+                if (clipDevices.Sum(y => (long)y) + currentQuantity > 40)
                 {
                     return false;
                 }
