@@ -548,7 +548,7 @@ namespace Designer.ViewModel
         /// </summary>
         private void ShowDeviceInformation(DeviceUIData deviceToShow)
         {
-            string voltage;
+            string ia;
             string resistance = string.Empty;
             string ia2 = string.Empty, ia3 = string.Empty;
             IModalWindow deviceDetailsWindow = _container.DeviceDetailsWindow;
@@ -558,11 +558,11 @@ namespace Designer.ViewModel
             // Ia[0] is read, so Ia may hold a single entry for those devices.
             if (deviceToShow.Volume == Volume.Na)
             {
-                voltage = String.Format("{0} {1} {2}", Math.Round(deviceToShow.Ia[0] * 1000, 2), " ", DisplayText.mA);
+                ia = String.Format("{0} {1} {2}", Math.Round(deviceToShow.Ia[0] * 1000, 2), " ", DisplayText.mA);
             }
             else
             {
-                voltage = String.Format("{0} {1} {2}", Math.Round(deviceToShow.Ia[0] * 1000, 2), " ", DisplayText.mA);
+                ia = String.Format("{0} {1} {2}", Math.Round(deviceToShow.Ia[0] * 1000, 2), " ", DisplayText.mA);
                 ia2 = String.Format("{0} {1} {2}", Math.Round(deviceToShow.Ia[1] * 1000, 2), " ", DisplayText.mA);
                 ia3 = String.Format("{0} {1} {2}", Math.Round(deviceToShow.Ia[2] * 1000, 2), " ", DisplayText.mA);
             }
@@ -583,7 +583,7 @@ namespace Designer.ViewModel
                 DisplayIa2 = deviceToShow.Volume != Volume.Na,
                 DisplayIa3 = deviceToShow.Volume != Volume.Na,
                 ItemIq = current,
-                ItemIa = voltage,
+                ItemIa = ia,
                 ItemIa2 = ia2,
                 ItemIa3 = ia3,
                 ItemRi = resistance
