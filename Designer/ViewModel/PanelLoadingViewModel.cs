@@ -381,7 +381,7 @@ namespace Designer.ViewModel
             // together, depending only on whether a panel is selected.
             _choosePeriphCommand = new DelegateCommand(ExecuteChoosePeriphCommand, CanExecuteCommands);
             _chooseSoundersCommand = new DelegateCommand(ExecuteChooseSoundersCommand, CanExecuteCommands);
-            _chooseExternalCommand = new DelegateCommand(ChooseExternalEqptCommand, CanExecuteCommands);
+            _chooseExternalCommand = new DelegateCommand(ExecuteChooseExternalCommand, CanExecuteCommands);
 
             _container = container;
             // The dialog service and configuration come from the container once, at construction
@@ -835,7 +835,7 @@ namespace Designer.ViewModel
         /// Executes the show external equipment dialog command.
         /// </summary>
         /// <param name="parameter">The parameter.</param>
-        private void ChooseExternalEqptCommand(object parameter)
+        private void ExecuteChooseExternalCommand(object parameter)
         {
             // This follows the same flow as the auxiliary command, applied to the panel's
             // Equipments dictionary and the equipment mapper.
