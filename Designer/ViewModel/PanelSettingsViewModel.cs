@@ -169,7 +169,7 @@ namespace Designer.ViewModel
     {
       _choosePsuCommand = new DelegateCommand(ExecuteChoosePSUCommand, CanExecuteCommands);
       _loopLEDsCommand = new DelegateCommand(ExecuteLoopLEDsCommand, CanExecuteCommands);
-      _chooseLIBCommand = new DelegateCommand(ExecutingChooseLIBCommand, CanExecuteCommands);
+      _chooseLIBCommand = new DelegateCommand(ExecuteChooseLIBCommand, CanExecuteCommands);
       _choosePanelCommand = new DelegateCommand(ExecuteChoosePanelCommand);
       _toggleBlinkCommand = new DelegateCommand(ExecuteToggleBlinkCommand);
 
@@ -272,7 +272,7 @@ namespace Designer.ViewModel
           });
     }
 
-    private void ExecutingChooseLIBCommand(object parameter)
+    private void ExecuteChooseLIBCommand(object parameter)
     {
       var dialog = _container.LibSelectWindow;
       // Slots that hold no board are shown as an empty code, so the dialog text becomes "\t[]".
