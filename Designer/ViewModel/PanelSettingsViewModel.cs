@@ -473,7 +473,7 @@ namespace Designer.ViewModel
                                            DisplayData = displayData,
                                            SelectedIndex = 0
                                          },
-                                       userSentFrom =>
+                                       userMadeSelection =>
                                        {
                                          if (dialog.DialogResult == null) return;
                                          if (dialog.DialogResult.Value)
