@@ -607,9 +607,9 @@ namespace Designer.ViewModel
     {
       var displayData = new ObservableCollection<PsuUIData>();
 
-      foreach (var PSUBasic in psus)
+      foreach (var psu in psus)
       {
-        displayData.Add(PSUItem.ConvertToPsuDisplay(PSUBasic));
+        displayData.Add(PSUItem.ConvertToPsuDisplay(psu));
       }
 
       return displayData;
