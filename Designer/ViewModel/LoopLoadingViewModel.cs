@@ -959,14 +959,14 @@ namespace Designer.ViewModel
 
         private void ExecuteShowLoopCommand(object id)
         {
-            IntialiseAndShowLoopDialog(GetLoopID(id));
+            InitialiseAndShowLoopDialog(GetLoopID(id));
         }
 
         /// <summary>
         /// Opens the loop designer on the live loop object. A clone taken first is the only way to
         /// undo edits made inside the dialog.
         /// </summary>
-        private void IntialiseAndShowLoopDialog(LoopID id)
+        private void InitialiseAndShowLoopDialog(LoopID id)
         {
             var loopSettings = Configuration.SelectedPanel.GetLoop(id);
             // The snapshot is taken before the dialog can change anything. Cancel restores
