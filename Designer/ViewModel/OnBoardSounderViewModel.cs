@@ -234,7 +234,7 @@ namespace Designer.ViewModel
 					return;
 
 				_maxOnboardSounders = value;
-				UpdateSounderSEnabled();
+				UpdateSoundersEnabled();
 				RaisePropertyChangedEvent("MaxOnBoardSounders");
 			}
 		}
@@ -331,7 +331,7 @@ namespace Designer.ViewModel
 		/// Enables sounders in order up to the maximum: 2 enables One and Two; 0 or less disables
 		/// all, and 4 or more enables all.
 		/// </summary>
-		void UpdateSounderSEnabled()
+		void UpdateSoundersEnabled()
 		{
 			SounderOneEnabled = _maxOnboardSounders > 0;
 			SounderTwoEnabled = _maxOnboardSounders > 1;
