@@ -310,7 +310,7 @@ namespace Designer.ViewModel
     /// <summary>
     /// The handler is attached to every generated text box, so it fires for edits in any row.
     /// </summary>
-    protected void AddTexBoxColumn(ObservableCollection<DataGridColumn> cols, string header, DataGridLength width, string source, bool isreadonly, TextChangedEventHandler handler)
+    protected void AddTextBoxColumn(ObservableCollection<DataGridColumn> cols, string header, DataGridLength width, string source, bool isreadonly, TextChangedEventHandler handler)
     {
       var textColumn = new DataGridTemplateColumn
       {
