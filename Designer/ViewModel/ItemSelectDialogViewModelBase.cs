@@ -235,17 +235,17 @@ namespace Designer.ViewModel
         Header = header,
         Width = width
       };
-      var teGen = new Binding( source );
+      var binding = new Binding( source );
       // Only these current and capacity paths get the culture-aware number converter; other paths
       // bind their raw values.
       if (source == "AlarmCurrent" || source == "QuiesCurrent" || source == "Capacity" || source == "Ia" ||
           source == "Iq")
       {
         var converter = new StringToCultureSpecificDoubleConverter();
-        teGen.Converter = converter;
+        binding.Converter = converter;
       }
-      teGen.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-      textColumn.Binding = teGen;
+      binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+      textColumn.Binding = binding;
       textColumn.IsReadOnly = isreadonly;
       Columns.Add( textColumn );
     }
