@@ -241,8 +241,7 @@ namespace Designer.ViewModel
       if (source == "AlarmCurrent" || source == "QuiesCurrent" || source == "Capacity" || source == "Ia" ||
           source == "Iq")
       {
-        var converter = new StringToCultureSpecificDoubleConverter();
-        binding.Converter = converter;
+        binding.Converter = new StringToCultureSpecificDoubleConverter();
       }
       binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
       textColumn.Binding = binding;
@@ -442,13 +441,11 @@ namespace Designer.ViewModel
       {
         Source = source,
       };
-      var convert = new VolumeToLocalizedVolume();
-      srcBind.Converter = convert;
+      srcBind.Converter = new VolumeToLocalizedVolume();
       factory.SetBinding(ItemsControl.ItemsSourceProperty, srcBind);
 
       var selItem = new Binding(selectedItem);
-      var selconvert = new SelectedVolumeToLocalizedVol();
-      selItem.Converter = selconvert;
+      selItem.Converter = new SelectedVolumeToLocalizedVol();
       selItem.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
       factory.SetBinding(Selector.SelectedItemProperty, selItem);
 

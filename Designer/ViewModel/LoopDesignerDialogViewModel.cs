@@ -767,8 +767,7 @@ namespace Designer.ViewModel
             if ((existingItem.Quantity + device.Quantity) > device.ValidQuantity && addToExisting)
             {
                 string msg = string.Format("{0}\n{1}: {2} {3}", DisplayText.CannotAddItemsAsWouldExceedValidQuantity, device.PartNumber, DisplayText.ValidQuantityIs, device.ValidQuantity);
-                MessageShower msgShower = new MessageShower();
-                msgShower.ShowMessage(_container, msg, false);                
+                new MessageShower().ShowMessage(_container, msg, false);
             }
             else
             {

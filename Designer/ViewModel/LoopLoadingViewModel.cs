@@ -1225,8 +1225,7 @@ namespace Designer.ViewModel
             // The parameter must be a string: any other type fails at the cast before parsing. A
             // numeric string such as "4" is cast directly to (LoopID)4, so the command parameters
             // in the view must use the enum's numeric values.
-            bool result = Int32.TryParse((String)id, out i);
-            if (result == true)  return (LoopID)i;
+            if (Int32.TryParse((String)id, out i)) return (LoopID)i;
             // Non-numeric text such as "four" or "" ends up here.
             throw new System.ArgumentException("Invalid loopId : " + id);
         }

@@ -678,9 +678,7 @@ namespace Designer.ViewModel
 
     private LibBasic LoadLib(string itemcode, PanelModel model)
     {
-      var basicLib = _container.ItemLibMapper.GetLibBasic(itemcode, _settingsReader.Market, model, _settingsReader.Language, _settingsReader.Risk);
-
-      return basicLib;
+      return _container.ItemLibMapper.GetLibBasic(itemcode, _settingsReader.Market, model, _settingsReader.Language, _settingsReader.Risk);
     }
 
     private PSUItem LoadPsu(string itemcode, PanelModel model)
