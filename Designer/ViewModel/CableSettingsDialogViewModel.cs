@@ -79,7 +79,7 @@ namespace Designer.ViewModel
             get
             {
                 if( _saveToLoopSettings )
-                    return EnumHelper.GetStringValue( (Zaldedor.Tools.LBC.Common.CableType)LoopSettings.Cable.CableType );
+                    return EnumHelper.GetStringValue( LoopSettings.Cable.CableType );
                 else
                     return EnumHelper.GetStringValue( _appSettings.DefaultCableType );          
             }
