@@ -1138,7 +1138,14 @@ namespace Designer.ViewModel
             return new Common.DeviceUIData(0, info.ItemCode, info.PartNumber, info.Description, info.Details, info.Protocol, info.Image, 
                                                      info.Ia_mA, info.Iq_mA, info.Ri_Ohms, info.RLed_mA, info.GLed_mA, info.YLed_mA,
                                                      info.Volume, info.Category, info.Ri_Ohms > 0, info.IsolatorSwitchable, info.RemoteLEDUsed, info.RemoteLEDSupported, 
-                                                     info.NumberAddressesSEN, info.NumberAddressesMOD, 0, maxAddress, 1, 0, "dummy", false, 0, 0, 0, 0, Guid.Empty, "dummy", 0, 1, 0, 0);
+                                                     info.NumberAddressesSEN, info.NumberAddressesMOD, 0, maxAddress,
+                                                     Common.Constants.INTERNALZONENUM_DEFAULTVALUE, Common.Constants.NETWORKTYPE_DEFAULTVALUE,
+                                                     Common.Constants.PHYSICALDEVTYPE_DEFAULTVALUE, Common.Constants.PRIORITYSCAN_DEFAULTVALUE,
+                                                     Common.Constants.ZONEREFNUM_DEFAULTVALUE, Common.Constants.PARAMETERINDEX_DEFAULTVALUE,
+                                                     Common.Constants.NETWORKZONENUM_DEFAULTVALUE, Common.Constants.CELLNUMBER_DEFAULTVALUE, Guid.Empty,
+                                                     Common.Constants.DESCRIPTION2_DEFAULTVALUE, Common.Constants.LEDOPERATION_DEFAULTVALUE,
+                                                     Common.Constants.CHANNEL_DEFAULTVALUE, Common.Constants.REMOTEOPMODE_DEFAULTVALUE,
+                                                     Common.Constants.ZONEADDRESS_DEFAULTVALUE);
  
         }
 
