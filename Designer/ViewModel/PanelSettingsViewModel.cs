@@ -497,8 +497,8 @@ namespace Designer.ViewModel
                                            LoopCounterEnabled = Configuration.SelectedPanel.MaxNumberOfLoops > 1;
                                            LIBButtonEnabled = Configuration.SelectedPanel.NumberOfLoops > 2;
                                            LoadExpansionLIBS();
-                                           // Self-assignment, presumably to trigger any setter
-                                           // side effects on the new panel.
+                                           // Self-assignment; the setter skips an unchanged value,
+                                           // so this changes nothing on the new panel.
                                            Configuration.SelectedPanel.NumberOfLoopLEDs = Configuration.SelectedPanel.NumberOfLoopLEDs;
                                            ChoosePSUCommand.CanExecute(null);
                                            ChooseLIBsCommand.CanExecute(null);
