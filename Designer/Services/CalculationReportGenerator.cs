@@ -103,73 +103,73 @@ namespace Designer.Services
 
             // Ten fixed rows by two columns: a bold label in column 1 and the value in column 2.
             // The row numbers used below are 1-based.
-            int t1 = WordInterface.AddTableWithTopHeaderRow(doc, 10, 2);
+            int tableId = WordInterface.AddTableWithTopHeaderRow(doc, 10, 2);
 
-            WordInterface.AddTableCellBold(doc, t1, 1, 1, DisplayText.SelectedPanel);
-            WordInterface.AddTableCell(doc, t1, 1, 2, _config.SelectedPanel.Model.ToString());
+            WordInterface.AddTableCellBold(doc, tableId, 1, 1, DisplayText.SelectedPanel);
+            WordInterface.AddTableCell(doc, tableId, 1, 2, _config.SelectedPanel.Model.ToString());
 
             // Add battery
-            WordInterface.AddTableCellBold(doc, t1, 2, 1, DisplayText.SelectedBattery);
+            WordInterface.AddTableCellBold(doc, tableId, 2, 1, DisplayText.SelectedBattery);
             // The "too small" case is checked first, so if both flags were set the cell would take
             // the warning colour. The same battery text is shown in every branch; only the colour
             // changes.
             if (_config.Battery.BatterySelectedTooSmall)
             {
-                WordInterface.AddTableCellColoured(doc, t1, 2, 2, WarningColour, string.Format("{0} ( {1} Ah)", _config.Battery.SelectedBattery.ItemCode, _config.Battery.SelectedBattery.SizeAH));
+                WordInterface.AddTableCellColoured(doc, tableId, 2, 2, WarningColour, string.Format("{0} ( {1} Ah)", _config.Battery.SelectedBattery.ItemCode, _config.Battery.SelectedBattery.SizeAH));
             }
             else if (_config.Battery.BatterySelectedTooLarge)
             {
-                WordInterface.AddTableCellColoured(doc, t1, 2, 2, ErrorColour, string.Format("{0} ( {1} Ah)", _config.Battery.SelectedBattery.ItemCode, _config.Battery.SelectedBattery.SizeAH));
+                WordInterface.AddTableCellColoured(doc, tableId, 2, 2, ErrorColour, string.Format("{0} ( {1} Ah)", _config.Battery.SelectedBattery.ItemCode, _config.Battery.SelectedBattery.SizeAH));
             }
             else
             {
-                WordInterface.AddTableCell(doc, t1, 2, 2, string.Format("{0} ( {1} Ah)", _config.Battery.SelectedBattery.ItemCode, _config.Battery.SelectedBattery.SizeAH));
+                WordInterface.AddTableCell(doc, tableId, 2, 2, string.Format("{0} ( {1} Ah)", _config.Battery.SelectedBattery.ItemCode, _config.Battery.SelectedBattery.SizeAH));
             }
 
-            WordInterface.AddTableCellBold(doc, t1, 3, 1, DisplayText.SelectedPSU);
-            WordInterface.AddTableCell(doc, t1, 3, 2, _config.SelectedPsu.ItemCode);
+            WordInterface.AddTableCellBold(doc, tableId, 3, 1, DisplayText.SelectedPSU);
+            WordInterface.AddTableCell(doc, tableId, 3, 2, _config.SelectedPsu.ItemCode);
 
-            WordInterface.AddTableCellBold(doc, t1, 4, 1, DisplayText.NumberOfLoops);
-            WordInterface.AddTableCell(doc, t1, 4, 2, _config.SelectedPanel.NumberOfLoops.ToString(CultureInfo.InvariantCulture));
+            WordInterface.AddTableCellBold(doc, tableId, 4, 1, DisplayText.NumberOfLoops);
+            WordInterface.AddTableCell(doc, tableId, 4, 2, _config.SelectedPanel.NumberOfLoops.ToString(CultureInfo.InvariantCulture));
 
-            WordInterface.AddTableCellBold(doc, t1, 5, 1, DisplayText.NumberOfLoopLEDs);
-            WordInterface.AddTableCell(doc, t1, 5, 2, _config.SelectedPanel.NumberOfLoopLEDs.ToString(CultureInfo.InvariantCulture));
+            WordInterface.AddTableCellBold(doc, tableId, 5, 1, DisplayText.NumberOfLoopLEDs);
+            WordInterface.AddTableCell(doc, tableId, 5, 2, _config.SelectedPanel.NumberOfLoopLEDs.ToString(CultureInfo.InvariantCulture));
 
-            WordInterface.AddTableCellBold(doc, t1, 6, 1, DisplayText.SounderTone);
-            WordInterface.AddTableCell(doc, t1, 6, 2, _config.Tone.ToString(CultureInfo.InvariantCulture));
+            WordInterface.AddTableCellBold(doc, tableId, 6, 1, DisplayText.SounderTone);
+            WordInterface.AddTableCell(doc, tableId, 6, 2, _config.Tone.ToString(CultureInfo.InvariantCulture));
 
-            WordInterface.AddTableCellBold(doc, t1, 7, 1, DisplayText.Auxiliaries);
-            WordInterface.AddTableCell(doc, t1, 7, 2, _config.SelectedPanel.Auxiliaries.Count.ToString(CultureInfo.InvariantCulture));
+            WordInterface.AddTableCellBold(doc, tableId, 7, 1, DisplayText.Auxiliaries);
+            WordInterface.AddTableCell(doc, tableId, 7, 2, _config.SelectedPanel.Auxiliaries.Count.ToString(CultureInfo.InvariantCulture));
 
-            WordInterface.AddTableCellBold(doc, t1, 8, 1, DisplayText.Peripherals);
-            WordInterface.AddTableCell(doc, t1, 8, 2, _config.SelectedPanel.Peripherals.Count.ToString(CultureInfo.InvariantCulture));
+            WordInterface.AddTableCellBold(doc, tableId, 8, 1, DisplayText.Peripherals);
+            WordInterface.AddTableCell(doc, tableId, 8, 2, _config.SelectedPanel.Peripherals.Count.ToString(CultureInfo.InvariantCulture));
 
-            WordInterface.AddTableCellBold(doc, t1, 9, 1, DisplayText.OnBoardSoundersmA);
+            WordInterface.AddTableCellBold(doc, tableId, 9, 1, DisplayText.OnBoardSoundersmA);
 
             // The on-board sounder currents are held in mA; their total in amps is shown in mA. For
             // example, 100 + 100 + 50 + 0 mA is shown as 250.
             if (_config.SelectedPanel.SounderCurrentLimitExceeded)
             {
-                WordInterface.AddTableCellColoured(doc, t1, 9, 2, ErrorColour, ToString_mA(_config.SelectedPanel.TotalSounderCurrent, 0));
+                WordInterface.AddTableCellColoured(doc, tableId, 9, 2, ErrorColour, ToString_mA(_config.SelectedPanel.TotalSounderCurrent, 0));
             }
             else
             {
-                WordInterface.AddTableCell(doc, t1, 9, 2, ToString_mA(_config.SelectedPanel.TotalSounderCurrent, 0));
+                WordInterface.AddTableCell(doc, tableId, 9, 2, ToString_mA(_config.SelectedPanel.TotalSounderCurrent, 0));
             }
 
-            WordInterface.AddTableCellBold(doc, t1, 10, 1, DisplayText.Blink);
+            WordInterface.AddTableCellBold(doc, tableId, 10, 1, DisplayText.Blink);
             // Any blink colour other than Green or Yellow is reported as Off.
             if (_config.SelectedPanel.BlinkColour == LEDBlinkColour.Green)
             {
-                WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.Green.ToString());
+                WordInterface.AddTableCell(doc, tableId, 10, 2, LEDBlinkColour.Green.ToString());
             }
             else if (_config.SelectedPanel.BlinkColour == LEDBlinkColour.Yellow)
             {
-                WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.Yellow.ToString());
+                WordInterface.AddTableCell(doc, tableId, 10, 2, LEDBlinkColour.Yellow.ToString());
             }
             else
             {
-                WordInterface.AddTableCell(doc, t1, 10, 2, LEDBlinkColour.Off.ToString());
+                WordInterface.AddTableCell(doc, tableId, 10, 2, LEDBlinkColour.Off.ToString());
             }
 
             // Opal panels get an extra column for "poll loop as CLIP", so this table has 7 columns
@@ -177,25 +177,25 @@ namespace Designer.Services
             // the row count is NumberOfLoops + 1.
             if (_config.SelectedPanel.Protocol.ToUpper() == "OPAL")
             {
-                t1 = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.NumberOfLoops + 1, 7);
-                WordInterface.AddTableCell(doc, t1, 1, 1, "");
+                tableId = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.NumberOfLoops + 1, 7);
+                WordInterface.AddTableCell(doc, tableId, 1, 1, "");
 
-                WordInterface.AddTableCellBold(doc, t1, 1, 2, DisplayText.PollLoopAsCLIP);
-                WordInterface.AddTableCellBold(doc, t1, 1, 3, DisplayText.NumberRemoteLEDs);
-                WordInterface.AddTableCellBold(doc, t1, 1, 4, DisplayText.Temperature);
-                WordInterface.AddTableCellBold(doc, t1, 1, 5, DisplayText.Cable);
-                WordInterface.AddTableCellBold(doc, t1, 1, 6, DisplayText.LoadInAlarm);
-                WordInterface.AddTableCellBold(doc, t1, 1, 7, DisplayText.LengthM);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 2, DisplayText.PollLoopAsCLIP);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 3, DisplayText.NumberRemoteLEDs);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 4, DisplayText.Temperature);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 5, DisplayText.Cable);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 6, DisplayText.LoadInAlarm);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 7, DisplayText.LengthM);
 
 
                 for (int i = 0; i < _config.SelectedPanel.NumberOfLoops; i++)
                 {
                     LoopItem loop = _config.SelectedPanel.GetLoop(i);
-                    WordInterface.AddTableCellBold(doc, t1, 2 + i, 1, loop.Name);
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 2, loop.PolledAsCLIP.ToString());
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 3, loop.NumberRemoteLEDs.ToString(CultureInfo.InvariantCulture));
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 4, loop.Temperature.ToString(CultureInfo.InvariantCulture));
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 5, ConvertCableTypeToCSA(loop.Cable.CableType));
+                    WordInterface.AddTableCellBold(doc, tableId, 2 + i, 1, loop.Name);
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 2, loop.PolledAsCLIP.ToString());
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 3, loop.NumberRemoteLEDs.ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 4, loop.Temperature.ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 5, ConvertCableTypeToCSA(loop.Cable.CableType));
 
                     // Alarm load bands: at most 83 % is plain, above 83 % up to 100 % is a
                     // warning, and above 100 % is an error. Exactly 83 % is therefore plain. The
@@ -203,19 +203,19 @@ namespace Designer.Services
                     // chosen.
                     if (loop.AlarmCurrentPercentage > 83 && loop.AlarmCurrentPercentage <= 100)
                     {
-                        WordInterface.AddTableCellColoured(doc, t1, 2 + i, 6, WarningColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
+                        WordInterface.AddTableCellColoured(doc, tableId, 2 + i, 6, WarningColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
                     }
                     else if (loop.AlarmCurrentPercentage > 100)
                     {
-                        WordInterface.AddTableCellColoured(doc, t1, 2 + i, 6, ErrorColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
+                        WordInterface.AddTableCellColoured(doc, tableId, 2 + i, 6, ErrorColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
                     }
                     else
                     {
-                        WordInterface.AddTableCell(doc, t1, 2 + i, 6, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
+                        WordInterface.AddTableCell(doc, tableId, 2 + i, 6, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
                     }
 
                     // The length shown is LengthNSFT rounded to whole metres.
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 7, Math.Round(loop.LengthNSFT, 0).ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 7, Math.Round(loop.LengthNSFT, 0).ToString(CultureInfo.InvariantCulture));
 
                 }
             }
@@ -223,41 +223,41 @@ namespace Designer.Services
             {
                 // Same layout as the Opal table without the CLIP column, so every column index
                 // here is one lower.
-                t1 = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.NumberOfLoops + 1, 6);
-                WordInterface.AddTableCellBold(doc, t1, 1, 1, "");
+                tableId = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.NumberOfLoops + 1, 6);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 1, "");
 
-                WordInterface.AddTableCellBold(doc, t1, 1, 2, DisplayText.NumberRemoteLEDs);
-                WordInterface.AddTableCellBold(doc, t1, 1, 3, DisplayText.Temperature);
-                WordInterface.AddTableCellBold(doc, t1, 1, 4, DisplayText.Cable);
-                WordInterface.AddTableCellBold(doc, t1, 1, 5, DisplayText.LoadInAlarm);
-                WordInterface.AddTableCellBold(doc, t1, 1, 6, DisplayText.LengthM);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 2, DisplayText.NumberRemoteLEDs);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 3, DisplayText.Temperature);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 4, DisplayText.Cable);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 5, DisplayText.LoadInAlarm);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 6, DisplayText.LengthM);
 
 
                 for (int i = 0; i < _config.SelectedPanel.NumberOfLoops; i++)
                 {
                     LoopItem loop = _config.SelectedPanel.GetLoop(i);
-                    WordInterface.AddTableCellBold(doc, t1, 2 + i, 1, loop.Name);
+                    WordInterface.AddTableCellBold(doc, tableId, 2 + i, 1, loop.Name);
 
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 2, loop.NumberRemoteLEDs.ToString(CultureInfo.InvariantCulture));
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 3, loop.Temperature.ToString(CultureInfo.InvariantCulture));
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 4, ConvertCableTypeToCSA(loop.Cable.CableType));
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 2, loop.NumberRemoteLEDs.ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 3, loop.Temperature.ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 4, ConvertCableTypeToCSA(loop.Cable.CableType));
 
                     // Same load bands as the Opal table: above 83 % is a warning, above 100 % is
                     // an error.
                     if (loop.AlarmCurrentPercentage > 83 && loop.AlarmCurrentPercentage <= 100)
                     {
-                        WordInterface.AddTableCellColoured(doc, t1, 2 + i, 5, WarningColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
+                        WordInterface.AddTableCellColoured(doc, tableId, 2 + i, 5, WarningColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
                     }
                     else if (loop.AlarmCurrentPercentage > 100)
                     {
-                        WordInterface.AddTableCellColoured(doc, t1, 2 + i, 5, ErrorColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
+                        WordInterface.AddTableCellColoured(doc, tableId, 2 + i, 5, ErrorColour, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
                     }
                     else
                     {
-                        WordInterface.AddTableCell(doc, t1, 2 + i, 5, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
+                        WordInterface.AddTableCell(doc, tableId, 2 + i, 5, string.Format("{0} %", Math.Round(loop.AlarmCurrentPercentage, 0)));
                     }
 
-                    WordInterface.AddTableCell(doc, t1, 2 + i, 6, Math.Round(loop.LengthNSFT, 0).ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, 2 + i, 6, Math.Round(loop.LengthNSFT, 0).ToString(CultureInfo.InvariantCulture));
 
                 }
             }
@@ -368,16 +368,16 @@ namespace Designer.Services
             }
             else
             {
-                int t = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.Peripherals.Values.Count() + 1, 3);
-                WordInterface.AddTableCellBold(doc, t, 1, 1, DisplayText.Quantity);
-                WordInterface.AddTableCellBold(doc, t, 1, 2, DisplayText.PartNumber);
-                WordInterface.AddTableCellBold(doc, t, 1, 3, DisplayText.Description);
+                int tableId = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.Peripherals.Values.Count() + 1, 3);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 1, DisplayText.Quantity);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 2, DisplayText.PartNumber);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 3, DisplayText.Description);
                 int current_row = 2;
                 foreach (PeriphUIData device in _config.SelectedPanel.Peripherals.Values)
                 {
-                    WordInterface.AddTableCell(doc, t, current_row, 1, device.Quantity.ToString(CultureInfo.InvariantCulture));
-                    WordInterface.AddTableCell(doc, t, current_row, 2, device.ItemCode);
-                    WordInterface.AddTableCell(doc, t, current_row, 3, device.Description);
+                    WordInterface.AddTableCell(doc, tableId, current_row, 1, device.Quantity.ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, current_row, 2, device.ItemCode);
+                    WordInterface.AddTableCell(doc, tableId, current_row, 3, device.Description);
 
                     current_row++;
                 }
@@ -399,16 +399,16 @@ namespace Designer.Services
             }
             else
             {
-                int t = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.Auxiliaries.Values.Count() + 1, 3);
-                WordInterface.AddTableCellBold(doc, t, 1, 1, DisplayText.Quantity);
-                WordInterface.AddTableCellBold(doc, t, 1, 2, DisplayText.PartNumber);
-                WordInterface.AddTableCellBold(doc, t, 1, 3, DisplayText.Description);
+                int tableId = WordInterface.AddTableWithTopHeaderRow(doc, _config.SelectedPanel.Auxiliaries.Values.Count() + 1, 3);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 1, DisplayText.Quantity);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 2, DisplayText.PartNumber);
+                WordInterface.AddTableCellBold(doc, tableId, 1, 3, DisplayText.Description);
                 int current_row = 2;
                 foreach (AuxUIData device in _config.SelectedPanel.Auxiliaries.Values)
                 {
-                    WordInterface.AddTableCell(doc, t, current_row, 1, device.Quantity.ToString(CultureInfo.InvariantCulture));
-                    WordInterface.AddTableCell(doc, t, current_row, 2, device.ItemCode);
-                    WordInterface.AddTableCell(doc, t, current_row, 3, device.Description);
+                    WordInterface.AddTableCell(doc, tableId, current_row, 1, device.Quantity.ToString(CultureInfo.InvariantCulture));
+                    WordInterface.AddTableCell(doc, tableId, current_row, 2, device.ItemCode);
+                    WordInterface.AddTableCell(doc, tableId, current_row, 3, device.Description);
 
                     current_row++;
                 }
@@ -451,25 +451,25 @@ namespace Designer.Services
             var devices = _config.SelectedPanel.GetLoop(loopId).Devices;
             // Seven columns, with one row per device entry plus the header row. The Quantity
             // column is written per entry, so each row can stand for several units.
-            int t = WordInterface.AddTableWithTopHeaderRow(doc, devices.Count() + 1, 7);
-            WordInterface.AddTableCellBold(doc, t, 1, 1, DisplayText.Quantity);
-            WordInterface.AddTableCellBold(doc, t, 1, 2, DisplayText.PartNumber);
-            WordInterface.AddTableCellBold(doc, t, 1, 3, DisplayText.Protocol);
-            WordInterface.AddTableCellBold(doc, t, 1, 4, DisplayText.Description);
-            WordInterface.AddTableCellBold(doc, t, 1, 5, DisplayText.Volume);
-            WordInterface.AddTableCellBold(doc, t, 1, 6, DisplayText.Isolator);
-            WordInterface.AddTableCellBold(doc, t, 1, 7, DisplayText.RemoteLEDs);
+            int tableId = WordInterface.AddTableWithTopHeaderRow(doc, devices.Count() + 1, 7);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 1, DisplayText.Quantity);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 2, DisplayText.PartNumber);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 3, DisplayText.Protocol);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 4, DisplayText.Description);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 5, DisplayText.Volume);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 6, DisplayText.Isolator);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 7, DisplayText.RemoteLEDs);
 
             int current_row = 2;
             foreach (DeviceUIData device in devices)
             {
-                WordInterface.AddTableCell(doc, t, current_row, 1, device.Quantity.ToString(CultureInfo.InvariantCulture));
-                WordInterface.AddTableCell(doc, t, current_row, 2, device.PartNumber);
-                WordInterface.AddTableCell(doc, t, current_row, 3, device.Protocol);
-                WordInterface.AddTableCell(doc, t, current_row, 4, device.Description);
-                WordInterface.AddTableCell(doc, t, current_row, 5, device.Volume.ToString());
-                WordInterface.AddTableCell(doc, t, current_row, 6, device.IsIsolated.ToString());
-                WordInterface.AddTableCell(doc, t, current_row, 7, device.IsRemoteLed.ToString());
+                WordInterface.AddTableCell(doc, tableId, current_row, 1, device.Quantity.ToString(CultureInfo.InvariantCulture));
+                WordInterface.AddTableCell(doc, tableId, current_row, 2, device.PartNumber);
+                WordInterface.AddTableCell(doc, tableId, current_row, 3, device.Protocol);
+                WordInterface.AddTableCell(doc, tableId, current_row, 4, device.Description);
+                WordInterface.AddTableCell(doc, tableId, current_row, 5, device.Volume.ToString());
+                WordInterface.AddTableCell(doc, tableId, current_row, 6, device.IsIsolated.ToString());
+                WordInterface.AddTableCell(doc, tableId, current_row, 7, device.IsRemoteLed.ToString());
                 current_row++;
             }
         }
@@ -491,28 +491,28 @@ namespace Designer.Services
             // Rows: 1 header, 2–5 the fixed sources, then one row per loop, then a total row. For
             // example, with 2 loops there are 5 + 2 + 1 = 8 rows: the loops use rows 6 and 7 and
             // the total uses row 8.
-            int t1 = WordInterface.AddTableWithTopHeaderRow(doc, 5 + _config.SelectedPanel.NumberOfLoops + 1, 3);
+            int tableId = WordInterface.AddTableWithTopHeaderRow(doc, 5 + _config.SelectedPanel.NumberOfLoops + 1, 3);
 
-            WordInterface.AddTableCellBold(doc, t1, 1, 1,  DisplayText.Item);
-            WordInterface.AddTableCellBold(doc, t1, 1, 2,  string.Format("{0} ( {1} )", DisplayText.Ia, DisplayText.mA));
-            WordInterface.AddTableCellBold(doc, t1, 1, 3,  string.Format("{0} ( {1} )", DisplayText.Iq, DisplayText.mA));
+            WordInterface.AddTableCellBold(doc, tableId, 1, 1,  DisplayText.Item);
+            WordInterface.AddTableCellBold(doc, tableId, 1, 2,  string.Format("{0} ( {1} )", DisplayText.Ia, DisplayText.mA));
+            WordInterface.AddTableCellBold(doc, tableId, 1, 3,  string.Format("{0} ( {1} )", DisplayText.Iq, DisplayText.mA));
 
-            WordInterface.AddTableCell(doc, t1, 2, 1, DisplayText.Panel);
-            WordInterface.AddTableCell(doc, t1, 2, 2, ToString_mA(panel.AlarmPanelCurrent ,0));
-            WordInterface.AddTableCell(doc, t1, 2, 3, ToString_mA(panel.QuiesPanelCurrent ,0));
+            WordInterface.AddTableCell(doc, tableId, 2, 1, DisplayText.Panel);
+            WordInterface.AddTableCell(doc, tableId, 2, 2, ToString_mA(panel.AlarmPanelCurrent ,0));
+            WordInterface.AddTableCell(doc, tableId, 2, 3, ToString_mA(panel.QuiesPanelCurrent ,0));
 
-            WordInterface.AddTableCell(doc, t1, 3, 1, DisplayText.Peripherals);
-            WordInterface.AddTableCell(doc, t1, 3, 2, ToString_mA(panel.AlarmPeripheralCurrent ,0));
-            WordInterface.AddTableCell(doc, t1, 3, 3, ToString_mA(panel.QuiesPeripheralCurrent ,0));
+            WordInterface.AddTableCell(doc, tableId, 3, 1, DisplayText.Peripherals);
+            WordInterface.AddTableCell(doc, tableId, 3, 2, ToString_mA(panel.AlarmPeripheralCurrent ,0));
+            WordInterface.AddTableCell(doc, tableId, 3, 3, ToString_mA(panel.QuiesPeripheralCurrent ,0));
 
-            WordInterface.AddTableCell(doc, t1, 4, 1, DisplayText.Auxiliaries);
-            WordInterface.AddTableCell(doc, t1, 4, 2, ToString_mA(panel.AlarmAuxiliaryCurrent ,0));
-            WordInterface.AddTableCell(doc, t1, 4, 3, ToString_mA(panel.QuiesAuxiliaryCurrent ,0));
+            WordInterface.AddTableCell(doc, tableId, 4, 1, DisplayText.Auxiliaries);
+            WordInterface.AddTableCell(doc, tableId, 4, 2, ToString_mA(panel.AlarmAuxiliaryCurrent ,0));
+            WordInterface.AddTableCell(doc, tableId, 4, 3, ToString_mA(panel.QuiesAuxiliaryCurrent ,0));
 
-            WordInterface.AddTableCell(doc, t1, 5, 1, DisplayText.OnBoardSounders);
-            WordInterface.AddTableCell(doc, t1, 5, 2, ToString_mA(panel.TotalSounderCurrent, 0));
+            WordInterface.AddTableCell(doc, tableId, 5, 1, DisplayText.OnBoardSounders);
+            WordInterface.AddTableCell(doc, tableId, 5, 2, ToString_mA(panel.TotalSounderCurrent, 0));
             // On-board sounders draw no quiescent current here, so the Iq column is a fixed 0.
-            WordInterface.AddTableCell(doc, t1, 5, 3, ToString_mA(0.0, 0));
+            WordInterface.AddTableCell(doc, tableId, 5, 3, ToString_mA(0.0, 0));
 
             int current_row = 0;
             for (int i = 0; i < _config.SelectedPanel.NumberOfLoops; i++)
@@ -520,37 +520,37 @@ namespace Designer.Services
                 LoopItem loop = _config.SelectedPanel.GetLoop(i);
                 // Loops are labelled by their 1-based position here, not by loop.Name as in the
                 // other tables.
-                WordInterface.AddTableCell(doc, t1, 6+ i, 1, string.Format("{0} {1}", DisplayText.Loop, (i + 1)));
-                WordInterface.AddTableCell(doc, t1, 6+ i, 2, ToString_mA(loop.AlarmTotalAverageLoopCurrent, 0));
-                WordInterface.AddTableCell(doc, t1, 6 + i, 3, ToString_mA(loop.QuiesTotalAverageLoopCurrent, 0));
+                WordInterface.AddTableCell(doc, tableId, 6+ i, 1, string.Format("{0} {1}", DisplayText.Loop, (i + 1)));
+                WordInterface.AddTableCell(doc, tableId, 6+ i, 2, ToString_mA(loop.AlarmTotalAverageLoopCurrent, 0));
+                WordInterface.AddTableCell(doc, tableId, 6 + i, 3, ToString_mA(loop.QuiesTotalAverageLoopCurrent, 0));
                 // After the last loop (i = NumberOfLoops - 1) this is NumberOfLoops + 6, which is
                 // the final row of the table.
                 current_row = 5 + i + 2;
             }
 
-            WordInterface.AddTableCellBold(doc, t1, current_row, 1, DisplayText.Total);
-            WordInterface.AddTableCellBold(doc, t1, current_row, 2, ToString_mA(_config.SelectedPanel.AlarmTotalAverageCurrent, 0));
-            WordInterface.AddTableCellBold(doc, t1, current_row, 3, ToString_mA(_config.SelectedPanel.QuiesTotalAverageCurrent, 0));
+            WordInterface.AddTableCellBold(doc, tableId, current_row, 1, DisplayText.Total);
+            WordInterface.AddTableCellBold(doc, tableId, current_row, 2, ToString_mA(_config.SelectedPanel.AlarmTotalAverageCurrent, 0));
+            WordInterface.AddTableCellBold(doc, tableId, current_row, 3, ToString_mA(_config.SelectedPanel.QuiesTotalAverageCurrent, 0));
 
             WordInterface.AddParagraph(doc, DisplayText.PowerSuppyMessage);
 
-            t1 = WordInterface.AddTableWithTopHeaderRow(doc, 2, 2);
+            tableId = WordInterface.AddTableWithTopHeaderRow(doc, 2, 2);
 
-            WordInterface.AddTableCellBold(doc, t1, 1, 1, string.Format("{0} ( {1} )", DisplayText.Ia, DisplayText.mA));
-            WordInterface.AddTableCellBold(doc, t1, 1, 2, string.Format("{0} ( {1} )", DisplayText.Iq, DisplayText.mA));
+            WordInterface.AddTableCellBold(doc, tableId, 1, 1, string.Format("{0} ( {1} )", DisplayText.Ia, DisplayText.mA));
+            WordInterface.AddTableCellBold(doc, tableId, 1, 2, string.Format("{0} ( {1} )", DisplayText.Iq, DisplayText.mA));
 
-            WordInterface.AddTableCell(doc, t1, 2, 1, ToString_mA(_config.Battery.TotalAlarmCurrentBatteryDraw ,0));
-            WordInterface.AddTableCell(doc, t1, 2, 2, ToString_mA(_config.Battery.TotalQuiescentCurrentBatteryDraw, 0));
+            WordInterface.AddTableCell(doc, tableId, 2, 1, ToString_mA(_config.Battery.TotalAlarmCurrentBatteryDraw ,0));
+            WordInterface.AddTableCell(doc, tableId, 2, 2, ToString_mA(_config.Battery.TotalQuiescentCurrentBatteryDraw, 0));
 
             WordInterface.AddParagraph(doc, DisplayText.BackUpTimrsRequiredAre);
 
-            t1 = WordInterface.AddTableWithTopHeaderRow(doc, 2, 2);
+            tableId = WordInterface.AddTableWithTopHeaderRow(doc, 2, 2);
 
-            WordInterface.AddTableCellBold(doc, t1, 1, 1, string.Format("{0} {1}", DisplayText.Quiescent, DisplayText.BackUpHours));
-            WordInterface.AddTableCellBold(doc, t1, 1, 2, string.Format("{0} {1}", DisplayText.Alarm, DisplayText.BackUpHours));
+            WordInterface.AddTableCellBold(doc, tableId, 1, 1, string.Format("{0} {1}", DisplayText.Quiescent, DisplayText.BackUpHours));
+            WordInterface.AddTableCellBold(doc, tableId, 1, 2, string.Format("{0} {1}", DisplayText.Alarm, DisplayText.BackUpHours));
 
-            WordInterface.AddTableCell(doc, t1, 2, 1, _config.Battery.BatteryBackUpQuies.ToString(CultureInfo.InvariantCulture));
-            WordInterface.AddTableCell(doc, t1, 2, 2, _config.Battery.BatteryBackUpAlarm.ToString(CultureInfo.InvariantCulture));
+            WordInterface.AddTableCell(doc, tableId, 2, 1, _config.Battery.BatteryBackUpQuies.ToString(CultureInfo.InvariantCulture));
+            WordInterface.AddTableCell(doc, tableId, 2, 2, _config.Battery.BatteryBackUpAlarm.ToString(CultureInfo.InvariantCulture));
 
             WordInterface.AddParagraph(doc, string.Format("{0} = {1} *\n({2} {3} * {4} {5}  + (2 * {6} {7} * {8} {9})", DisplayText.MinimumRequiredBatterySize, DisplayText.DeRatingCoefficient, DisplayText.Total, DisplayText.QuiescentCurrent, DisplayText.Quiescent, DisplayText.BackUpHours, DisplayText.Total, DisplayText.AlarmCurrent, DisplayText.Alarm, DisplayText.BackUpHours));
             // Currents are shown rounded to 3 decimals in amps. The result line below is computed
