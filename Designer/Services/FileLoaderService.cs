@@ -571,21 +571,21 @@ namespace Designer.Services
         /// and volume. When there is at least one, it appends a single clone to the first list with
         /// Quantity set to that count.
         /// </summary>
-        private void AddMatchingVariants(List<DeviceUIData> loadedDevices, List<DeviceUIData> data, string itemCode,
+        private void AddMatchingVariants(List<DeviceUIData> data, List<DeviceUIData> loadedDevices, string itemCode,
             bool isolated, bool remoteLed, Volume volume)
         {
-            int quantity = data.Count(n => 
+            int quantity = loadedDevices.Count(n => 
                 n.ItemCode == itemCode &&
                 n.IsIsolated == isolated && n.IsRemoteLed == remoteLed && n.Volume == volume);
             if (quantity == 0) { return; }
             // Clones the first device with this item code and then overwrites the grouped
             // attributes, so its other fields come from that first device.
-            DeviceUIData b = data.Find(bk => bk.ItemCode == itemCode).Clone();
-            b.IsRemoteLed = remoteLed;
-            b.IsIsolated = isolated;
-            b.Volume = volume;
-            b.Quantity = (uint)quantity;
-            loadedDevices.Add(b);
+            DeviceUIData variant = loadedDevices.Find(d => d.ItemCode == itemCode).Clone();
+            variant.IsRemoteLed = remoteLed;
+            variant.IsIsolated = isolated;
+            variant.Volume = volume;
+            variant.Quantity = (uint)quantity;
+            data.Add(variant);
         }
 
         /// <summary>
