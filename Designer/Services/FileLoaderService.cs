@@ -206,11 +206,11 @@ namespace Designer.Services
                 var p = _equipmentMapper.GetEquipmentBasic(itemCode, _settingsReader.Market, _settingsReader.Language,
                        PanelModel.All,
                        _settingsReader.Risk);
-                var loadedLib = new EquipmentUIData(p.ItemCode, p.PartNumber, p.Description, p.Details,
+                var loadedEquipment = new EquipmentUIData(p.ItemCode, p.PartNumber, p.Description, p.Details,
                     p.Image, p.AlarmCurrent * 1000d, p.QuiescentCurrent * 1000d, p.ValidQuantity,
                     (uint)(int)row["Quantity"]);
 
-                _config.SelectedPanel.AddEquipment(loadedLib);
+                _config.SelectedPanel.AddEquipment(loadedEquipment);
             }
         }
 
