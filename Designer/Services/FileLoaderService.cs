@@ -344,9 +344,9 @@ namespace Designer.Services
         /// </summary>
         private BatteryItem LoadAdditionalPanelSettings_Battery(string itemCode)
         {
-            BatteryItem batterytem = _factoryService.CreateBatteryItem(_config.SelectedPanel);
-            batterytem.SelectedBattery = _batteryMapper.GetBattery(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.All) ?? batterytem.RecommendedBattery;
-            return batterytem;
+            BatteryItem batteryItem = _factoryService.CreateBatteryItem(_config.SelectedPanel);
+            batteryItem.SelectedBattery = _batteryMapper.GetBattery(itemCode, _settingsReader.Market, _settingsReader.Language, PanelModel.All) ?? batteryItem.RecommendedBattery;
+            return batteryItem;
         }
 
         /// <summary>
