@@ -823,11 +823,11 @@ namespace Designer.Services
         private void InitializeLoadedDevices(List<DeviceUIData> loadedDevices, LoopID loopId)
         {
             var uniqueDevice = new List<string>();
-            foreach (DeviceUIData t in loadedDevices)
+            foreach (DeviceUIData device in loadedDevices)
             {
-                if (!uniqueDevice.Contains(t.ItemCode) && t.ItemCode != BoosterItemCode)
+                if (!uniqueDevice.Contains(device.ItemCode) && device.ItemCode != BoosterItemCode)
                 {
-                    uniqueDevice.Add(t.ItemCode);
+                    uniqueDevice.Add(device.ItemCode);
                 }
             }
             _config.SelectedPanel.GetLoop(loopId).Clone();
