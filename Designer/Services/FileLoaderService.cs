@@ -99,8 +99,7 @@ namespace Designer.Services
             {
                 // Brings the installed database up to the current layout before the tables below
                 // are queried.
-                var m = new DatabaseUpgradeModel();
-                m.CheckInstalledDatabaseForUpgrade(_dao);
+                new DatabaseUpgradeModel().CheckInstalledDatabaseForUpgrade(_dao);
 
                 // Quotes in the name are doubled so it stays a single SQL string literal.
                 var command = _dao.GetDbCommand(string.Format("SELECT PanelID FROM tblPanels WHERE PanelName='{0}'", EscapeSqlLiteral(name)));

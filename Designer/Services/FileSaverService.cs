@@ -34,8 +34,7 @@ namespace Designer.Services
         public void Save(IFileRemoveService removeService, string name, IConfiguration config)
         {
             // The tblLBC_ tables are brought up to the current layout first, as the loader does.
-            var m = new DatabaseUpgradeModel();
-            m.CheckInstalledDatabaseForUpgrade(_dao);
+            new DatabaseUpgradeModel().CheckInstalledDatabaseForUpgrade(_dao);
 
             var command = _dao.GetDbCommand("SELECT PanelID FROM tblPanels WHERE PanelName = @PanelName");
             AddParameter(command, "@PanelName", name);
