@@ -78,34 +78,34 @@ namespace Designer.Services
         {
             // panelId is a byte, so the formatted text is always a number from 0 to 255.
             var cmd = _dao.GetDbCommand(string.Format("DELETE FROM tblLBC_Peripherals WHERE PanelID ={0}", panelId));
-            var dataSet = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
         }
 
         private void RemoveAuxiliaries(byte panelId)
         {
             var cmd = _dao.GetDbCommand(string.Format("DELETE FROM tblLBC_Auxiliaries WHERE PanelID ={0}", panelId));
-            var dataSet = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
         }
 
         private void RemoveLoopSettings(byte panelId)
         {
             var cmd = _dao.GetDbCommand(string.Format("DELETE FROM tblLBC_LoopConfig WHERE PanelID ={0}", panelId));
-            var dataSet = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
         }
 
         private void RemovePanelSettings(byte panelId)
         {
             var cmd = _dao.GetDbCommand(string.Format("DELETE FROM tblPanels WHERE PanelID ={0}", panelId));
-            var dataSet = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
 
             cmd = _dao.GetDbCommand(string.Format("DELETE FROM tblLBC_PanelConfig WHERE PanelID ={0}", panelId));
-            dataSet = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
         }
 
         private void RemoveConfigInfo(byte panelId)
         {
             var cmd = _dao.GetDbCommand(string.Format("DELETE FROM tblPanels WHERE PanelID ={0}", panelId));
-            var dataSet = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
         }
 
         private bool RemoveOldFormatConfiguration()
@@ -116,7 +116,7 @@ namespace Designer.Services
         private void RemoveExternalEquipments(byte panelId)
         {
             var cmd = _dao.GetDbCommand(string.Format("DELETE FROM tblLBC_Equipments WHERE PanelID ={0}", panelId));
-            var dataSet = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
         }
 
         #endregion Methods
