@@ -121,9 +121,9 @@ namespace Designer.Services
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
             bool limForComms;
-            bool a, b;
+            bool dfLimited, ddLimited;
             // The last two flags are not used for the quiescent result.
-            var len = _calcService.CalculateMaxLoopLength(args, out limForComms, out a, out b);
+            var len = _calcService.CalculateMaxLoopLength(args, out limForComms, out dfLimited, out ddLimited);
             return new LoopLengths {Length_NSFT = len, LimitedForComms = limForComms};
         }
         private LoopLengths CalculateAlarmLoopLengths(LoopItem loopSettings)
