@@ -161,7 +161,7 @@ namespace Designer.Services
         /// </summary>
         private LoopLengthEstimationArgs CreateNsftArgs(LoopItem loopSettings, List<DutyFactor> dutyFactors, LibBasic lib)
         {
-            var args = new LoopLengthEstimationArgs(dutyFactors,
+            return new LoopLengthEstimationArgs(dutyFactors,
                                                     loopSettings.NumberCLIPAddresses, loopSettings.Temperature,
                                                     Cable.ConvertToCSA(loopSettings.Cable.CableType),
                                                     _config.SelectedPanel.SupplyVoltage_Volts,
@@ -186,11 +186,10 @@ namespace Designer.Services
                                                     MaxComunicationDistanceClip, lib.Veol_volts, false, false,
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
-            return args;
         }
         private LoopLengthEstimationArgs CreateSftArgs(LoopItem loopSettings, List<DutyFactor> dutyFactors, LibBasic lib)
         {
-            var args = new LoopLengthEstimationArgs(dutyFactors,
+            return new LoopLengthEstimationArgs(dutyFactors,
                                                     loopSettings.NumberCLIPAddresses, loopSettings.Temperature,
                                                     Cable.ConvertToCSA(loopSettings.Cable.CableType),
                                                     _config.SelectedPanel.SupplyVoltage_Volts,
@@ -215,11 +214,10 @@ namespace Designer.Services
                                                     MaxComunicationDistanceClip, lib.Veol_volts, false, true,
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
-            return args;
         }
         private LoopLengthEstimationArgs CreateDdArgs(LoopItem loopSettings, List<DutyFactor> dutyFactors, LibBasic lib)
         {
-            var args = new LoopLengthEstimationArgs(dutyFactors,
+            return new LoopLengthEstimationArgs(dutyFactors,
                                                     loopSettings.NumberCLIPAddresses, loopSettings.Temperature,
                                                     Cable.ConvertToCSA(loopSettings.Cable.CableType),
                                                     _config.SelectedPanel.SupplyVoltage_Volts,
@@ -244,7 +242,6 @@ namespace Designer.Services
                                                     MaxComunicationDistanceClip, lib.Veol_volts, true, false,
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
-            return args;
         }
         private int CalculateNsftLength(LoopLengthEstimationArgs args, out bool lengthLimited)
         {
