@@ -247,22 +247,18 @@ namespace Designer.Services
         {
             bool temp;
             // The same variable takes both unused outputs.
-            var len = _calcService.CalculateMaxLoopLength(args, out lengthLimited, out temp, out temp);
-
-            return len;
+            return _calcService.CalculateMaxLoopLength(args, out lengthLimited, out temp, out temp);
         }
         private int CalculateSftLength(LoopLengthEstimationArgs args, out bool lengthLimited)
         {
             bool temp;
-            var len = _calcService.CalculateMaxLoopLength(args, out lengthLimited, out temp, out temp);
-            return len;
+            return _calcService.CalculateMaxLoopLength(args, out lengthLimited, out temp, out temp);
         }
         private int CalculateDdLength(LoopLengthEstimationArgs args, out bool resistanceLimitedForDd)
         {
             bool temp;
             // For DD only the third output, the resistance limit, is kept.
-            var len = _calcService.CalculateMaxLoopLength(args, out temp, out temp, out resistanceLimitedForDd);
-            return len;
+            return _calcService.CalculateMaxLoopLength(args, out temp, out temp, out resistanceLimitedForDd);
         }
 
     }
