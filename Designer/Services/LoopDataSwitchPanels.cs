@@ -459,26 +459,26 @@ namespace Designer.Services
       // before any item is moved.
       _panelDescription = String.Format("{0} ({1})", GetPanelNameLocalised(chosenPanel.Model), chosenPanel.ItemCode);
 
-      var sbPanel = _container.ItemSettingsReader;
+      var settings = _container.ItemSettingsReader;
       _compatibleItemCodes = new List<string>();
       // Lists are looked up for the new panel's model, combined with the market, language and risk
       // currently held by the settings reader.
       _compatibleDevices = _container.ItemDeviceMapper.GetNewDevices(
-        sbPanel.Market, chosenPanel.Model, sbPanel.Language, sbPanel.Risk, sbPanel.DefaultTone);
+        settings.Market, chosenPanel.Model, settings.Language, settings.Risk, settings.DefaultTone);
       // One list of codes from all four categories; a code compatible in one category is accepted
       // in any, and duplicates are harmless since only Contains is used.
       _compatibleItemCodes.AddRange(
         _compatibleDevices.Select(x => x.ItemCode).ToList());
       _compatiblePeripheralDevices = _container.ItemPeriphMapper
-        .GetPeriph(sbPanel.Market, sbPanel.Language, chosenPanel.Model, sbPanel.Risk, true);
+        .GetPeriph(settings.Market, settings.Language, chosenPanel.Model, settings.Risk, true);
       _compatibleItemCodes.AddRange(
         _compatiblePeripheralDevices.Select(x => x.ItemCode).ToList());
       _compatibleAuxilaryDevices = _container.ItemAuxMapper
-        .GetAux(sbPanel.Market, sbPanel.Language, chosenPanel.Model, sbPanel.Risk, true);
+        .GetAux(settings.Market, settings.Language, chosenPanel.Model, settings.Risk, true);
       _compatibleItemCodes.AddRange(
         _compatibleAuxilaryDevices.Select(x => x.ItemCode).ToList());
       _compatibleExternalEquipment = _container.ItemEquipmentMapper
-        .GetEquipment(sbPanel.Market, sbPanel.Language, chosenPanel.Model, sbPanel.Risk, true);
+        .GetEquipment(settings.Market, settings.Language, chosenPanel.Model, settings.Risk, true);
       _compatibleItemCodes.AddRange(
         _compatibleExternalEquipment.Select(x => x.ItemCode).ToList());
     }
