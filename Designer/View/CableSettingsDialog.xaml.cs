@@ -45,11 +45,11 @@ namespace Designer.View
             this.Width += increment;
         }
 
-        private void TextBox_TextChanged(object sender, TextChangedEventArgs formulaTextBox_TextChanged)
+        private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (Validation.GetHasError(((TextBox)sender)))
             {
-                formulaTextBox_TextChanged.Handled = true;
+                e.Handled = true;
                 // OK stays disabled while the box that raised the event has a validation error.
                 ok_button.IsEnabled = false;
                 
