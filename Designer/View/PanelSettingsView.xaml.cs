@@ -57,12 +57,12 @@ namespace Designer.View
             pnlToolTIp.ToolTip = DisplayText.ChoosePanelToolTip;
             // A direct cast, so a DataContext of another type throws here rather than skipping the
             // update.
-            var viewMdel = ((PanelSettingsViewModel)this.DataContext);
-            viewMdel.BlinkToolTip = DisplayText.LoopLEDsBlinkOff;
-            if (viewMdel.Configuration.SelectedPanel != null)
+            var viewModel = ((PanelSettingsViewModel)this.DataContext);
+            viewModel.BlinkToolTip = DisplayText.LoopLEDsBlinkOff;
+            if (viewModel.Configuration.SelectedPanel != null)
             {
                 // Skipped when no panel is selected yet.
-                viewMdel.Configuration.SelectedPanel.HandleCultureChangeEvent();
+                viewModel.Configuration.SelectedPanel.HandleCultureChangeEvent();
             }
         }
 
