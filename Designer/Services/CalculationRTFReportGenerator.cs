@@ -284,7 +284,7 @@ namespace Designer.Services
         
         /// <summary>
         /// Device lists are written for at most eight loops, one for each LoopID value. Loop count
-        /// 1 always gets the First list, and any count above eight still stops at Eighth.
+        /// 1 always gets the LoopOne list, and any count above eight still stops at LoopEight.
         /// </summary>
         private void InsertListAllLoopDevices()
         {
