@@ -362,12 +362,12 @@ namespace Designer.Services
             WriteText(string.Format("{0}\t\t Ia: {1}\t\t Iq: {2}", Properties.DisplayText.Auxiliaries, ToString_mA(_panel.AlarmAuxiliaryCurrent, 0), ToString_mA(_panel.QuiesAuxiliaryCurrent, 0)));
             WriteText(string.Format("{0}\t\t Ia: {1}\t\t Iq: 0", Properties.DisplayText.OnBoardSounders, ToString_mA(_panel.TotalSounderCurrent, 0)));
             // The loop number shown here is one-based, while GetLoop is indexed from zero.
-            for (int l = 0; l < _config.SelectedPanel.NumberOfLoops; l++)
+            for (int loopIndex = 0; loopIndex < _config.SelectedPanel.NumberOfLoops; loopIndex++)
             {
-                Model.LoopItem loop = _config.SelectedPanel.GetLoop(l);
+                Model.LoopItem loop = _config.SelectedPanel.GetLoop(loopIndex);
 
                 WriteText(string.Format("{0} {1}\t\t\t Ia: {2}\t\t\t Iq: {3}", Properties.DisplayText.Loop,
-                                                                             l + 1,
+                                                                             loopIndex + 1,
                                                                              ToString_mA(loop.AlarmTotalAverageLoopCurrent, 0),
                                                                              ToString_mA(loop.QuiesTotalAverageLoopCurrent, 0)));
             }
