@@ -34,8 +34,8 @@ namespace Designer.Services
             // "poll as CLIP" column.
             List<List<TableCell>> panelProtocolTable = _configuration.SelectedPanel.Protocol.ToUpper() == "OPAL" ? BuildPanelProtocolTable_OPAL() : BuildPanelProtocolTable_CLIP();
 
-            string warningMessageTable = BuildWarningMessagesList();
-            string errorMessageTable = BuildErrorsList();
+            string warningMessages = BuildWarningMessagesList();
+            string errorMessages = BuildErrorsList();
 
             List<List<TableCell>> auxilaryTable = BuildAuxilaryTable();
             List<List<TableCell>> peripheralTable = BuildPeripheralTable();
@@ -80,16 +80,16 @@ namespace Designer.Services
 
                 // The notes and errors headings appear only when their lists have text. Every
                 // entry ends with "\n", so a non-empty list always ends with a trailing newline.
-                if (warningMessageTable.Length > 0)
+                if (warningMessages.Length > 0)
                 {
                     doc.AddParagraph(DisplayText.Notes, TextStyles.ItalicBold, TextColor.BlueHighLight);
-                    doc.AddParagraph(warningMessageTable, TextStyles.Italic, TextColor.BlueHighLight);
+                    doc.AddParagraph(warningMessages, TextStyles.Italic, TextColor.BlueHighLight);
                 }
 
-                if (errorMessageTable.Length > 0)
+                if (errorMessages.Length > 0)
                 {
                     doc.AddParagraph(DisplayText.Errors, TextStyles.ItalicBold, TextColor.RedHighLight);
-                    doc.AddParagraph(errorMessageTable, TextStyles.Italic, TextColor.RedHighLight);
+                    doc.AddParagraph(errorMessages, TextStyles.Italic, TextColor.RedHighLight);
                 }
 
                 doc.AddParagraph(DisplayText.Peripherals, TextStyles.ItalicBold);
@@ -271,23 +271,23 @@ namespace Designer.Services
         /// </summary>
         private string BuildErrorsList()
         {
-            var table = new StringBuilder();
+            var errors = new StringBuilder();
 
             // Both the too-small and the too-large message are added if both flags are set; the
             // flags are not treated as exclusive here.
             if (_configuration.Battery.BatterySelectedTooSmall)
-                table.AppendFormat("{0} ({1}) {2}\n", DisplayText.SelectedBatteryTooSmall, _configuration.Battery.SelectedBattery.ItemCode,
+                errors.AppendFormat("{0} ({1}) {2}\n", DisplayText.SelectedBatteryTooSmall, _configuration.Battery.SelectedBattery.ItemCode,
                                             _configuration.Battery.ReccomendedBatteryText);
             
             if (_configuration.Battery.BatterySelectedTooLarge)
-                table.AppendFormat("{0} ({1}) {2}\n", DisplayText.SelectedBatteryTooLarge, _configuration.Battery.SelectedBattery.ItemCode,
+                errors.AppendFormat("{0} ({1}) {2}\n", DisplayText.SelectedBatteryTooLarge, _configuration.Battery.SelectedBattery.ItemCode,
                                             _configuration.Battery.ReccomendedBatteryText);
 
             if (_configuration.SelectedPsu.CurrentExceedsPSULimit)
-                table.AppendFormat("{0}\n", DisplayText.CurrentExceedsPSULimit);
+                errors.AppendFormat("{0}\n", DisplayText.CurrentExceedsPSULimit);
 
             if (_configuration.SelectedPanel.SounderCurrentLimitExceeded)
-                table.AppendFormat("{0}\n", DisplayText.SounderCurrentExceedsLimit);
+                errors.AppendFormat("{0}\n", DisplayText.SounderCurrentExceedsLimit);
 
             for (int loop = 0; loop < _configuration.SelectedPanel.NumberOfLoops; loop++)
             {
@@ -295,26 +295,26 @@ namespace Designer.Services
 
                 if (currentLoop.NotEnoughIsolators)
                 {
-                    table.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.NotEnoughIsolators);
+                    errors.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.NotEnoughIsolators);
                 }
                 // Only one of the two alarm-current messages is written for a loop. With exactly
                 // two boosters the loop gets the "too high for a single loop" text; any other
                 // booster count gets the "requires a booster" text.
                 if (currentLoop.LoopCurrentTooHigh && currentLoop.Boosters.Count == 2)
                 {
-                    table.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.AlarmCurrentTooHighForSingleLoop);
+                    errors.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.AlarmCurrentTooHighForSingleLoop);
                 }
                 else if (currentLoop.LoopCurrentTooHigh)
                 {
-                    table.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.AlarmCurrentRequiresABooster);
+                    errors.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.AlarmCurrentRequiresABooster);
                 }
                 if (currentLoop.TooManyClipDevices)
                 {
-                    table.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.TooManyClipDevices);
+                    errors.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.TooManyClipDevices);
                 }
             }
             
-            return table.ToString();
+            return errors.ToString();
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ namespace Designer.Services
         /// </summary>
         private string BuildWarningMessagesList()
         {
-            var table = new StringBuilder();
+            var warnings = new StringBuilder();
 
             for (int loop = 0; loop < _configuration.SelectedPanel.NumberOfLoops; loop++)
             {
@@ -331,16 +331,16 @@ namespace Designer.Services
 
                 if (currentLoop.BackWardsCompatibleMode)
                 {
-                    table.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.BackwardCompatibleModeDeliversLessPowerToLoop);
+                    warnings.AppendFormat("{0}: {1}\n", currentLoop.Name, DisplayText.BackwardCompatibleModeDeliversLessPowerToLoop);
                 }
 
                 if (currentLoop.ExceedsSFTLimit)
                 {
-                    table.AppendFormat("{0}: {1} {2} {3}\n", currentLoop.Name, DisplayText.OneOrMoreSoundsMayNotFunctionLoopBreak, DisplayText.CalculationReportGenerator_WarningMessageLength,currentLoop.LengthSFT);
+                    warnings.AppendFormat("{0}: {1} {2} {3}\n", currentLoop.Name, DisplayText.OneOrMoreSoundsMayNotFunctionLoopBreak, DisplayText.CalculationReportGenerator_WarningMessageLength,currentLoop.LengthSFT);
                 }
             }
 
-            return table.ToString();
+            return warnings.ToString();
         }
         
         private List<List<TableCell>> BuildReportSummary()
