@@ -369,7 +369,7 @@ namespace Designer.Services
             else if (_configuration.SelectedPanel.BlinkColour == LEDBlinkColour.Green)
                 blinkColour = LEDBlinkColour.Green.ToString();
 
-            List<List<TableCell>> summary = new List<List<TableCell>>()
+            return new List<List<TableCell>>()
             {
                 new List<TableCell>{new TableCell(DisplayText.SelectedPanel, true), new TableCell(_configuration.SelectedPanel.Model.ToString())},
                 new List<TableCell>{new TableCell(DisplayText.SelectedBattery, true), new TableCell(string.Format("{0} ( {1} Ah)", _configuration.Battery.SelectedBattery.ItemCode, 
@@ -383,8 +383,6 @@ namespace Designer.Services
                 new List<TableCell> {new TableCell(DisplayText.OnBoardSoundersmA, true), new TableCell(sounderCurrent, false, sounderCurrentTextColour)},
                 new List<TableCell>{new TableCell(DisplayText.Blink, true), new TableCell(blinkColour)},
             };
-            
-            return summary;
         }
 
         private List<List<TableCell>> BuildPanelProtocolTable_OPAL()
@@ -614,24 +612,20 @@ namespace Designer.Services
         {
             // These figures are the battery-draw currents used in the sizing formula, shown in
             // milliamps, while the formula line itself shows them in amps.
-            List<List<TableCell>> contents = new List<List<TableCell>>()
+            return new List<List<TableCell>>()
             {
                 new List<TableCell>() { new TableCell(String.Format("{0} ( {1} )", DisplayText.Ia, DisplayText.mA), true), new TableCell(ToString_mA(_configuration.Battery.TotalAlarmCurrentBatteryDraw, 0))},
                 new List<TableCell>() { new TableCell(String.Format("{0} ( {1} )", DisplayText.Iq, DisplayText.mA), true), new TableCell(ToString_mA(_configuration.Battery.TotalQuiescentCurrentBatteryDraw,0))}
             };
-
-            return contents;
         }
 
         private List<List<TableCell>> BuildBackuptimesTable()
         {
-            List<List<TableCell>> contents = new List<List<TableCell>>()
+            return new List<List<TableCell>>()
             {
                 new List<TableCell>() { new TableCell(string.Format("{0} {1}", DisplayText.Quiescent, DisplayText.BackUpHours), true), new TableCell(_configuration.Battery.BatteryBackUpQuies.ToString(CultureInfo.InvariantCulture))},
                 new List<TableCell>() { new TableCell(string.Format("{0} {1}", DisplayText.Alarm, DisplayText.BackUpHours), true), new TableCell(_configuration.Battery.BatteryBackUpAlarm.ToString(CultureInfo.InvariantCulture))}
             };
-
-            return contents;
         }
 
         private string ToString_mA(double value, int precision)

@@ -258,8 +258,7 @@ namespace Designer.Services
             {
                 configuration.SelectedPanel.NumberOfLoops++;
             }
-            configuration = LoadAdditionalPanelSettings(panelId, configuration);
-            return configuration;
+            return LoadAdditionalPanelSettings(panelId, configuration);
         }
 
         /// <summary>
@@ -895,7 +894,7 @@ namespace Designer.Services
             bool priorityScan = (bool) row["PriorityScan"];
             var description2 = row["Description2"] == null ? "dummy" : row["Description2"].ToString();
             var description = row["Description"] == null ? string.Empty : row["Description"].ToString();
-            var device = new DeviceUIData((byte)(short)row["DeviceID"], p.ItemCode, p.PartNumber, description,
+            return new DeviceUIData((byte)(short)row["DeviceID"], p.ItemCode, p.PartNumber, description,
                 p.Details,
                 p.Protocol, p.Image, p.Ia_mA, p.Iq_mA, p.Ri_Ohms, p.RLed_mA, p.GLed_mA, p.YLed_mA, 
                 Legacy_ConvertConsumptionToVolume((short)row["ConsumptionLevel"]), p.Category, 
@@ -903,7 +902,6 @@ namespace Designer.Services
                 p.NumberAddressesMOD, 0, maxStartAddresses, zoneValue, networkType, physicalDevType, 
                 priorityScan, internalZoneNum, parameterIndex, networkZoneNum, cellNumber, 
                 deviceHandle, description2, ledOperation, autoconfig, channel, remoteOpMode);
-            return device;
         }
 
         /// <summary>

@@ -140,8 +140,7 @@ namespace Designer.Services
                 projectsList.Add(item);
             } 
             _lastUsedProjects = projectsList;
-            var projects = JsonSerializer.SerializeToString(LastUsedProjects);
-            Settings.Default.LastOpenedProjects = projects;
+            Settings.Default.LastOpenedProjects = JsonSerializer.SerializeToString(LastUsedProjects);
             Settings.Default.Save();
         }
         public void RemoveProjectFromListOfProjects(string projectName, string databaseLocation)
@@ -165,8 +164,7 @@ namespace Designer.Services
                 projectsList.Add(item);
             }
             _lastUsedProjects = projectsList;
-            var projects = JsonSerializer.SerializeToString(LastUsedProjects);
-            Settings.Default.LastOpenedProjects = projects;
+            Settings.Default.LastOpenedProjects = JsonSerializer.SerializeToString(LastUsedProjects);
             Settings.Default.Save();
         }
     }
