@@ -549,7 +549,7 @@ namespace Designer.Services
                 int.TryParse(row["NetworkZoneNum"].ToString(), out number) ? number : 1,
                 int.TryParse(row["CellNumber"].ToString(), out number) ? number : 1,
                 (Guid)row["DeviceHandle"],
-                row["Description2"] == null ? "dummy" : row["Description2"].ToString(),
+                row["Description2"] == null ? Constants.DESCRIPTION2_DEFAULTVALUE : row["Description2"].ToString(),
                 int.TryParse(row["LEDOperation"].ToString(), out number) ? number : 1,
                 int.TryParse(row["Channel"].ToString(), out number) ? number : 1,
                 int.TryParse(row["RemoteOpMode"].ToString(), out number) ? number : 1,
@@ -892,7 +892,7 @@ namespace Designer.Services
             var deviceHandle = Guid.Empty;
             var physicalDevType = (string) row["PhysicalDevType"];
             bool priorityScan = (bool) row["PriorityScan"];
-            var description2 = row["Description2"] == null ? "dummy" : row["Description2"].ToString();
+            var description2 = row["Description2"] == null ? Constants.DESCRIPTION2_DEFAULTVALUE : row["Description2"].ToString();
             var description = row["Description"] == null ? string.Empty : row["Description"].ToString();
             return new DeviceUIData((byte)(short)row["DeviceID"], p.ItemCode, p.PartNumber, description,
                 p.Details,
