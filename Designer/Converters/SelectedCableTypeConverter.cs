@@ -19,8 +19,7 @@ namespace Designer.Converters
 			var provider = CultureInfo.InvariantCulture;
 			double.TryParse(split[0], NumberStyles.Any, provider, out cableValue);     
 			var localizedValue = cableValue.ToString("0.0", Thread.CurrentThread.CurrentUICulture.NumberFormat);
-			var selectedCableType = string.Format("{0} {1}", localizedValue, split[1]);
-			return selectedCableType;
+			return string.Format("{0} {1}", localizedValue, split[1]);
 		}
 
 		/// <summary>
@@ -36,8 +35,7 @@ namespace Designer.Converters
 			var provider = Thread.CurrentThread.CurrentUICulture;
 			double.TryParse(split[0], NumberStyles.Any, provider, out cableValue);
 			var unlocalizedValue = cableValue.ToString("0.0", CultureInfo.InvariantCulture);
-			var selectedCableType = string.Format("{0} {1}", unlocalizedValue, split[1]);
-			return selectedCableType;
+			return string.Format("{0} {1}", unlocalizedValue, split[1]);
 		}
 	}
 }
