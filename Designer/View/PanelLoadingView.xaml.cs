@@ -47,14 +47,12 @@ namespace Designer.View
             // height for every other culture.
             if (!strCurrentlyLoadedCulture.Split('-')[0].ToLower().Equals("sv"))
             {
-                GridLength gridLength = new GridLength(0);
-                this.grdPnlLoading.RowDefinitions[3].Height = gridLength;
+                this.grdPnlLoading.RowDefinitions[3].Height = new GridLength(0);
 
             }
             else
             {
-                GridLength gridLength = new GridLength(30);
-                this.grdPnlLoading.RowDefinitions[3].Height = gridLength;
+                this.grdPnlLoading.RowDefinitions[3].Height = new GridLength(30);
             }
 
             // The language part decides, as for the row above: a Swedish UI culture adds all
