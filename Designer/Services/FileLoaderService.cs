@@ -1028,7 +1028,7 @@ namespace Designer.Services
         }
 
         /// <summary>
-        /// Code 0 is None and 1 is Green. Codes 2, 3, 4 and any other value all give Red.
+        /// Code 0 is Off and 1 is Green. Codes 2, 3, 4 and any other value all give Red.
         /// </summary>
         private LEDBlinkColour ConvertToLedBlinkColor(byte blinkCode)
         {
