@@ -500,10 +500,10 @@ namespace Designer.Services
             DataSet dataSet = _dao.GetDataSet(command);
             var p = _boosterMapper.GetBooster(BoosterItemCode, PanelModel.All, _settingsReader.Market, _settingsReader.Risk);
 
-            for (int m = 0; m < dataSet.Tables[0].Rows.Count; m++)
+            for (int rowIndex = 0; rowIndex < dataSet.Tables[0].Rows.Count; rowIndex++)
             {
                 int number;
-                int zone = int.TryParse(dataSet.Tables[0].Rows[m]["InternalZoneNum"].ToString(), out number) ? number : 1;
+                int zone = int.TryParse(dataSet.Tables[0].Rows[rowIndex]["InternalZoneNum"].ToString(), out number) ? number : 1;
                 var b = new BoosterUIData(p.ItemCode, p.BoostCurrent, p.SupplyVoltage, p.Ri_Ohms, p.QuiescentCurrent, p.DutyFactor, p.LoopCardResistance,
                     p.LoopCardVoltageDrop, zone);
                 _config.SelectedPanel.GetLoop(loopId).Boosters.Add(b);
