@@ -32,7 +32,7 @@ namespace Designer.View
         /// While the box has a validation error, marking the focus change handled keeps focus in
         /// it, so the user cannot move to another control until the value is valid.
         /// </summary>
-        private void default_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        private void deRateBox_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
             if (System.Windows.Controls.Validation.GetHasError(sender as DependencyObject))
             {
