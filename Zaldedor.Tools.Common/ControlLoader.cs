@@ -24,22 +24,22 @@ namespace Zaldedor.Tools.Common
         /// </summary>
         public override bool Equals(object obj)
         {
-            ControlID mgrID = (ControlID)obj;
+            ControlID other = (ControlID)obj;
 
-            if (!Name.Equals(mgrID.Name))
+            if (!Name.Equals(other.Name))
             {
                 return false;
             }
 
             // Differing parameter counts mean unequal before any element is compared.
-            if (!Params.Count().Equals(mgrID.Params.Count()))
+            if (!Params.Count().Equals(other.Params.Count()))
             {
                 return false;
             }
 
             for (int i = 0; i < Params.Count(); i++)
             {
-                if ((int)Params[i] != (int)mgrID.Params[i])
+                if ((int)Params[i] != (int)other.Params[i])
                 {
                     return false;
                 }
