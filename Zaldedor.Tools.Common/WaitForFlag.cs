@@ -18,7 +18,7 @@ namespace Zaldedor.Tools.Common
             {
                 // A tick is 100 ns, so 10,000,000 ticks make one second; 5 seconds means
                 // 50,000,000 ticks.
-                expired = ((DateTime.Now.Ticks - startTime) > (10000000L) * seconds);
+                expired = ((DateTime.Now.Ticks - startTime) > TimeSpan.TicksPerSecond * seconds);
 
             } while (!expired && !flag);
 
