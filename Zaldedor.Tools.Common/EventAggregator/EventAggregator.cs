@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zaldedor.Tools.Common.Interfaces;
-using Zaldedor.Tools.Common;
 using System.Threading;
 
 namespace Zaldedor.Tools.Common.EventAggregator
