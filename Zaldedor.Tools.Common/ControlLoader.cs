@@ -62,9 +62,7 @@ namespace Zaldedor.Tools.Common
 
             Type controlType = controlAssembly.GetType(id.Name);
 
-            Control control = (Control)Activator.CreateInstance(controlType);
-
-            return control;
+            return (Control)Activator.CreateInstance(controlType);
         }
 
     } //END: Control Loader class
