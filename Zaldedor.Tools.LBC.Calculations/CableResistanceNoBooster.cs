@@ -48,10 +48,7 @@ namespace Zaldedor.Tools.LBC.Calculations
 			AccountForIsolatorImpedance accountForIsolatorImpedance =
 					new AccountForIsolatorImpedance("Rseg(Isol)");
 
-			double rBasedcableResistance =
-					accountForIsolatorImpedance.Calculate(RLimitedForComms, isolatorImpedance);
-
-			return rBasedcableResistance;
+			return accountForIsolatorImpedance.Calculate(RLimitedForComms, isolatorImpedance);
 		}
 
 		#endregion

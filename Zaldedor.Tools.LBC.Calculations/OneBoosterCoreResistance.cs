@@ -47,9 +47,7 @@ namespace Zaldedor.Tools.LBC.Calculations
 					singleCoreResistanceThree < singleCoreResistanceFour ?
 							singleCoreResistanceThree : singleCoreResistanceFour;
 
-			double singleCoreresistance = Rseg1 + Rseg2;
-
-			return singleCoreresistance;
+			return Rseg1 + Rseg2;
 		}
 
 		#endregion

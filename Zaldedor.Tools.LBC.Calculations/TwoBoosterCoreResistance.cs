@@ -64,9 +64,7 @@ namespace Zaldedor.Tools.LBC.Calculations
 					singleCoreResistanceFive < singleCoreResistanceSix ?
 							singleCoreResistanceFive : singleCoreResistanceSix;
 
-			double singleCoreresistance = Rseg1 + Rseg2 + Rseg3;
-
-			return singleCoreresistance;
+			return Rseg1 + Rseg2 + Rseg3;
 		}
 
 		#endregion
