@@ -3,7 +3,7 @@ using NUnit.Framework;
 namespace Zaldedor.Tools.LBC.Calculations.Tests
 {
     [TestFixture]
-    class Test_Distibrution
+    class Test_Distribution
     {
         [Test]
         public void Test_GetDistribution_ForRisk0_Returns_WorstCaseDistribution()

@@ -4,7 +4,7 @@ using Zaldedor.Tools.LBC.Calculations.Estimator_Calculations;
 namespace Zaldedor.Tools.LBC.Calculations.Tests
 {
 	[TestFixture]
-	class Test_CabelResistanceTwoBoosters
+	class Test_CableResistanceTwoBoosters
 	{
 		bool limitResistance;
 		[Test]

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Zaldedor.Tools.LBC.Calculations.Tests
 {
     [TestFixture]
-    internal class Test_LoopLenghtEstimation
+    internal class Test_LoopLengthEstimation
     {
         [Test]
         public void Test_WorstCaseConfiguration_NoBoosters()
