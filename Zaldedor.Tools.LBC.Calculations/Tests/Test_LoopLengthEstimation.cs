@@ -16,9 +16,9 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
             // so these cases depend on the calculator not relying on entry order.
             List<DutyFactor> duty = new List<DutyFactor>() { new DutyFactor(Protocol.CLIP, 0.5, 99), new DutyFactor(Protocol.Opal, 0.71, 40) };
 
-            bool distrusionImpliesCableCSAIsBestCase;
-            bool limitedForEN54_4;
-            bool loopIsCLIP;
+            bool lengthLimited;
+            bool DFLimited;
+            bool DDLimited;
 
             // All four configuration tests use the same arguments except the second-to-last, which
             // is the booster count, and the last, which is the risk. With no booster the loop is
@@ -50,8 +50,8 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
                 0);
 
             // The delta of 1 allows rounding of the length in metres.
-            Assert.AreEqual(219, sut.Calculate(args, out distrusionImpliesCableCSAIsBestCase, out limitedForEN54_4, out loopIsCLIP), 1);
-            Assert.IsFalse(distrusionImpliesCableCSAIsBestCase);
+            Assert.AreEqual(219, sut.Calculate(args, out lengthLimited, out DFLimited, out DDLimited), 1);
+            Assert.IsFalse(lengthLimited);
 
         }
 
@@ -62,9 +62,9 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
             List<DutyFactor> duty = new List<DutyFactor>() { new DutyFactor(Protocol.CLIP, 0.5, 99), new DutyFactor(Protocol.Opal, 0.71, 40) };
 
-            bool distrusionImpliesCableCSAIsBestCase;
-            bool limitedForEN54_4;
-            bool loopIsCLIP;
+            bool lengthLimited;
+            bool DFLimited;
+            bool DDLimited;
 
             LoopLengthEstimationArgs args = new LoopLengthEstimationArgs(
                 duty,
@@ -91,8 +91,8 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
                 1,
                 0);
 
-            Assert.AreEqual(2000, sut.Calculate(args, out distrusionImpliesCableCSAIsBestCase, out limitedForEN54_4, out loopIsCLIP), 1);
-            Assert.IsTrue(distrusionImpliesCableCSAIsBestCase);
+            Assert.AreEqual(2000, sut.Calculate(args, out lengthLimited, out DFLimited, out DDLimited), 1);
+            Assert.IsTrue(lengthLimited);
         }
 
         [Test]
@@ -102,9 +102,9 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
             List<DutyFactor> duty = new List<DutyFactor>() { new DutyFactor(Protocol.CLIP, 0.5, 99), new DutyFactor(Protocol.Opal, 0.71, 40) };
 
-            bool distrusionImpliesCableCSAIsBestCase;
-            bool limitedForEN54_4;
-            bool loopIsCLIP;
+            bool lengthLimited;
+            bool DFLimited;
+            bool DDLimited;
 
             LoopLengthEstimationArgs args = new LoopLengthEstimationArgs(
                 duty,
@@ -131,8 +131,8 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
                 2,
                 0);
 
-            Assert.AreEqual(2000, sut.Calculate(args, out distrusionImpliesCableCSAIsBestCase, out limitedForEN54_4, out loopIsCLIP), 1);
-            Assert.IsTrue(distrusionImpliesCableCSAIsBestCase);
+            Assert.AreEqual(2000, sut.Calculate(args, out lengthLimited, out DFLimited, out DDLimited), 1);
+            Assert.IsTrue(lengthLimited);
         }
 
         [Test]
@@ -142,9 +142,9 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
             List<DutyFactor> duty = new List<DutyFactor>() { new DutyFactor(Protocol.CLIP, 0.5, 99), new DutyFactor(Protocol.Opal, 0.71, 40) };
 
-            bool distrusionImpliesCableCSAIsBestCase;
-            bool limitedForEN54_4;
-            bool loopIsCLIP;
+            bool lengthLimited;
+            bool DFLimited;
+            bool DDLimited;
 
             // Zero load and risk 79 let an Opal loop reach the 3500 upper bound instead of the
             // 2000 comms limit.
@@ -173,8 +173,8 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
                 0, 
                 79);
 
-            Assert.AreEqual(3500, sut.Calculate(args, out distrusionImpliesCableCSAIsBestCase, out limitedForEN54_4, out loopIsCLIP), 1);
-            Assert.IsTrue(distrusionImpliesCableCSAIsBestCase);
+            Assert.AreEqual(3500, sut.Calculate(args, out lengthLimited, out DFLimited, out DDLimited), 1);
+            Assert.IsTrue(lengthLimited);
         }
 
 
@@ -188,9 +188,9 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
             // 2000, not 3500.
             List<DutyFactor> duty = new List<DutyFactor>() { new DutyFactor(Protocol.CLIP, 0.5, 99) };
 
-            bool distrusionImpliesCableCSAIsBestCase;
-            bool limitedForEN54_4;
-            bool loopIsCLIP;
+            bool lengthLimited;
+            bool DFLimited;
+            bool DDLimited;
 
             LoopLengthEstimationArgs args = new LoopLengthEstimationArgs(
                 duty,
@@ -217,8 +217,8 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
                 0,
                 79);
 
-            Assert.AreEqual(2000, sut.Calculate(args, out distrusionImpliesCableCSAIsBestCase, out limitedForEN54_4, out loopIsCLIP), 1);
-            Assert.IsTrue(distrusionImpliesCableCSAIsBestCase);
+            Assert.AreEqual(2000, sut.Calculate(args, out lengthLimited, out DFLimited, out DDLimited), 1);
+            Assert.IsTrue(lengthLimited);
         }
     }
 }
