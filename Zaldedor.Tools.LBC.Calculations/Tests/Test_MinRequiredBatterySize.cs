@@ -10,14 +10,14 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         public void Test_SmallLoad()
         {
             double derate = 1.25;
-            double quiesHours = .09;
-            double alarmHours = 24;
-            double quiesDraw = 0.129;
-            double alarmDraw = 0.5;
+            double quiesDraw = .09;
+            double quiesHours = 24;
+            double alarmDraw = 0.129;
+            double alarmHours = 0.5;
 
             MinRequiredBatterySize calc = new MinRequiredBatterySize();
 
-            Assert.AreEqual(2.86, calc.Calculate(derate, quiesHours, alarmHours, quiesDraw, alarmDraw), .01);
+            Assert.AreEqual(2.86, calc.Calculate(derate, quiesDraw, quiesHours, alarmDraw, alarmHours), .01);
         }
 
 
@@ -25,14 +25,14 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         public void Test_LargeLoad()
         {
             double derate = 1.25;
-            double quiesHours = .29;
-            double alarmHours = 24;
-            double quiesDraw = 0.529;
-            double alarmDraw = 0.5;
+            double quiesDraw = .29;
+            double quiesHours = 24;
+            double alarmDraw = 0.529;
+            double alarmHours = 0.5;
 
             MinRequiredBatterySize calc = new MinRequiredBatterySize();
 
-            Assert.AreEqual(9.36, calc.Calculate(derate, quiesHours, alarmHours, quiesDraw, alarmDraw), .01);
+            Assert.AreEqual(9.36, calc.Calculate(derate, quiesDraw, quiesHours, alarmDraw, alarmHours), .01);
         }
 
 
@@ -40,14 +40,14 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         public void Test_LargeLoad2()
         {
             double derate = 2.5;
-            double quiesHours = .29;
-            double alarmHours = 24;
-            double quiesDraw = 0.529;
-            double alarmDraw = 0.5;
+            double quiesDraw = .29;
+            double quiesHours = 24;
+            double alarmDraw = 0.529;
+            double alarmHours = 0.5;
 
             MinRequiredBatterySize calc = new MinRequiredBatterySize();
 
-            Assert.AreEqual(18.72, calc.Calculate(derate, quiesHours, alarmHours, quiesDraw, alarmDraw), .01);
+            Assert.AreEqual(18.72, calc.Calculate(derate, quiesDraw, quiesHours, alarmDraw, alarmHours), .01);
         }
     }
 
