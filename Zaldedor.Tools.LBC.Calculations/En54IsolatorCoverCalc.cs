@@ -12,15 +12,15 @@ namespace Zaldedor.Tools.LBC.Calculations
 			var maxWithRelayIsol = 25;
 			var maxWithFETIsol = 20;
 
-			var primingLossesCoveredByRelayIsol = (numFETIsol * maxWithFETIsol) + (numRelayIsol * maxWithRelayIsol);
+			var devicesCoveredByIsolators = (numFETIsol * maxWithFETIsol) + (numRelayIsol * maxWithRelayIsol);
 			// Adds one extra block on top, of 25 when there are no FET isolators and otherwise of
 			// 20.
 			if (numFETIsol == 0)
-				primingLossesCoveredByRelayIsol = primingLossesCoveredByRelayIsol + maxWithRelayIsol;
+				devicesCoveredByIsolators = devicesCoveredByIsolators + maxWithRelayIsol;
 			else
-				primingLossesCoveredByRelayIsol = primingLossesCoveredByRelayIsol + maxWithFETIsol;
+				devicesCoveredByIsolators = devicesCoveredByIsolators + maxWithFETIsol;
 
-			var result = numDevices - primingLossesCoveredByRelayIsol;
+			var result = numDevices - devicesCoveredByIsolators;
 
 			// Example: 2 relay isolators and 0 FET give 25 × 2 + 25 = 75, so up to 75 devices
 			// pass.
