@@ -25,14 +25,14 @@ namespace Zaldedor.Tools.LBC.Calculations
 		/// </summary>
 		public double Calculate(double coreResistance, double isolatorImpedance)
 		{
-			double insulationResistance =
+			double coreResistanceLessIsolators =
 					(2.0 * coreResistance - isolatorImpedance) / 2.0;
 
 			Trace(_nameForResult, "AccountForIsolatorImpedance[ ((2 * " +
 					coreResistance.ToString() + ") -" + isolatorImpedance.ToString() +
 					") / 2");
 
-			return insulationResistance;
+			return coreResistanceLessIsolators;
 		}
 
 		#endregion

@@ -47,13 +47,13 @@ namespace Zaldedor.Tools.LBC.Calculations
 				Trace("limitedForComms", " = " + limitedForDD.ToString() + " > " + RMaxForComms.ToString() + " = " + limitedForComms.ToString());
 
 				// Same isolator adjustment as AccountForIsolatorImpedance: (2R - Ri) / 2.
-				double insulationResistance = 2.0 * limitedForComms - args.LoopIsolatorImpedance;
+				double loopResistanceLessIsolators = 2.0 * limitedForComms - args.LoopIsolatorImpedance;
 
-				Trace("b", " = ( 2 * "+limitedForComms.ToString()+" - "+args.LoopIsolatorImpedance.ToString()+") = "+insulationResistance.ToString());
+				Trace("b", " = ( 2 * "+limitedForComms.ToString()+" - "+args.LoopIsolatorImpedance.ToString()+") = "+loopResistanceLessIsolators.ToString());
 
-				Trace("R", " = ( " + insulationResistance.ToString() + " / 2.0 ) = "+(insulationResistance/2.0).ToString());
+				Trace("R", " = ( " + loopResistanceLessIsolators.ToString() + " / 2.0 ) = "+(loopResistanceLessIsolators/2.0).ToString());
 
-				return insulationResistance / 2.0;
+				return loopResistanceLessIsolators / 2.0;
 			}
 			else
 			{
@@ -68,13 +68,13 @@ namespace Zaldedor.Tools.LBC.Calculations
 
 				Trace("limitedForComms", " = " + singleCoreResistance.ToString() + " > " + RMaxForComms.ToString() + " = " + limitedForComms.ToString());
 				
-				double insulationResistance = 2.0 * limitedForComms - args.LoopIsolatorImpedance;
+				double loopResistanceLessIsolators = 2.0 * limitedForComms - args.LoopIsolatorImpedance;
 
-				Trace("b", " = ( 2 * " + limitedForComms.ToString() + " - " + args.LoopIsolatorImpedance.ToString() + ") = " + insulationResistance.ToString());
+				Trace("b", " = ( 2 * " + limitedForComms.ToString() + " - " + args.LoopIsolatorImpedance.ToString() + ") = " + loopResistanceLessIsolators.ToString());
 
-				Trace("R", " = ( " + insulationResistance.ToString() + " / 2.0 ) = " + (insulationResistance / 2.0).ToString());
+				Trace("R", " = ( " + loopResistanceLessIsolators.ToString() + " / 2.0 ) = " + (loopResistanceLessIsolators / 2.0).ToString());
 
-				return insulationResistance / 2.0;
+				return loopResistanceLessIsolators / 2.0;
 			}
 		}
 
