@@ -97,15 +97,15 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         [Test]
         public void Test_CelsiusToFarenheit()
         {
-            var c = _LBCalculator.CelsiusToFarenheit(25.0);
-            Assert.AreEqual(77.0, c, 0.0001);
+            var f = _LBCalculator.CelsiusToFarenheit(25.0);
+            Assert.AreEqual(77.0, f, 0.0001);
         }
 
         [Test]
         public void Test_FarenheitCelsius()
         {
-            var f = _LBCalculator.FarenheitToCelsius(77);
-            Assert.AreEqual(25.0, f, 0.0001);
+            var c = _LBCalculator.FarenheitToCelsius(77);
+            Assert.AreEqual(25.0, c, 0.0001);
         }
 
         [Test]
