@@ -61,12 +61,12 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             PeriphData periph = TryToFind(itemCode);
             if (periph != null)
             {
-                return ConvertToAuxBasic(periph, risk);
+                return ConvertToPeriphBasic(periph, risk);
             }
             // Reloading clears the cache, so earlier items that fail the current filters are
             // dropped.
             LoadData();
-            return ConvertToAuxBasic(TryToFind(itemCode), risk);
+            return ConvertToPeriphBasic(TryToFind(itemCode), risk);
         }
 
 		/// <summary>
@@ -90,7 +90,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 LoadData();
             }
             // A row whose conversion throws shows up as a null entry in the returned list.
-            return _cachedData.ToList().Select(periphData => ConvertToAuxBasic(periphData, risk)).ToList();
+            return _cachedData.ToList().Select(periphData => ConvertToPeriphBasic(periphData, risk)).ToList();
         }
 
         private void LoadData()
@@ -159,7 +159,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 	    /// Both tolerances come from the calculator, combining the typical and worst current for
 	    /// the given risk. Any exception is traced and turned into null.
 	    /// </summary>
-	    private PeriphBasic ConvertToAuxBasic(PeriphData periphData, int risk)
+	    private PeriphBasic ConvertToPeriphBasic(PeriphData periphData, int risk)
 	    {
 		    try
 		    {
