@@ -163,7 +163,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 	    {
 		    try
 		    {
-			    var basic = new PeriphBasic(
+			    return new PeriphBasic(
 					periphData.ItemCode,
 					LookUpPartNumber(periphData, _market),
 					LookUpDescription(periphData, _language),
@@ -174,7 +174,6 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 					_riskCalculator.GetTolerance(risk, periphData.AlarmCurrentTypical,
 												periphData.AlarmCurrentWorst),
 					periphData.ValidQuantity);
-			    return basic;
 		    }
 		    catch (Exception e)
 		    {
