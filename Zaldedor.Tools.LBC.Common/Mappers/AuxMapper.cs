@@ -39,21 +39,21 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             _language = language;
             _panelModel = model;
 
-            var cachedBatteryData = TryToFind(itemCode);
+            var cachedAuxData = TryToFind(itemCode);
 
-            if (cachedBatteryData != null)
+            if (cachedAuxData != null)
             {
-                return ConvertToAuxBasic(cachedBatteryData,risk);
+                return ConvertToAuxBasic(cachedAuxData,risk);
             }
 
             // A miss reloads the whole cache under the current market and panel filters.
             LoadData();
 
-            cachedBatteryData = TryToFind(itemCode);
+            cachedAuxData = TryToFind(itemCode);
 
             // If the item is still absent, null reaches ConvertToAuxBasic, and its catch returns
             // null.
-            return ConvertToAuxBasic(cachedBatteryData,risk);
+            return ConvertToAuxBasic(cachedAuxData,risk);
         }
 
         public List<AuxBasic> GetAux(Market market, Language language, PanelModel model, int risk, bool refreshData)
