@@ -18,7 +18,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
     /// </summary>
     public class EquipmentMapper : BaseMapper, IEquipmentMapper
     {
-		#region IAuxMapper
+		#region IEquipmentMapper
 
 		private Market _market;
 		private Language _language;
