@@ -60,7 +60,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 			if(_cachedData.Count == 0 | refreshData | _loadedFor != (_market, _panelModel)) LoadData();
 
 			// convert it to basic data for user viewing
-			return _cachedData.ToList().Select(auxData => ConvertToEquipmentBasic(auxData, risk)).ToList();
+			return _cachedData.ToList().Select(equipmentData => ConvertToEquipmentBasic(equipmentData, risk)).ToList();
 		}
 
 		#endregion
@@ -134,21 +134,21 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 _cachedData.Add(entity.ItemCode, entity);
         }
 
-		private EquipmentBasic ConvertToEquipmentBasic(EquipmentData auxData, int risk)
+		private EquipmentBasic ConvertToEquipmentBasic(EquipmentData equipmentData, int risk)
 		{
-			// Any conversion failure, including a null auxData when an item is not found after a
+			// Any conversion failure, including a null equipmentData when an item is not found after a
 			// reload, is traced and turned into a null return.
 			try
 			{
                 return new EquipmentBasic(
-                    auxData.ItemCode,
-                    LookUpPartNumber(auxData, _market),
-                    LookUpDescription(auxData, _language),
-                    LookUpDetails(auxData, _language),
-                    GetImage(auxData.ImagePath),
-                    _riskCalculator.GetTolerance(risk, auxData.QuiescentCurrentTypical, auxData.QuiescentCurrentWorst),
-                    _riskCalculator.GetTolerance(risk, auxData.AlarmCurrentTypical, auxData.AlarmCurrentWorst),
-					auxData.ValidQuantity);
+                    equipmentData.ItemCode,
+                    LookUpPartNumber(equipmentData, _market),
+                    LookUpDescription(equipmentData, _language),
+                    LookUpDetails(equipmentData, _language),
+                    GetImage(equipmentData.ImagePath),
+                    _riskCalculator.GetTolerance(risk, equipmentData.QuiescentCurrentTypical, equipmentData.QuiescentCurrentWorst),
+                    _riskCalculator.GetTolerance(risk, equipmentData.AlarmCurrentTypical, equipmentData.AlarmCurrentWorst),
+					equipmentData.ValidQuantity);
 			}
 			catch (Exception e)
 			{
