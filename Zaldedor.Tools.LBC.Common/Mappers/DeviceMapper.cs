@@ -74,12 +74,12 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
             // ToList here appears to be a project extension that yields the DeviceData values; it
             // is not the LINQ ToList over key/value pairs.
-            List<DeviceData> devAux = _cachedDeviceData.ToList();
+            List<DeviceData> devList = _cachedDeviceData.ToList();
 
             _cachedDevices = new List<DeviceBasic>();
-            foreach (var auxData in devAux)
+            foreach (var deviceData in devList)
             {
-                _cachedDevices.Add(ConvertToDeviceBasic(auxData, risk, tone));
+                _cachedDevices.Add(ConvertToDeviceBasic(deviceData, risk, tone));
             }
             return _cachedDevices;
         }
@@ -95,12 +95,12 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
             LoadDeviceData();
 
-            List<DeviceData> devAux = _cachedDeviceData.ToList();
+            List<DeviceData> devList = _cachedDeviceData.ToList();
 
             _cachedDevices = new List<DeviceBasic>();
-            foreach (var auxData in devAux)
+            foreach (var deviceData in devList)
             {
-                _cachedDevices.Add(ConvertToDeviceBasic(auxData, risk, tone));
+                _cachedDevices.Add(ConvertToDeviceBasic(deviceData, risk, tone));
             }
             return _cachedDevices;
         }
@@ -130,10 +130,10 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 if (_cachedDeviceData.Count == 0) return null;
 
                 // See if result is in cache
-                DeviceData auxData = TryToFind(itemCode);
+                DeviceData deviceData = TryToFind(itemCode);
 
                 // convert and return
-                if (auxData != null) return ConvertToDeviceBasic(auxData, risk);
+                if (deviceData != null) return ConvertToDeviceBasic(deviceData, risk);
             }
             catch (Exception e)
             {
@@ -168,10 +168,10 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 if (_cachedDeviceData.Count == 0) return null;
 
                 // See if result is in cache
-                DeviceData auxData = TryToFind(itemCode);
+                DeviceData deviceData = TryToFind(itemCode);
 
                 // convert and return
-                if (auxData != null) return ConvertToDeviceBasic(auxData, risk, tone);
+                if (deviceData != null) return ConvertToDeviceBasic(deviceData, risk, tone);
             }
             catch (System.Exception e)
             {
