@@ -72,7 +72,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
             LoadDeviceData();
 
-            // ToList here appears to be a project extension that yields the DeviceData values; it
+            // ToList here is the LBCExtensionMethods extension that yields the DeviceData values; it
             // is not the LINQ ToList over key/value pairs.
             List<DeviceData> devList = _cachedDeviceData.ToList();
 
