@@ -23,7 +23,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
         public IItsDao DAO
         {
-            get { return _dao ?? null; }
+            get { return _dao; }
         }
 
         /// <summary>
