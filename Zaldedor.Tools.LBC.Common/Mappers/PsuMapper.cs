@@ -38,14 +38,14 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
             if (psuData != null)
             {
-                return ConvertToPsuInfo(psuData);
+                return ConvertToPsuBasic(psuData);
             }
 
             // On a miss the whole cache is rebuilt for the current filters, and the item is looked
             // up once more.
             LoadData();
             psuData = TryToFind(itemCode);
-            return psuData == null ? null : ConvertToPsuInfo(psuData);
+            return psuData == null ? null : ConvertToPsuBasic(psuData);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 
             // Uses the dictionary ToList extension, so the result follows the values' enumeration
             // order, not a sorted order.
-            return _cachedData.ToList().Select(ConvertToPsuInfo).ToList();
+            return _cachedData.ToList().Select(ConvertToPsuBasic).ToList();
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         /// Chooses the part number by market and the description by language, using the values from
         /// the latest public call.
         /// </summary>
-        private PsuBasic ConvertToPsuInfo(PsuData data)
+        private PsuBasic ConvertToPsuBasic(PsuData data)
         {
            
             {
