@@ -43,7 +43,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             // correct values for the current risk.
             if (data != null) return ConvertToBoosterDevice(data, risk);
             
-            LoadDeviceData();
+            LoadBoosterData();
             // If the item is still not found after a reload, the result is null.
             data = TryToFind(itemCode);
             return data == null ? null : ConvertToBoosterDevice(data, risk);
@@ -64,7 +64,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 		#endregion
 
 		#region boosterData helpers
-        private void LoadDeviceData()
+        private void LoadBoosterData()
         {
             Trace.WriteLine("Loading Loop Device Information from Database");
             string query = GenerateQuery();
