@@ -26,7 +26,6 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private (Market, PanelModel) _loadedFor;
         private readonly IItsDao _dao; 
         private readonly Brand _brand;
-        private int _lastTimeRisk = -1;
         private readonly ILBCalculatorService _riskCalculator;
         #endregion fields
 
