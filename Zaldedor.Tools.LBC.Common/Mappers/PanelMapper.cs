@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Linq;
 using Zaldedor.Tools.LBC.Common.DTOs;
 using Zaldedor.Tools.LBC.Common.ExtensionMethods;
@@ -202,11 +201,6 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 				Console.WriteLine(e.Message);
 				return null;
 			}
-        }
- 
-        private Image GetImage(String imagePath)
-        {
-            return Picloader.GetImage(imagePath);
         }
 
         /// <summary>
