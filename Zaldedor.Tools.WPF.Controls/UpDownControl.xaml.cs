@@ -15,7 +15,7 @@ namespace Zaldedor.Tools.WPF.Controls
         /// </summary>
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
             "Value", typeof(int), typeof(UpDownControl),
-            new PropertyMetadata(0, CurrentStatePropertyCallback));
+            new PropertyMetadata(0, ValuePropertyCallback));
 
         /// <summary>
         /// MinValue and MaxValue both default to 0, so until they are set every value is clamped to
@@ -35,13 +35,13 @@ namespace Zaldedor.Tools.WPF.Controls
             set { SetValue(ValueProperty, value); }
         }
 
-        private static void CurrentStatePropertyCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void ValuePropertyCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var instance = d as UpDownControl;
             instance.InternalValue = instance.Value;
         }
 
-        private static object CurrentStatePropertyCallbackCoerce(DependencyObject d, object value)
+        private static object ValuePropertyCoerceCallback(DependencyObject d, object value)
         {
             var instance = d as UpDownControl;
             instance.InternalValue = instance.Value;
