@@ -16,8 +16,7 @@ namespace Zaldedor.Tools.WPF.Controls
                 return string.Empty;
             else
             {
-                double v = (double)value;
-                return v.ToString();
+                return ((double)value).ToString();
             }
         }
 

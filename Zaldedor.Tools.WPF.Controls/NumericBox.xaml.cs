@@ -62,8 +62,7 @@ namespace Zaldedor.Tools.WPF.Controls
             // Only digits are accepted, so a typed value is never negative.
             for (int i = 0; i < e.Text.Length; i++)
             {
-                Char c = e.Text[i];
-                if (!Char.IsDigit(c))
+                if (!Char.IsDigit(e.Text[i]))
                     e.Handled = true;
             }
         }

@@ -138,8 +138,7 @@ namespace Zaldedor.Tools.WPF.Controls
             // accepted and typed values cannot be negative.
             for (int i = 0; i < text.Length; i++)
             {
-                Char c = text[i];
-                if (!Char.IsDigit(c))
+                if (!Char.IsDigit(text[i]))
                     return false;
             }
 
@@ -231,14 +230,12 @@ namespace Zaldedor.Tools.WPF.Controls
         private void IncreaseValue()
         {
             // Steps from the mirrored field, which always holds the last value written to Value.
-            var newValue = this._value + 1;
-            this.Value = this.CheckValue(newValue);
+            this.Value = this.CheckValue(this._value + 1);
         }
 
         private void DecreaseValue()
         {
-            var newValue = this._value - 1;
-            this.Value = this.CheckValue(newValue);
+            this.Value = this.CheckValue(this._value - 1);
         }
 
         /// <summary>
