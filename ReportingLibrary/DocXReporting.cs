@@ -212,12 +212,12 @@ namespace ReportingLibrary
                 return;
             }
 
-            int numberOfRowUntilNull = tableValues.Count();
+            int numberOfRows = tableValues.Count();
             // The column count comes from the first row only; a later row with more cells throws
             // when its extra cells are indexed, and shorter rows leave trailing cells empty.
-            int numberOfColumnsUntilNull = tableValues.First().Count;
+            int numberOfColumns = tableValues.First().Count;
             int currentRow = 0;
-            Table pasTable = _document.AddTable(numberOfRowUntilNull, numberOfColumnsUntilNull);
+            Table pasTable = _document.AddTable(numberOfRows, numberOfColumns);
             pasTable.Alignment = Alignment.left;
             // The design is always LightGrid; the other TableDesignType entries are not used by
             // this method.
