@@ -217,11 +217,11 @@ namespace ReportingLibrary
             // when its extra cells are indexed, and shorter rows leave trailing cells empty.
             int numberOfColumns = tableValues.First().Count;
             int currentRow = 0;
-            Table pasTable = _document.AddTable(numberOfRows, numberOfColumns);
-            pasTable.Alignment = Alignment.left;
+            Table table = _document.AddTable(numberOfRows, numberOfColumns);
+            table.Alignment = Alignment.left;
             // The design is always LightGrid; the other TableDesignType entries are not used by
             // this method.
-            pasTable.Design = _tableDesigns[TableDesignType.LightGrid];
+            table.Design = _tableDesigns[TableDesignType.LightGrid];
 
             //loop through and add each of the cells
             foreach (var tableRow in tableValues)
@@ -232,7 +232,7 @@ namespace ReportingLibrary
                 {
                     // Each cell starts with one empty paragraph, so text is appended to it rather
                     // than a new paragraph being added.
-                    var paragraph = pasTable.Rows[currentRow].Cells[currentColumn].Paragraphs.FirstOrDefault();
+                    var paragraph = table.Rows[currentRow].Cells[currentColumn].Paragraphs.FirstOrDefault();
 
                     //adds the cell contents (text)
                     if (paragraph != null)
@@ -252,7 +252,7 @@ namespace ReportingLibrary
             }
 
             //Insert the table into a document.
-            _document.InsertTable(pasTable);
+            _document.InsertTable(table);
         }
 
         /// <summary>
