@@ -105,8 +105,8 @@ namespace ReportingLibrary
         /// Adds the header.
         /// </summary>
         /// <param name="text">The text.</param>
-        /// <param name="headingTypeType">Type of the heading type.</param>
-        public void AddHeader(string text, DocumentHeadingType headingTypeType)
+        /// <param name="headingType">Type of the heading.</param>
+        public void AddHeader(string text, DocumentHeadingType headingType)
         {
             //check to see if this is the first header call
             if (!DocumentHeaderState)
@@ -124,7 +124,7 @@ namespace ReportingLibrary
                 }
             }
 
-            switch (headingTypeType)
+            switch (headingType)
             {
                 case DocumentHeadingType.First:
                     _document.DifferentFirstPage = true;
@@ -153,8 +153,8 @@ namespace ReportingLibrary
         /// Adds the footer.
         /// </summary>
         /// <param name="text">The text.</param>
-        /// <param name="headingTypeType">Type of the heading type.</param>
-        public void AddFooter(string text, DocumentHeadingType headingTypeType)
+        /// <param name="headingType">Type of the heading.</param>
+        public void AddFooter(string text, DocumentHeadingType headingType)
         {
             //check to see if this is the first footer call
             if (!DocumentFooterState)
@@ -168,7 +168,7 @@ namespace ReportingLibrary
                     _document.DifferentOddAndEvenPages = false;
                 }
             }
-            switch (headingTypeType)
+            switch (headingType)
             {
                 case DocumentHeadingType.First:
                     _document.DifferentFirstPage = true;
