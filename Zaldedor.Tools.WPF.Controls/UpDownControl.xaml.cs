@@ -225,6 +225,9 @@ namespace Zaldedor.Tools.WPF.Controls
             if (value < this.MinValue && ValueNumericAndInRange(PART_TextBox.Text))
                 return;
             this.Value = this.CheckValue(value);
+            // A clamped value equal to the old Value raises no change, so the text is put back here.
+            if (this.Value != value)
+                this.InternalValue = this.Value;
         }
 
         private void IncreaseValue()
