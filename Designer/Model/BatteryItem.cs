@@ -342,6 +342,14 @@ namespace Designer.Model
 
         void _config_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            // Once another item replaces this one in the configuration, this one stops listening.
+            if (e.PropertyName == "Battery" && _config.Battery != this)
+            {
+                _config.PropertyChanged -= _config_PropertyChanged;
+                if (_panel != null)
+                    _panel.PropertyChanged -= _panel_PropertyChanged;
+            }
+
             // A null panel is ignored: the previous panel and its figures are kept. The previous
             // panel is no longer listened to.
             if (e.PropertyName == "SelectedPanel")
