@@ -43,6 +43,9 @@ namespace Designer.Converters
 				case "Pearl":
 					panelType = DisplayText.Pearl;
 					break;
+				case "FB2L":
+					panelType = DisplayText.FB2L;
+					break;
 				case "XLS80e":
 					panelType = DisplayText.XLS80e;
 					break;

@@ -587,6 +587,9 @@ namespace Designer.Services
         case ("Pearl"):
           return DisplayText.Pearl;
 
+        case ("FB2L"):
+          return DisplayText.FB2L;
+
         case ("XLS80e"):
           return DisplayText.XLS80e;
 
