@@ -71,7 +71,7 @@ namespace Designer.Model
 
                 if (AutoSelectBattery)
                 {
-                    SelectReccomendedBattery();
+                    SelectRecommendedBattery();
                 }
                 else
                 {
@@ -226,7 +226,7 @@ namespace Designer.Model
 
                 if (value)
                 {
-                    SelectReccomendedBattery();
+                    SelectRecommendedBattery();
                 }
                 RaisePropertyChanged("AutoSelectBattery");
             }
@@ -525,7 +525,7 @@ namespace Designer.Model
 
            }
 
-        private void SelectReccomendedBattery()
+        private void SelectRecommendedBattery()
         {
             if(RecommendedBattery==null)
                 return;
@@ -624,9 +624,9 @@ namespace Designer.Model
         /// Must produce the same text as the entries in Batteries, because manual selection matches
         /// on it.
         /// </summary>
-        private string FormatBatteryDescription(BatteryBasic inputBatteryItem)
+        private string FormatBatteryDescription(BatteryBasic battery)
         {
-            return String.Format("{0}\t[{1}]", inputBatteryItem.PartNumber, inputBatteryItem.Description);
+            return String.Format("{0}\t[{1}]", battery.PartNumber, battery.Description);
         }
     }
 
