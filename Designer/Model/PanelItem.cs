@@ -68,13 +68,13 @@ namespace Designer.Model
         /// </summary>
         public int NumberOfLoopLEDs
         {
-            get { return _numberLoopLeDsInAlarm; }
+            get { return _numberLoopLEDsInAlarm; }
             set
             {
-                if (value != _numberLoopLeDsInAlarm)
+                if (value != _numberLoopLEDsInAlarm)
                 {
-                    _numberLoopLeDsInAlarm = value;
-                    UpdateLoopLeDsOnLoops(value);
+                    _numberLoopLEDsInAlarm = value;
+                    UpdateLoopLEDsOnLoops(value);
                     CalculateTotalAverageAlarmCurrentLoad();
                     RaisePropertyChanged("NumberOfLoopLEDs");
                 }
@@ -89,7 +89,7 @@ namespace Designer.Model
                 if (value != _blinkColour)
                 {
                     _blinkColour = value;
-                    UpdateLoopBlinkColur();
+                    UpdateLoopBlinkColour();
                     RaisePropertyChanged("BlinkColour");
                 }
             }
@@ -557,7 +557,7 @@ namespace Designer.Model
         private double _quiesExternalEquipmentCurrent;
         private readonly ILBCalculatorService _calculator;
         private readonly IItemFactoryService _factoryService;
-        private readonly ILoopCalculator _loopCalcualtor;
+        private readonly ILoopCalculator _loopCalculator;
         private readonly FirePanel _panelData;
         private readonly ISettingsReader _settingsReader;
         private bool _auxUpdated;
@@ -578,7 +578,7 @@ namespace Designer.Model
         private bool _equpUpdated;
 
         private LEDBlinkColour _blinkColour = LEDBlinkColour.Off;
-        private int _numberLoopLeDsInAlarm = 2;
+        private int _numberLoopLEDsInAlarm = 2;
         private int _numberOfLoops = 1;
         private readonly Dictionary<string, AuxUIData> _auxiliaries = new Dictionary<string, AuxUIData>();
         private readonly Dictionary<string, PeriphUIData> _peripherals = new Dictionary<string, PeriphUIData>();
@@ -760,7 +760,7 @@ namespace Designer.Model
             _settingsReader = settingsReader;
             _calculator = calculator;
             _factoryService = factoryService;
-            _loopCalcualtor = loopCalculator;
+            _loopCalculator = loopCalculator;
 
             // Loops must exist before AddLoop, whose load calculations read LoopOne.
             CreateLoops();
@@ -771,7 +771,7 @@ namespace Designer.Model
             NumberOfLoops = 1;
 
             // Runs last because it pushes the LED count onto the loops created above.
-            ConfigureInitialNumberLoopLeDsInAlarm();
+            ConfigureInitialNumberLoopLEDsInAlarm();
         }
         #endregion
 
@@ -955,7 +955,7 @@ namespace Designer.Model
             // The clone shares this panel's library data and services, and gets new loops from its
             // own constructor.
             var clonedPanel = new PanelItem(_panelData, _settingsReader, 
-                _loopCalcualtor, _calculator, _factoryService);
+                _loopCalculator, _calculator, _factoryService);
 
             // The clone's dictionaries hold the same item objects as this panel, so a later
             // Quantity change through either panel shows in both.
@@ -1084,7 +1084,7 @@ namespace Designer.Model
             // LibOne has not been assigned when the constructor builds the loops, so libs reach
             // loops later through the LibOne..LibFour setters.
             var loop = new LoopItem(id, LibOne, protocol, _panelData.DutyFactors,
-                _panelData.MaxLoopAddresses, _panelData.MaxCLIPAddresses, cable, cableTemperature, _loopCalcualtor, _calculator, Model);
+                _panelData.MaxLoopAddresses, _panelData.MaxCLIPAddresses, cable, cableTemperature, _loopCalculator, _calculator, Model);
 
             // Lets a loop's own current changes flow into the panel totals.
             loop.PropertyChanged += _loop_PropertyChanged;
@@ -1308,7 +1308,7 @@ namespace Designer.Model
                    _panelData.MaxSounderOutput*1000;
         }
 
-        private void ConfigureInitialNumberLoopLeDsInAlarm()
+        private void ConfigureInitialNumberLoopLEDsInAlarm()
         {
             // These four models start with 2 loop LEDs; all others start with 10.
             var isPanelSingleLoop = Model == PanelModel.ID50 || Model == PanelModel.ID60 ||
@@ -1318,7 +1318,7 @@ namespace Designer.Model
         #endregion
 
         #region Update Loop Changes
-        private void UpdateLoopLeDsOnLoops(int number)
+        private void UpdateLoopLEDsOnLoops(int number)
         {
             // Every created loop gets the count, including loops above NumberOfLoops, so they
             // already carry it if the count rises later.
@@ -1333,7 +1333,7 @@ namespace Designer.Model
             CalculateTotalAverageAlarmCurrentLoad();
         }
 
-        private void UpdateLoopBlinkColur()
+        private void UpdateLoopBlinkColour()
         {
             foreach (var loop in _loops)
             {
