@@ -18,8 +18,8 @@ namespace Designer.Model
         private int _tone;
         private readonly int _defaultTone;
         private double _defaultAlarmBackUp;
-        private Cable _defaultCableType;
-        private double _defaultQuieseBackUp;
+        private Cable _defaultCable;
+        private double _defaultQuiesBackUp;
         private double _defaultTemperature;
 
         #endregion
@@ -148,8 +148,8 @@ namespace Designer.Model
         public Configuration(double defaultAlarmBackup, double defaultQuiesBackUp, Cable defaultCable, double defaultTemp, int defaultTone)
         {
             _defaultAlarmBackUp = defaultAlarmBackup;
-            _defaultQuieseBackUp = defaultQuiesBackUp;
-            _defaultCableType = defaultCable;
+            _defaultQuiesBackUp = defaultQuiesBackUp;
+            _defaultCable = defaultCable;
             _defaultTemperature = defaultTemp;
             // Must be stored before New(), which reads it. New() runs before anyone can subscribe,
             // so it only sets state.
