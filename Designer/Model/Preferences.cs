@@ -34,18 +34,18 @@ namespace Designer.Model
 		/// Checks whether a device category belongs to a group name from the stored order. An
 		/// unknown group matches nothing.
 		/// </summary>
-		public static bool IsMatch(string category, string type)
+		public static bool IsMatch(string category, string group)
 		{
-			if (type == "Detectors")
+			if (group == "Detectors")
 				return category == "Detectors";
-			else if (type == "Modules")
+			else if (group == "Modules")
 				return category == "Modules";
-			else if (type == "AV")
+			else if (group == "AV")
 				return (category == "Sounders" || category == "Strobes" || category == "SounderStrobes");
-			else if (type == "Isolators")
+			else if (group == "Isolators")
 				return (category == "Isolator" || category == "FET");
 			else
-				return (type == "Call Points" && category == "CallPoints"); // Fallback to default
+				return (group == "Call Points" && category == "CallPoints"); // Fallback to default
 		}
 
 		private List<string> DecodeOrder(string deviceOrder)
