@@ -37,7 +37,7 @@ namespace Designer.Services
             string warningMessages = BuildWarningMessagesList();
             string errorMessages = BuildErrorsList();
 
-            List<List<TableCell>> auxilaryTable = BuildAuxilaryTable();
+            List<List<TableCell>> auxiliaryTable = BuildAuxiliaryTable();
             List<List<TableCell>> peripheralTable = BuildPeripheralTable();
 
             List<List<TableCell>> loopTable1 = BuildListLoopDevices(LoopID.LoopOne);
@@ -110,7 +110,7 @@ namespace Designer.Services
                 doc.AddParagraph(DisplayText.Auxiliaries, TextStyles.ItalicBold);
                 if (_configuration.SelectedPanel.Auxiliaries.Values.Any())
                 {
-                    doc.AddTable(auxilaryTable);
+                    doc.AddTable(auxiliaryTable);
                 }
                 else
                 {
@@ -466,7 +466,7 @@ namespace Designer.Services
             return tableRows;
         }
 
-        private List<List<TableCell>> BuildAuxilaryTable()
+        private List<List<TableCell>> BuildAuxiliaryTable()
         {
             var tableRows = new List<List<TableCell>>()
             {

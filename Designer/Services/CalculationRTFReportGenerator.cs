@@ -48,7 +48,7 @@ namespace Designer.Services
                 InsertPeripheralList();
                 InsertAuxiliaryList();
                 InsertListAllLoopDevices();
-                InsertBatteryCalculcation();
+                InsertBatteryCalculation();
             }
             finally
             {
@@ -347,7 +347,7 @@ namespace Designer.Services
             }
         }
 
-        private void InsertBatteryCalculcation()
+        private void InsertBatteryCalculation()
         {
             WriteHeading(string.Format("{0} {1}", Properties.DisplayText.Battery, Properties.DisplayText.Calculation));
             WriteBreak();

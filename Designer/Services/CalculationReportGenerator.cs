@@ -59,7 +59,7 @@ namespace Designer.Services
             InsertAuxiliaryList(newDoc);
             InsertListAllLoopDevices(newDoc);
 
-            InsertBatteryCalculcation(newDoc);
+            InsertBatteryCalculation(newDoc);
 
             InsertFooter(newDoc, isZaldedor);
 
@@ -477,7 +477,7 @@ namespace Designer.Services
         /// Writes the current totals per source, the battery draw, the backup hours, and the sizing
         /// formula twice: once with names and once with numbers.
         /// </summary>
-        private void InsertBatteryCalculcation(Document doc)
+        private void InsertBatteryCalculation(Document doc)
         {
             PanelItem panel = _config.SelectedPanel;
 
