@@ -23,9 +23,9 @@ namespace Designer.Services
     {
         #region Private Class Variables
         private readonly ILBCalculatorService _calcService;
-        private const int MaxComunicationDistanceClip = 2000;
+        private const int MaxCommunicationDistanceClip = 2000;
 
-        private const int MaxComunicationDistanceOpal = 3500;
+        private const int MaxCommunicationDistanceOpal = 3500;
         private readonly ISettingsReader _settingsReader;
         private IConfiguration _config;
         private IUnityReplacement _unityContainer;
@@ -116,8 +116,8 @@ namespace Designer.Services
                                                     loopSettings.TotalDeviceImpedance,
                                                     lib.MaxRc_ForDDD/2,
                                                     lib.MaxRc_ForComms/2,
-                                                    MaxComunicationDistanceOpal,
-                                                    MaxComunicationDistanceClip, lib.Veol_volts, false, false,
+                                                    MaxCommunicationDistanceOpal,
+                                                    MaxCommunicationDistanceClip, lib.Veol_volts, false, false,
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
             bool limForComms;
@@ -182,8 +182,8 @@ namespace Designer.Services
                                                     loopSettings.TotalDeviceImpedance,
                                                     lib.MaxRc_ForDDD/2,
                                                     lib.MaxRc_ForComms/2,
-                                                    MaxComunicationDistanceOpal,
-                                                    MaxComunicationDistanceClip, lib.Veol_volts, false, false,
+                                                    MaxCommunicationDistanceOpal,
+                                                    MaxCommunicationDistanceClip, lib.Veol_volts, false, false,
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
         }
@@ -210,8 +210,8 @@ namespace Designer.Services
                                                     loopSettings.TotalDeviceImpedance,
                                                     lib.MaxRc_ForDDD / 2,
                                                     lib.MaxRc_ForComms / 2,
-                                                    MaxComunicationDistanceOpal,
-                                                    MaxComunicationDistanceClip, lib.Veol_volts, false, true,
+                                                    MaxCommunicationDistanceOpal,
+                                                    MaxCommunicationDistanceClip, lib.Veol_volts, false, true,
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
         }
@@ -238,8 +238,8 @@ namespace Designer.Services
                                                     loopSettings.TotalDeviceImpedance,
                                                     lib.MaxRc_ForDDD / 2,
                                                     lib.MaxRc_ForComms / 2,
-                                                    MaxComunicationDistanceOpal,
-                                                    MaxComunicationDistanceClip, lib.Veol_volts, true, false,
+                                                    MaxCommunicationDistanceOpal,
+                                                    MaxCommunicationDistanceClip, lib.Veol_volts, true, false,
                                                     loopSettings.PolledAsCLIP,
                                                     loopSettings.Boosters.Count, _settingsReader.Risk);
         }
