@@ -30,7 +30,7 @@ namespace Designer.Services
 
     private StringBuilder _sectionDevices = new StringBuilder();
     private StringBuilder _sectionPeripherals = new StringBuilder();
-    private StringBuilder _sectionAuxilaries = new StringBuilder();
+    private StringBuilder _sectionAuxiliaries = new StringBuilder();
     private StringBuilder _sectionExternalEquipment = new StringBuilder();
 
     private string _panelDescription;
@@ -41,7 +41,7 @@ namespace Designer.Services
     private List<string> _compatibleItemCodes;
     private List<DeviceBasic> _compatibleDevices;
     private List<PeriphBasic> _compatiblePeripheralDevices;
-    private List<AuxBasic> _compatibleAuxilaryDevices;
+    private List<AuxBasic> _compatibleAuxiliaryDevices;
     private List<EquipmentBasic> _compatibleExternalEquipment;
 
     #endregion
@@ -93,7 +93,7 @@ namespace Designer.Services
         // items are added and reported.
         chosenPanelItem = LoadLoopData(_previousPanelItem, _chosenPanelItem);
         chosenPanelItem = LoadPeripheralData(_previousPanelItem, chosenPanelItem);
-        chosenPanelItem = LoadAuxilaryData(_previousPanelItem, chosenPanelItem);
+        chosenPanelItem = LoadAuxiliaryData(_previousPanelItem, chosenPanelItem);
         chosenPanelItem = LoadExternalEquipment(_previousPanelItem, chosenPanelItem);
         chosenPanelItem = LoadSounderValues(_previousPanelItem, chosenPanelItem);
         
@@ -370,7 +370,7 @@ namespace Designer.Services
     /// <param name="previousPanel">The old panel</param>
     /// <param name="chosenPanel">The new panel</param>
     /// <returns>Returns the new panel with loaded auxilary device</returns>
-    private PanelItem LoadAuxilaryData(PanelItem previousPanel, PanelItem chosenPanel)
+    private PanelItem LoadAuxiliaryData(PanelItem previousPanel, PanelItem chosenPanel)
     {
       if (previousPanel == null)
       {
@@ -452,7 +452,7 @@ namespace Designer.Services
     {
       _sectionDevices = new StringBuilder();
       _sectionPeripherals = new StringBuilder();
-      _sectionAuxilaries = new StringBuilder();
+      _sectionAuxiliaries = new StringBuilder();
       _sectionExternalEquipment = new StringBuilder();
 
       // Throws for a model that GetPanelNameLocalised does not list, which aborts the whole switch
@@ -473,10 +473,10 @@ namespace Designer.Services
         .GetPeriph(settings.Market, settings.Language, chosenPanel.Model, settings.Risk, true);
       _compatibleItemCodes.AddRange(
         _compatiblePeripheralDevices.Select(x => x.ItemCode).ToList());
-      _compatibleAuxilaryDevices = _container.ItemAuxMapper
+      _compatibleAuxiliaryDevices = _container.ItemAuxMapper
         .GetAux(settings.Market, settings.Language, chosenPanel.Model, settings.Risk, true);
       _compatibleItemCodes.AddRange(
-        _compatibleAuxilaryDevices.Select(x => x.ItemCode).ToList());
+        _compatibleAuxiliaryDevices.Select(x => x.ItemCode).ToList());
       _compatibleExternalEquipment = _container.ItemEquipmentMapper
         .GetEquipment(settings.Market, settings.Language, chosenPanel.Model, settings.Risk, true);
       _compatibleItemCodes.AddRange(
@@ -520,12 +520,12 @@ namespace Designer.Services
           break;
 
         case (ReportDeviceTypeErrors.Auxilaries):
-          var auxiliary = _compatibleAuxilaryDevices.FirstOrDefault(a => a.ItemCode == itemCode);
+          var auxiliary = _compatibleAuxiliaryDevices.FirstOrDefault(a => a.ItemCode == itemCode);
           fullDeviceName = auxiliary != null
             ? String.Format("{0} ({1})", auxiliary.Description, itemCode)
             : itemCode;
 
-          _sectionAuxilaries.AppendLine(String.Format(
+          _sectionAuxiliaries.AppendLine(String.Format(
             DisplayText.ErrorMessage_AuxilaryDeviceNotCompatible, fullDeviceName));
           break;
 
@@ -625,10 +625,10 @@ namespace Designer.Services
         results.AppendLine();
       }
 
-      if (_sectionAuxilaries.Length > 0)
+      if (_sectionAuxiliaries.Length > 0)
       {
         results.AppendLine(DisplayText.Auxiliaries);
-        results.AppendLine(_sectionAuxilaries.ToString());
+        results.AppendLine(_sectionAuxiliaries.ToString());
         results.AppendLine();
       }
 
