@@ -123,9 +123,8 @@ namespace Designer.Services
             if (_lastUsedProjects.Any(x => x.ProjectName == projectName &&
                                            x.DatabaseLocation == databaseLocation))
             {
-                var temp = _lastUsedProjects.First(x => x.ProjectName == projectName &&
-                                                        x.DatabaseLocation == databaseLocation);
-                _lastUsedProjects.Remove(temp);
+                _lastUsedProjects.Remove(_lastUsedProjects.First(x => x.ProjectName == projectName &&
+                                                                      x.DatabaseLocation == databaseLocation));
             }
             var projectsList = new List<ProjectsOpened>{project};
             // Up to NumberOfProjectsToRemember older entries follow the new one and are renumbered
@@ -148,9 +147,8 @@ namespace Designer.Services
             if (_lastUsedProjects.Any(x => x.ProjectName == projectName &&
                                            x.DatabaseLocation == databaseLocation))
             {
-                var temp = _lastUsedProjects.First(x => x.ProjectName == projectName &&
-                                                        x.DatabaseLocation == databaseLocation);
-                _lastUsedProjects.Remove(temp);
+                _lastUsedProjects.Remove(_lastUsedProjects.First(x => x.ProjectName == projectName &&
+                                                                      x.DatabaseLocation == databaseLocation));
             }
             var projectsList = new List<ProjectsOpened>();
             // Here the remaining entries are renumbered from 0 and cut to
