@@ -122,7 +122,7 @@ namespace Designer.Services
                     LoadLoop_Devices(id, loopId);
                 }
                 LoadPeripheralFromDatabaseAndConvertToUiData(id);
-                LoadAuxillariesFromDatabaseAndConvertToUiData(id);
+                LoadAuxiliariesFromDatabaseAndConvertToUiData(id);
                 LoadExternalEquipmentFromDatabaseAndConvertToUiData(id);
             }
             catch (Exception e)
@@ -172,7 +172,7 @@ namespace Designer.Services
         /// Unlike the peripheral step, this has no local catch, so a failure here fails the whole
         /// load.
         /// </summary>
-        private void LoadAuxillariesFromDatabaseAndConvertToUiData(byte panelId)
+        private void LoadAuxiliariesFromDatabaseAndConvertToUiData(byte panelId)
         {
             var command = _dao.GetDbCommand(string.Format("SELECT ID, PanelID, ItemCode, Quantity FROM tblLBC_Auxiliaries WHERE PanelID = {0}", panelId));
             DataSet dataSet = _dao.GetDataSet(command);
@@ -449,9 +449,8 @@ namespace Designer.Services
             // called for it.
             if (loadedDevices.Count == 0) { return; }
 
-            var tmp = from item in loadedDevices.DistinctBy(x => x.ItemCode)
-                      select item.ItemCode;
-            var uniqueDevice = tmp.ToList();
+            var uniqueDevice = (from item in loadedDevices.DistinctBy(x => x.ItemCode)
+                                select item.ItemCode).ToList();
 
             if (uniqueDevice.Contains(BoosterItemCode)) { uniqueDevice.Remove(BoosterItemCode); }
             var data = new List<DeviceUIData>();
@@ -504,9 +503,9 @@ namespace Designer.Services
             {
                 int number;
                 int zone = int.TryParse(dataSet.Tables[0].Rows[rowIndex]["InternalZoneNum"].ToString(), out number) ? number : 1;
-                var b = new BoosterUIData(p.ItemCode, p.BoostCurrent, p.SupplyVoltage, p.Ri_Ohms, p.QuiescentCurrent, p.DutyFactor, p.LoopCardResistance,
+                var booster = new BoosterUIData(p.ItemCode, p.BoostCurrent, p.SupplyVoltage, p.Ri_Ohms, p.QuiescentCurrent, p.DutyFactor, p.LoopCardResistance,
                     p.LoopCardVoltageDrop, zone);
-                _config.SelectedPanel.GetLoop(loopId).Boosters.Add(b);
+                _config.SelectedPanel.GetLoop(loopId).Boosters.Add(booster);
             }
         }
 
@@ -796,10 +795,10 @@ namespace Designer.Services
                     if (isBooster)
                     {
                         var p = _boosterMapper.GetBooster(BoosterItemCode,PanelModel.All, _settingsReader.Market, _settingsReader.Risk);
-                        var b = new BoosterUIData(p.ItemCode, p.BoostCurrent, p.SupplyVoltage, p.Ri_Ohms,
+                        var booster = new BoosterUIData(p.ItemCode, p.BoostCurrent, p.SupplyVoltage, p.Ri_Ohms,
                             p.QuiescentCurrent, p.DutyFactor, p.LoopCardResistance,
                             p.LoopCardVoltageDrop, zone);
-                        _config.SelectedPanel.GetLoop(loopId).Boosters.Add(b);
+                        _config.SelectedPanel.GetLoop(loopId).Boosters.Add(booster);
                     }
                     else
                     {
@@ -858,7 +857,7 @@ namespace Designer.Services
         /// <summary>
         /// Returns null for booster rows and reports them through isBooster. It also returns null
         /// when the mapper does not know the item code, which is recorded as not loaded. The legacy
-        /// layout has no handle, auto-config, channel or remote mode, so these get Guid.Empty and
+        /// layout has no handle, channel, remote mode or zone address, so these get Guid.Empty and
         /// zeros.
         /// </summary>
         private DeviceUIData LoadLegacyDevice(DataRow row, out bool isBooster)
@@ -886,9 +885,9 @@ namespace Designer.Services
             int networkZoneNum = Legacy_ReadIntField("NetworkZoneNum", row);
             int cellNumber = Legacy_ReadIntField("CellNumber", row);
             int ledOperation = Legacy_ReadIntField("LEDOperation", row);
-            int autoconfig = 0;
             int channel = 0;
             int remoteOpMode = 0;
+            int zoneAddress = 0;
             var deviceHandle = Guid.Empty;
             var physicalDevType = (string) row["PhysicalDevType"];
             bool priorityScan = (bool) row["PriorityScan"];
@@ -901,7 +900,7 @@ namespace Designer.Services
                 (bool)row["IsolatorIsSwitchableAndIsOn"], p.IsolatorSwitchable, (bool)row["EnableLED_OP"],p.RemoteLEDSupported, p.NumberAddressesSEN,
                 p.NumberAddressesMOD, 0, maxStartAddresses, zoneValue, networkType, physicalDevType, 
                 priorityScan, internalZoneNum, parameterIndex, networkZoneNum, cellNumber, 
-                deviceHandle, description2, ledOperation, autoconfig, channel, remoteOpMode);
+                deviceHandle, description2, ledOperation, channel, remoteOpMode, zoneAddress);
         }
 
         /// <summary>
