@@ -1057,9 +1057,9 @@ namespace Designer.ViewModel
             foreach (var device in devices)
             {
                 var converted = ConvertToDeviceDisplay(device);
-                var assigned = loopDevices.Find(bk => bk.ItemCode == device.ItemCode);
+                var assigned = loopDevices.Find(d => d.ItemCode == device.ItemCode);
                 converted.Quantity = assigned != null ? assigned.Quantity : 0;
-                // Sounders and sound-visual devices are always offered at Half volume here,
+                // Sounders and sounder strobes are always offered at Med volume here,
                 // whatever the source data says.
                 SetVolumeIfSounderType(ref converted);
                 data.Add(converted);
@@ -1090,15 +1090,15 @@ namespace Designer.ViewModel
             var result = new System.Collections.ObjectModel.ObservableCollection<Common.DeviceUIData>();
             foreach (var order in _container.ItemPreferences.DeviceOrder)
             {
-                var temp = new System.Collections.ObjectModel.ObservableCollection<Common.DeviceUIData>();
+                var matchingDevices = new System.Collections.ObjectModel.ObservableCollection<Common.DeviceUIData>();
                 foreach (var device in data)
                 {
                     if (Model.Preferences.IsMatch(device.Category.ToString(), order))
                     {
-                        temp.Add(device);
+                        matchingDevices.Add(device);
                     }
                 }
-                foreach (var sorted in temp.OrderBy(d => d.PartNumber))
+                foreach (var sorted in matchingDevices.OrderBy(d => d.PartNumber))
                 {
                     result.Add(sorted);
                 }
@@ -1119,9 +1119,9 @@ namespace Designer.ViewModel
         private System.Collections.ObjectModel.ObservableCollection<Common.DeviceUIData> CreateSelectedDeviceDisplayData(List<DeviceBasic> devices, List<Common.DeviceUIData> loopDevices)
         {
             var data = new System.Collections.ObjectModel.ObservableCollection<Common.DeviceUIData>();
-            foreach(var replicate in loopDevices)
+            foreach(var device in loopDevices)
             {
-                data.Add(replicate);
+                data.Add(device);
             }
             return data;
         }
@@ -1151,7 +1151,7 @@ namespace Designer.ViewModel
 
         /// <summary>
         /// Rebuilds a loop's device lists from the freshly loaded device data. Sounders and
-        /// sound-visual devices are re-created from the new data while keeping the loop's quantity,
+        /// sounder strobes are re-created from the new data while keeping the loop's quantity,
         /// isolation, remote LED and volume; every other device is kept as the same object.
         /// </summary>
         private void UpdateLoopDevices(LoopID loopID, List<DeviceBasic> devices)
@@ -1170,7 +1170,7 @@ namespace Designer.ViewModel
                 {
 					// Each sounder's ItemCode must be present in the new device list. If it is
 					// not, Find returns null and the conversion fails.
-					var dialogDevice = ConvertToDeviceDisplay(devices.Find(bk => bk.ItemCode == device.ItemCode));
+					var dialogDevice = ConvertToDeviceDisplay(devices.Find(d => d.ItemCode == device.ItemCode));
 					dialogDevice.Quantity  	 = device.Quantity;
 					dialogDevice.IsIsolated = device.IsIsolated;
 					dialogDevice.IsRemoteLed = device.IsRemoteLed;
@@ -1192,7 +1192,7 @@ namespace Designer.ViewModel
                 {
                     for(int i=0; i < device.Quantity; i++)
                     {
-                        var dialogDevice = ConvertToDeviceDisplay(devices.Find(bk => bk.ItemCode == device.ItemCode));
+                        var dialogDevice = ConvertToDeviceDisplay(devices.Find(d => d.ItemCode == device.ItemCode));
                         dialogDevice.Quantity  	 = device.Quantity;
                         dialogDevice.IsIsolated = device.IsIsolated;
 					    dialogDevice.IsRemoteLed = device.IsRemoteLed;
@@ -1239,7 +1239,7 @@ namespace Designer.ViewModel
 
         /// <summary>
         /// Derives market and language from the UI culture's language part. For example, "de-DE"
-        /// splits to "de" and sets GE with Ge. Split always returns at least one element, so index
+        /// splits to "de" and sets Germany with German. Split always returns at least one element, so index
         /// 0 is always present.
         /// </summary>
         private void SetMarketAndLanguage(Services.Interfaces.ISettingsReader settingsReader)
