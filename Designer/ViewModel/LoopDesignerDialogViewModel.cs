@@ -35,7 +35,7 @@ namespace Designer.ViewModel
         private bool _loadAllTypes;
         private bool _disableOkBtn;
         private string _loopTitle;
-        private string _comboxstyle;
+        private string _comboStylePath;
         private double _fontSize;
         private long _totalQuantity;
         private LoopItem _loopSettings;
@@ -44,7 +44,7 @@ namespace Designer.ViewModel
         private ILoopCalculator _loopCalculator;
         private ISettingsReader _settingsReader;
         private IModalDialogService _modalDialogService;
-        private DeviceUIData _lastAvailableDevicesSeletedItem;
+        private DeviceUIData _lastAvailableDevicesSelectedItem;
         private DeviceUIData _availableDevicesSelectedItem;
         private DeviceUIData _selectedDevicesSelectedItem;
 
@@ -258,12 +258,12 @@ namespace Designer.ViewModel
         {
             get
             {
-                return _comboxstyle;
+                return _comboStylePath;
             }
             set
             {
-                if (_comboxstyle == value) return;
-                _comboxstyle = value;
+                if (_comboStylePath == value) return;
+                _comboStylePath = value;
                 RaisePropertyChangedEvent("ComboStylePath");
             }
         }
@@ -431,22 +431,22 @@ namespace Designer.ViewModel
         /// <summary>
         /// Passes LoopSettings two lists: each chosen device with a quantity above zero once, and
         /// one entry per unit. A device with quantity 3 appears once in devices and three times in
-        /// clipsIO. A quantity of 0 adds to neither list.
+        /// nonUniqueDevices. A quantity of 0 adds to neither list.
         /// </summary>
         public void UpdateLoopSettingsDeviceCounts()
         {
             List<DeviceUIData> devices = new List<DeviceUIData>();
-            List<DeviceUIData> clipsIO = new List<DeviceUIData>();
+            List<DeviceUIData> nonUniqueDevices = new List<DeviceUIData>();
             foreach (var device in _selectedDevicesOs)
             {
                 if (device.Quantity > 0) devices.Add(device);
 
                 for (int i = 0; i < device.Quantity; i++)
                 {
-                    clipsIO.Add(device);
+                    nonUniqueDevices.Add(device);
                 }
             }
-            LoopSettings.InitialiseDevices(devices, clipsIO);
+            LoopSettings.InitialiseDevices(devices, nonUniqueDevices);
         }
 
         #endregion Public / internal methods
@@ -482,7 +482,7 @@ namespace Designer.ViewModel
             CommandBinding removeItemCommandBinding = new CommandBinding(RemoveItemCommand, RemoveItemExecuted, (s, e) => { e.CanExecute = true; });
             // Uses the last device that was highlighted in the available list, so details stay
             // available after the filter clears the selection.
-            CommandBinding displaySelectedDeviceDetailsCommandBinding = new CommandBinding(DisplaySelectedDeviceDetailsCommand, DisplaySelectedDeviceDetailsExecuted, (s, e) => { e.CanExecute = _lastAvailableDevicesSeletedItem != null; });
+            CommandBinding displaySelectedDeviceDetailsCommandBinding = new CommandBinding(DisplaySelectedDeviceDetailsCommand, DisplaySelectedDeviceDetailsExecuted, (s, e) => { e.CanExecute = _lastAvailableDevicesSelectedItem != null; });
             CommandBinding displayLoopBoostersCommandBinding = new CommandBinding(DisplayLoopBoostersCommand, DisplayLoopBoostersExecuted, (s, e) => { e.CanExecute = true; });
             CommandBinding displayCableSettingsCommandBinding = new CommandBinding(DisplayCableSettingsCommand, DisplayCableSettingsExecuted, (s, e) => { e.CanExecute = true; });
 
@@ -539,7 +539,7 @@ namespace Designer.ViewModel
             ItemDescription = AvailableDevicesSelectedItem.Description;
             ItemDetails = AvailableDevicesSelectedItem.Details;
             ItemImage = AvailableDevicesSelectedItem.Image;
-            _lastAvailableDevicesSeletedItem = AvailableDevicesSelectedItem; // DisplaySelectedDeviceDetails will use this.
+            _lastAvailableDevicesSelectedItem = AvailableDevicesSelectedItem; // DisplaySelectedDeviceDetails will use this.
         }
 
         /// <summary>
@@ -617,14 +617,12 @@ namespace Designer.ViewModel
             List<uint> ClipModules =
                 LoopSettings.Devices.Where
                     (m => m.Category != DeviceCategory.Detectors && 
-                     m.Category != DeviceCategory.Detectors &&
                      m.Category != DeviceCategory.Isolator &&
                      m.Protocol.ToLower() == "clip").Select(m => m.Quantity).ToList();
 
             List<uint> AllModules =
                 LoopSettings.Devices.Where
                     (m => m.Category != DeviceCategory.Detectors &&
-                     m.Category != DeviceCategory.Detectors &&
                      m.Category != DeviceCategory.Isolator).Select(m => m.Quantity).ToList();
 
             // first priority check modules
@@ -734,12 +732,12 @@ namespace Designer.ViewModel
         /// </summary>
         private void ShowCableSettingsDialog()
         {
-            LoopItem originalCableSettings = LoopSettings.Clone();
+            LoopItem loopSettingsCopy = LoopSettings.Clone();
 
             IModalWindow dialog = _container.CableSettingsWindow;
             ((Window)dialog).Owner = Application.Current.MainWindow;
 
-            _modalDialogService.ShowDialog(dialog, new CableSettingsDialogViewModel(FontSize, ref originalCableSettings), 
+            _modalDialogService.ShowDialog(dialog, new CableSettingsDialogViewModel(FontSize, ref loopSettingsCopy), 
                 (userMadeSelection) =>
                 {
                     if (dialog.DialogResult.HasValue)
@@ -840,7 +838,7 @@ namespace Designer.ViewModel
 
         /// <summary>
         /// Sets TotalQuantity to the chosen units in the same address group as the device:
-        /// detectors, or modules, which excludes detectors, beam detectors and isolators. When
+        /// detectors, or modules, which excludes detectors and isolators. When
         /// adding (update false) the pending quantity is included because the list does not hold it
         /// yet. For example, 10 modules chosen plus 4 being added gives 14.
         /// </summary>
@@ -849,7 +847,7 @@ namespace Designer.ViewModel
             var isModule = currentDevice.Category != Zaldedor.Tools.LBC.Common.DeviceCategory.Detectors;
 
             List<uint> detectorQuantities = _selectedDevicesOs.Where(s => s.Category.Equals(DeviceCategory.Detectors)).Select(s => s.Quantity).ToList();
-            List<uint> moduleQuantities = _selectedDevicesOs.Where(s => s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Isolator).Select(s => s.Quantity).ToList();
+            List<uint> moduleQuantities = _selectedDevicesOs.Where(s => s.Category != DeviceCategory.Detectors && s.Category != DeviceCategory.Isolator).Select(s => s.Quantity).ToList();
 
             TotalQuantity = isModule ? moduleQuantities.Sum(x => (long)x) : detectorQuantities.Sum(x => (long)x);
 
@@ -954,7 +952,6 @@ namespace Designer.ViewModel
             List<uint> ClipModules =
                 LoopSettings.Devices.Where
                     (m => m.Category != DeviceCategory.Detectors &&
-                     m.Category != DeviceCategory.Detectors &&
                      m.Category != DeviceCategory.Isolator &&
                      m.Protocol.ToLower() == "clip").Select(m => m.Quantity).ToList();
 
@@ -1128,8 +1125,8 @@ namespace Designer.ViewModel
 
         private void DisplaySelectedDeviceDetailsExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            if (_lastAvailableDevicesSeletedItem != null)
-                ShowDeviceInformation(_lastAvailableDevicesSeletedItem);
+            if (_lastAvailableDevicesSelectedItem != null)
+                ShowDeviceInformation(_lastAvailableDevicesSelectedItem);
         }
 
         private void DisplayLoopBoostersExecuted(object sender, ExecutedRoutedEventArgs e)
