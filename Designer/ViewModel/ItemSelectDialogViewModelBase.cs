@@ -260,15 +260,15 @@ namespace Designer.ViewModel
 
       // Exceptions thrown while setting the bound property become validation errors, which the
       // edit style then shows as a tooltip.
-      var b = new Binding( source ) {ValidatesOnExceptions = true, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged, NotifyOnValidationError = true};
-      textColumn.Binding = b;
+      var binding = new Binding( source ) {ValidatesOnExceptions = true, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged, NotifyOnValidationError = true};
+      textColumn.Binding = binding;
       textColumn.IsReadOnly = isreadonly;
       Columns.Add( textColumn );
     }
 
 	private Style GetCellEditStyle()
     {
-      var style = new Style
+      return new Style
       {
         TargetType = typeof( TextBox ),
         Triggers =
@@ -303,7 +303,6 @@ namespace Designer.ViewModel
             }
           }
       };
-      return style;
     }
 
     /// <summary>
@@ -321,8 +320,8 @@ namespace Designer.ViewModel
       factory.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Stretch);
       factory.SetValue(TextBoxBase.IsReadOnlyProperty, isreadonly);
       factory.AddHandler(TextBoxBase.TextChangedEvent, handler);
-      var b = new Binding(source) { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged, Mode = BindingMode.TwoWay };
-      factory.SetBinding(TextBox.TextProperty, b);
+      var binding = new Binding(source) { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged, Mode = BindingMode.TwoWay };
+      factory.SetBinding(TextBox.TextProperty, binding);
       var template = new DataTemplate { VisualTree = factory };
       textColumn.CellTemplate = template;
       textColumn.IsReadOnly = isreadonly;
@@ -462,7 +461,7 @@ namespace Designer.ViewModel
     /// <summary>
     /// The header doubles as the caption of every button in the column.
     /// </summary>
-    protected void AddButtonColumn(ObservableCollection<DataGridColumn> table, object header, DataGridLength width, System.EventHandler handler)
+    protected void AddButtonColumn(ObservableCollection<DataGridColumn> cols, object header, DataGridLength width, System.EventHandler handler)
     {
       var buttonColumn = new DataGridTemplateColumn
       {
@@ -474,7 +473,7 @@ namespace Designer.ViewModel
       factory.SetValue( ContentControl.ContentProperty, header );
       var template = new DataTemplate { VisualTree = factory };
       buttonColumn.CellTemplate = template;
-      table.Add(buttonColumn);
+      cols.Add(buttonColumn);
     }
 
     private int GetIndex()
