@@ -18,7 +18,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using Designer.ViewModel;
 using Designer.Properties;
 
 namespace Designer.ViewModel
@@ -360,10 +359,10 @@ namespace Designer.ViewModel
     /// becomes -2, and Substring throws. If '[' is at index 0, the length -1 is treated as "no
     /// bracket" and the whole string is returned trimmed.
     /// </summary>
-    private string ExtractLibFromItemCodeAndDescription(string description)
+    private string ExtractLibFromItemCodeAndDescription(string itemCodeAndDescription)
     {
-      var descriptionLength = description.IndexOf("[", StringComparison.Ordinal) - 1;
-      return (descriptionLength != -1 ? description.Substring(0, descriptionLength) : description).Trim();
+      var itemCodeLength = itemCodeAndDescription.IndexOf("[", StringComparison.Ordinal) - 1;
+      return (itemCodeLength != -1 ? itemCodeAndDescription.Substring(0, itemCodeLength) : itemCodeAndDescription).Trim();
     }
 
     private void ExecuteChoosePSUCommand(object parameter)
@@ -671,9 +670,8 @@ namespace Designer.ViewModel
     private void LoadDefaultPSU()
     {
       //Update the Properties of the PSU
-      var PSUDataObject = _container.ItemPsuMapper.GetPsuBasic(Configuration.SelectedPanel.DefaultPSU, _settingsReader.Market,
-                                        _settingsReader.Language, Configuration.SelectedPanel.Model);
-      Configuration.SelectedPsu = new PSUItem(PSUDataObject);
+      Configuration.SelectedPsu = new PSUItem(_container.ItemPsuMapper.GetPsuBasic(Configuration.SelectedPanel.DefaultPSU, _settingsReader.Market,
+                                        _settingsReader.Language, Configuration.SelectedPanel.Model));
     }
 
     private LibBasic LoadLib(string itemcode, PanelModel model)
@@ -683,8 +681,7 @@ namespace Designer.ViewModel
 
     private PSUItem LoadPsu(string itemcode, PanelModel model)
     {
-      var PSUDataObject = _container.ItemPsuMapper.GetPsuBasic(itemcode, _settingsReader.Market, _settingsReader.Language, model);
-      return new PSUItem(PSUDataObject);
+      return new PSUItem(_container.ItemPsuMapper.GetPsuBasic(itemcode, _settingsReader.Market, _settingsReader.Language, model));
     }
 
     /// <summary>
@@ -695,15 +692,15 @@ namespace Designer.ViewModel
     private void SetMarketAndLanguage(ISettingsReader settingsReader)
     {
       var culture = Thread.CurrentThread.CurrentUICulture.Name;
-      var currentLang = culture.Split('-');
-      var assignedValue = string.Empty;
+      var cultureParts = culture.Split('-');
+      var languagePrefix = string.Empty;
 
-      if (currentLang != null)
+      if (cultureParts != null)
       {
-        assignedValue = currentLang[0];
+        languagePrefix = cultureParts[0];
       }
 
-      switch (assignedValue)
+      switch (languagePrefix)
       {
         // Dutch and French cultures both map to the Benelux market in French.
         case "nl":
@@ -757,7 +754,7 @@ namespace Designer.ViewModel
       }
     }
 
-    private void ExecuteToggleBlinkCommand(object paramater)
+    private void ExecuteToggleBlinkCommand(object parameter)
     {
       ToggleBlinkColour();
     }
