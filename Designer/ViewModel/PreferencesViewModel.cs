@@ -95,7 +95,7 @@ namespace Designer.ViewModel
 
     #region CommandExecutors
     
-    private void ExecuteUpCommand(object paramter)
+    private void ExecuteUpCommand(object parameter)
     {
       var deviceName = SelectedType;
       var originalIndex = DeviceTypes.IndexOf(deviceName);
@@ -115,7 +115,7 @@ namespace Designer.ViewModel
       RaisePropertyChangedEvent("DeviceTypes");
     }
 
-    private void ExecuteDownCommand(object paramter)
+    private void ExecuteDownCommand(object parameter)
     {
       
       var deviceName = SelectedType;
@@ -131,7 +131,7 @@ namespace Designer.ViewModel
       RaisePropertyChangedEvent("DeviceTypes");
     }
 
-    private bool CanExecuteCommands(object paramater)
+    private bool CanExecuteCommands(object parameter)
     {
       return true;
     }
