@@ -35,9 +35,9 @@ namespace Designer.Common
         /// <param name="image">The image.</param>
         /// <param name="ia">The current.</param>
         /// <param name="iq">The quiescent current.</param>
-        /// <param name="validQuanity">The valid quanity.</param>
+        /// <param name="validQuantity">The valid quantity.</param>
         /// <param name="quantity">The quantity.</param>
-        public AuxUIData(string itemCode, string partNumber, string desc, string details, Image image, double ia, double iq, int validQuanity, uint quantity)
+        public AuxUIData(string itemCode, string partNumber, string desc, string details, Image image, double ia, double iq, int validQuantity, uint quantity)
         {
             ItemCode = itemCode;
             PartNumber = partNumber;
@@ -46,7 +46,7 @@ namespace Designer.Common
             Image = image;
             // ValidQuantity must be set before Quantity, because the Quantity setter checks
             // against it. Reversing the order would test the quantity against the default of 0.
-            ValidQuantity = validQuanity;
+            ValidQuantity = validQuantity;
             Quantity = quantity;
             // Ia and Iq do not take part in validation, so their order here does not matter.
             Ia = ia;

@@ -16,7 +16,7 @@ namespace Designer.Common
         /// Every value is stored as given, with no checks, so callers handle ranges and nulls. Copy
         /// and Clone pass arguments in this exact order, so a new parameter must be added to both.
         /// </summary>
-        public DeviceUIData(byte deviceID, string itemCode, string partNumber, string desc, string details, string procotol,
+        public DeviceUIData(byte deviceID, string itemCode, string partNumber, string desc, string details, string protocol,
             Image image, List<double> ia, double iq, double ri, double rLed,
             double gLed, double yLed, Volume volume, DeviceCategory cat, bool isIsolated, bool hasSwitchableIsolator, bool isRemoteLed, bool hasRemoteLed, int numberSEN, int numberMOD,
             uint qty, int maxQty, int internalZoneNum, int networkType, string physicalDevType, bool priorityScan, int zoneRefNum,
@@ -33,7 +33,7 @@ namespace Designer.Common
             PartNumber = partNumber;
             Description = desc;
             Details = details;
-            Protocol = procotol;
+            Protocol = protocol;
             Image = image;
             // The list is stored by reference, not copied.
             Ia = ia;

@@ -8,14 +8,14 @@ namespace Designer.Common
     /// </summary>
     public class EquipmentUIData : BaseDisplayData
     {
-        public EquipmentUIData(string itemCode, string partNumber, string desc, string details, Image image, double ia, double iq, int validQuanity, uint quantity)
+        public EquipmentUIData(string itemCode, string partNumber, string desc, string details, Image image, double ia, double iq, int validQuantity, uint quantity)
         {
             ItemCode = itemCode;
             PartNumber = partNumber;
             Description = desc;
             Details = details;
             Image = image;
-            ValidQuantity = validQuanity;
+            ValidQuantity = validQuantity;
             Quantity = quantity;
 
             Ia = ia;

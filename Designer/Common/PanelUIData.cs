@@ -9,14 +9,14 @@ namespace Designer.Common
     public class PanelUIData : BaseDisplayData
     {
 
-        public PanelUIData(string itemCode, string partNumber, string desc, string details, string procotol,
+        public PanelUIData(string itemCode, string partNumber, string desc, string details, string protocol,
                             Image image)
         {
             ItemCode = itemCode;
             PartNumber = partNumber;
             Description = desc;
             Details = details;
-            Protocol = procotol;
+            Protocol = protocol;
             Image = image;
         }
 
