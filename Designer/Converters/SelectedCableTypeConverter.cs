@@ -27,10 +27,10 @@ namespace Designer.Converters
 		/// </summary>
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			var invariantCableType = (string)value;
+			var localizedCableType = (string)value;
 			// As in Convert, the text needs a space, and anything after the second part is
 			// dropped.
-			var split = invariantCableType.Split(' ');
+			var split = localizedCableType.Split(' ');
 			double cableValue;
 			var provider = Thread.CurrentThread.CurrentUICulture;
 			double.TryParse(split[0], NumberStyles.Any, provider, out cableValue);
