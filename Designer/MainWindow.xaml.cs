@@ -105,9 +105,7 @@ namespace Designer
         {
             // This is the title before any language is applied. UpdateMainWindowStrings replaces
             // it with the branded title.
-            string title = Properties.DisplayText.designer_Title + " - " + Properties.DisplayText.designer_NewConfig;
-           
-            Application.Current.MainWindow.Title = title;
+            Application.Current.MainWindow.Title = Properties.DisplayText.designer_Title + " - " + Properties.DisplayText.designer_NewConfig;
 
             base.OnInitialized(e);
         }
@@ -213,8 +211,8 @@ namespace Designer
             Loop8ResetMenu.Header =Properties.DisplayText.menu_Reset;
             ReportsMenu.Header =Properties.DisplayText.menu_Reports;
             CalculationReportMenu.Header =Properties.DisplayText.menu_CalculationReport;
-            PrefrencesMenu.Header =Properties.DisplayText.menu_Preferences;
-            PrefrencesSubMnu.Header =Properties.DisplayText.menu_Preferences;
+            PreferencesMenu.Header =Properties.DisplayText.menu_Preferences;
+            PreferencesSubMenu.Header =Properties.DisplayText.menu_Preferences;
             HelpMenu.Header =Properties.DisplayText.menu_Help;
           
             NewToolbarBtn.ToolTip =Properties.DisplayText.NewFileToolTip;
