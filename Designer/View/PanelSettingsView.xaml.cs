@@ -45,7 +45,7 @@ namespace Designer.View
             pnlSettingsHeader.Header = DisplayText.PanelSettings;
             PanelTxt.Text = DisplayText.Panel;
             Ledtxt.Text = DisplayText.LEDs;
-            LedTooltip.ToolTip = DisplayText.SetAlarmLEDsToolTip;
+            LedBtn.ToolTip = DisplayText.SetAlarmLEDsToolTip;
             PsuBtn.Content = DisplayText.PSU;
             PsuBtn.ToolTip = DisplayText.ChoosePSUToolTip;
             LibsBtn.Content = DisplayText.LIBs;
@@ -54,7 +54,7 @@ namespace Designer.View
             AlarmTxt.Text = DisplayText.Alarm;
             QuiescentTxt.Text = DisplayText.Quiescent;
             LedBlinkingTxt.Text = DisplayText.LEDBlinking;
-            pnlToolTIp.ToolTip = DisplayText.ChoosePanelToolTip;
+            PanelBtn.ToolTip = DisplayText.ChoosePanelToolTip;
             // A direct cast, so a DataContext of another type throws here rather than skipping the
             // update.
             var viewModel = ((PanelSettingsViewModel)this.DataContext);
