@@ -7,7 +7,7 @@ using System.Windows.Input;
 namespace Designer.View
 {
     /// <summary>
-    /// Interaction logic for BatterySettingsView.xaml
+    /// Interaction logic for RecBatteryView.xaml
     /// </summary>
     public partial class RecBatteryView : UserControl
     {
@@ -51,7 +51,7 @@ namespace Designer.View
             }
         }
 
-        private void TextBox_LostFocus_1(object sender, RoutedEventArgs e)
+        private void QuiescentBackUpTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
         }
 
@@ -69,8 +69,8 @@ namespace Designer.View
         {
             this.BatterySettingsHeader.Header =Designer.Properties.DisplayText.BatterySettings;
             this.BackUpReqTxt.Text = Designer.Properties.DisplayText.BackUpPeriodRequired;
-            this.BatBackUpTooltip.ToolTip = Designer.Properties.DisplayText.BatteryAlarmBackUpToolTip;
-            this.BatQuiescentBackUpTooltip.ToolTip = Designer.Properties.DisplayText.BatteryQuiescentBackUpToolTip;
+            this.AlarmBackUpTextBox.ToolTip = Designer.Properties.DisplayText.BatteryAlarmBackUpToolTip;
+            this.QuiescentBackUpTextBox.ToolTip = Designer.Properties.DisplayText.BatteryQuiescentBackUpToolTip;
             this.DerateBtn.Content = Designer.Properties.DisplayText.DeRating;
             this.DerateBtn.ToolTip = Designer.Properties.DisplayText.BatteryDerateToolTip;
             this.AlarmTxt.Text = Designer.Properties.DisplayText.Alarm;

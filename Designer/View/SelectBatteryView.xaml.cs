@@ -4,7 +4,7 @@ using Designer.ViewModel;
 namespace Designer.View
 {
     /// <summary>
-    /// Interaction logic for BatterySelectView.xaml
+    /// Interaction logic for SelectBatteryView.xaml
     /// </summary>
     public partial class SelectBatteryView : UserControl
     {
