@@ -39,16 +39,16 @@ namespace Designer.Tests
             var calc = new RecordingCalculator();
             var config = Catalogue.NewConfiguration("P-50", calc);
             var loop = config.SelectedPanel.LoopOne;
-            var b = Catalogue.Boosters.GetBooster("002-629", PanelModel.All, Market.UK, 0);
+            var booster = Catalogue.Boosters.GetBooster("002-629", PanelModel.All, Market.UK, 0);
             calc.Runs.Clear();
-            loop.InitialiseBoosters(new List<BoosterUIData> { new BoosterUIData(b.ItemCode, b.BoostCurrent, b.SupplyVoltage, b.Ri_Ohms,
-                b.QuiescentCurrent, b.DutyFactor, b.LoopCardResistance, b.LoopCardVoltageDrop, 1) });
+            loop.InitialiseBoosters(new List<BoosterUIData> { new BoosterUIData(booster.ItemCode, booster.BoostCurrent, booster.SupplyVoltage, booster.Ri_Ohms,
+                booster.QuiescentCurrent, booster.DutyFactor, booster.LoopCardResistance, booster.LoopCardVoltageDrop, 1) });
 
             Assert.That(calc.Runs.Select(r => r.Args.DDDRequired), Is.EqualTo(new[] { true, false, false }));
             Assert.That(calc.Runs.Select(r => r.Args.SFTRequired), Is.EqualTo(new[] { false, true, false }));
             var args = calc.Runs[2].Args;
-            Assert.That(args.BoosterCardVoltageDrop, Is.EqualTo(b.LoopCardVoltageDrop));
-            Assert.That(args.BoosterCardResitance, Is.EqualTo(b.LoopCardResistance));
+            Assert.That(args.BoosterCardVoltageDrop, Is.EqualTo(booster.LoopCardVoltageDrop));
+            Assert.That(args.BoosterCardResitance, Is.EqualTo(booster.LoopCardResistance));
             Assert.That(args.NumberOfBoosters, Is.EqualTo(1));
             Assert.That(args.AverageLoopCurrent, Is.EqualTo(loop.AlarmTotalAverageLoopCurrent).And.GreaterThan(0));
             Assert.That(args.MaxResistanceForComms, Is.EqualTo(config.SelectedPanel.LibOne.MaxRc_ForComms / 2));
