@@ -26,13 +26,13 @@ namespace Zaldedor.Tools.LBC.Calculations
 				double resistivity,
 				double CSA,
 				double rCable,
-				int LmaxForCommes,
+				int LmaxForComms,
 				out bool limited)
 		{
 			// Length = R × A / ρ. The units have to match: ρ in Ω·m with A in m² gives metres.
 			double cableLength = (rCable * CSA) / resistivity;
 
-			limited = cableLength > LmaxForCommes;
+			limited = cableLength > LmaxForComms;
 
 			Trace(_nameForResult, "CableLength[ (" +
 					rCable.ToString() + " * " + CSA.ToString() + ") / " +
@@ -40,7 +40,7 @@ namespace Zaldedor.Tools.LBC.Calculations
 
 			// The result is clamped to the comms maximum, and limited is set by the same
 			// comparison.
-			return cableLength > LmaxForCommes ? LmaxForCommes : cableLength;
+			return cableLength > LmaxForComms ? LmaxForComms : cableLength;
 		}
 
 		#endregion
