@@ -13,15 +13,15 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
             // Entries list a protocol, a duty factor and a device-count threshold. Opal cases put
             // the Opal entries before the CLIP entry.
-            List<DutyFactor> buildlingsDFs = new List<DutyFactor>();
-            buildlingsDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
+            List<DutyFactor> buildingDFs = new List<DutyFactor>();
+            buildingDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
 
             bool pollLoopAsCLIP = false;
             int CLIPDeviceCount = 0;
 
             DetermineLoopProtocolCalc calc = new DetermineLoopProtocolCalc();
 
-            Protocol protocol = calc.Calculate(buildlingsDFs, pollLoopAsCLIP, CLIPDeviceCount);
+            Protocol protocol = calc.Calculate(buildingDFs, pollLoopAsCLIP, CLIPDeviceCount);
 
             Assert.AreEqual(Protocol.CLIP, protocol);
         }
@@ -29,16 +29,16 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         [Test]
         public void Opal_Panel_LoopDriveIsOpal()
         {
-            List<DutyFactor> buildlingsDFs = new List<DutyFactor>();
-            buildlingsDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
-            buildlingsDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
+            List<DutyFactor> buildingDFs = new List<DutyFactor>();
+            buildingDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
+            buildingDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
 
             bool pollLoopAsCLIP = false;
             int CLIPDeviceCount = 0;
 
             DetermineLoopProtocolCalc calc = new DetermineLoopProtocolCalc();
 
-            Protocol protocol = calc.Calculate(buildlingsDFs, pollLoopAsCLIP, CLIPDeviceCount);
+            Protocol protocol = calc.Calculate(buildingDFs, pollLoopAsCLIP, CLIPDeviceCount);
 
             Assert.AreEqual(Protocol.Opal, protocol);
         }
@@ -46,10 +46,10 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         [Test]
         public void Opal_Panel_WithThreeDFs_LoopDriveIsOpal()
         {
-            List<DutyFactor> buildlingsDFs = new List<DutyFactor>();
-            buildlingsDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 20));
-            buildlingsDFs.Add(new DutyFactor(Protocol.Opal, 0.6, 30));
-            buildlingsDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 40));
+            List<DutyFactor> buildingDFs = new List<DutyFactor>();
+            buildingDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 20));
+            buildingDFs.Add(new DutyFactor(Protocol.Opal, 0.6, 30));
+            buildingDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 40));
 
             bool pollLoopAsCLIP = false;
             // Expected Opal with 21 CLIP devices, which is above the first Opal threshold of 20
@@ -58,7 +58,7 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
             DetermineLoopProtocolCalc calc = new DetermineLoopProtocolCalc();
 
-            Protocol protocol = calc.Calculate(buildlingsDFs, pollLoopAsCLIP, CLIPDeviceCount);
+            Protocol protocol = calc.Calculate(buildingDFs, pollLoopAsCLIP, CLIPDeviceCount);
 
             Assert.AreEqual(Protocol.Opal, protocol);
         }
@@ -66,9 +66,9 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         [Test]
         public void Opal_Panel_CLIPCountExceedsThreshold_LoopDriveIsCLIP()
         {
-            List<DutyFactor> buildlingsDFs = new List<DutyFactor>();
-            buildlingsDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
-            buildlingsDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
+            List<DutyFactor> buildingDFs = new List<DutyFactor>();
+            buildingDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
+            buildingDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
 
             bool pollLoopAsCLIP = false;
             // 41 is one above the Opal threshold of 40, so the loop falls back to CLIP.
@@ -76,27 +76,26 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
             DetermineLoopProtocolCalc calc = new DetermineLoopProtocolCalc();
 
-            Protocol protocol = calc.Calculate(buildlingsDFs, pollLoopAsCLIP, CLIPDeviceCount);
+            Protocol protocol = calc.Calculate(buildingDFs, pollLoopAsCLIP, CLIPDeviceCount);
 
             Assert.AreEqual(Protocol.CLIP, protocol);
         }
 
 
         [Test]
-        public void Opal_Panel_CLIPCountBelowThreshold_LoopDriveIsCLIP()
+        public void Opal_Panel_CLIPCountBelowThreshold_LoopDriveIsOpal()
         {
-            List<DutyFactor> buildlingsDFs = new List<DutyFactor>();
-            buildlingsDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
-            buildlingsDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
+            List<DutyFactor> buildingDFs = new List<DutyFactor>();
+            buildingDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
+            buildingDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
 
             bool pollLoopAsCLIP = false;
-            // 38 is within the Opal threshold of 40, so Opal is kept, whatever the method name
-            // says.
+            // 38 is within the Opal threshold of 40, so Opal is kept.
             int CLIPDeviceCount = 38;
 
             DetermineLoopProtocolCalc calc = new DetermineLoopProtocolCalc();
 
-            Protocol protocol = calc.Calculate(buildlingsDFs, pollLoopAsCLIP, CLIPDeviceCount);
+            Protocol protocol = calc.Calculate(buildingDFs, pollLoopAsCLIP, CLIPDeviceCount);
 
             Assert.AreEqual(Protocol.Opal, protocol);
         }
@@ -105,17 +104,17 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         [Test]
         public void Opal_Panel_CLIPCountExceedsAThreshold_LoopDriveIsCLIP()
         {
-            List<DutyFactor> buildlingsDFs = new List<DutyFactor>();
+            List<DutyFactor> buildingDFs = new List<DutyFactor>();
             // With a single Opal entry at threshold 20, 21 CLIP devices push the result to CLIP.
-            buildlingsDFs.Add(new DutyFactor(Protocol.Opal, 0.80, 20));
-            buildlingsDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
+            buildingDFs.Add(new DutyFactor(Protocol.Opal, 0.80, 20));
+            buildingDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
 
             bool pollLoopAsCLIP = false;
             int CLIPDeviceCount = 21;
 
             DetermineLoopProtocolCalc calc = new DetermineLoopProtocolCalc();
 
-            Protocol protocol = calc.Calculate(buildlingsDFs, pollLoopAsCLIP, CLIPDeviceCount);
+            Protocol protocol = calc.Calculate(buildingDFs, pollLoopAsCLIP, CLIPDeviceCount);
 
             Assert.AreEqual(Protocol.CLIP, protocol);
         }
@@ -123,9 +122,9 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
         [Test]
         public void Opal_Panel_PollLoopAsCLIP_LoopDriveIsCLIP()
         {
-            List<DutyFactor> buildlingsDFs = new List<DutyFactor>();
-            buildlingsDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
-            buildlingsDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
+            List<DutyFactor> buildingDFs = new List<DutyFactor>();
+            buildingDFs.Add(new DutyFactor(Protocol.Opal, 0.71, 40));
+            buildingDFs.Add(new DutyFactor(Protocol.CLIP, 0.50, 99));
 
             // Forcing CLIP polling gives CLIP even with only one CLIP device.
             bool pollLoopAsCLIP = true;
@@ -133,7 +132,7 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
             DetermineLoopProtocolCalc calc = new DetermineLoopProtocolCalc();
 
-            Protocol protocol = calc.Calculate(buildlingsDFs, pollLoopAsCLIP, CLIPDeviceCount);
+            Protocol protocol = calc.Calculate(buildingDFs, pollLoopAsCLIP, CLIPDeviceCount);
 
             Assert.AreEqual(Protocol.CLIP, protocol);
         }
