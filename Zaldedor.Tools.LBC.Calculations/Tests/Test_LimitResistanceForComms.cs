@@ -6,7 +6,7 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
     internal class Test_LimitResistanceForComms
     {
         [Test]
-        public void Test_ResistanceExceedsCommsLimit_LimitREsistance()
+        public void Test_ResistanceExceedsCommsLimit_LimitResistance()
         {
             // The result is the smaller of the resistance and the comms limit.
             Assert.AreEqual(30, new LimitResistanceForComms().Calculate(40, 30));

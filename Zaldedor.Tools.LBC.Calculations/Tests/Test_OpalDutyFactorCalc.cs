@@ -21,7 +21,7 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
 
         [Test]
-        public void Test_OpalProtocolPanel_OneOPalDutyFactor()
+        public void Test_OpalProtocolPanel_OneOpalDutyFactor()
         {
             var dfs = new System.Collections.Generic.List<DutyFactor>();
             dfs.Add(new DutyFactor(Zaldedor.Tools.LBC.Calculations.Protocol.CLIP, 52, 99));
@@ -43,7 +43,7 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
 
 
         [Test]
-        public void Test_OpalProtocolPanel_TwoOPalDutyFactor()
+        public void Test_OpalProtocolPanel_TwoOpalDutyFactor()
         {
             var dfs = new System.Collections.Generic.List<DutyFactor>();
             dfs.Add(new DutyFactor(Zaldedor.Tools.LBC.Calculations.Protocol.CLIP, 52, 99));

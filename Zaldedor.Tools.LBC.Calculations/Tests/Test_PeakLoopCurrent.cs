@@ -8,7 +8,7 @@ namespace Zaldedor.Tools.LBC.Calculations.Tests
     internal class Test_PeakLoopCurrent
     {
         [Test]
-        public void Test_CorrectCurrentCalcualted()
+        public void Test_CorrectCurrentCalculated()
         {
             PeakLoopCurrent peakLoopCurrent = new PeakLoopCurrent();
             Assert.AreEqual(0.5, peakLoopCurrent.Calculate(0.25, 0.5));
