@@ -39,7 +39,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
 
 
         public DeviceBasic(string itemCode, string partNumber, string description, string details, int validQuantity, DeviceCategory category, Volume volume, string protocol, Image image, bool isolatorSwitchable,
-            bool remoteLedSupported, int numberAddressesMod, int numberAddressesSen, bool isolatorOn, bool remotLedUsed, bool isClip, bool isModule, List<double> ia_MA, double iq_MA, double riOhms, double rLed, double gLed, double yLed)
+            bool remoteLedSupported, int numberAddressesMod, int numberAddressesSen, bool isolatorOn, bool remoteLedUsed, bool isClip, bool isModule, List<double> ia_MA, double iq_MA, double riOhms, double rLed, double gLed, double yLed)
         {
             ItemCode = itemCode;
             PartNumber = partNumber;
@@ -55,7 +55,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
             NumberAddressesMOD = numberAddressesMod;
             NumberAddressesSEN = numberAddressesSen;
             IsolatorOn = isolatorOn;
-            RemoteLEDUsed = remotLedUsed;
+            RemoteLEDUsed = remoteLedUsed;
             Volume = volume;
             IsModule = isModule;
             Ia_mA = ia_MA;

@@ -25,7 +25,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
         /// isolatorSwitchable.
         /// </summary>
         public DeviceInfo(string itemCode, string description, string details, string category, Image image, bool isClip, bool isolatorSwitchable,
-            bool remoteLedSupported, bool isolatorOn, bool remotLedUsed, string volume)
+            bool remoteLedSupported, bool isolatorOn, bool remoteLedUsed, string volume)
         {
             ItemCode = itemCode;
             Description = description;
@@ -36,7 +36,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
             IsolatorSwitchable = isolatorSwitchable;
             RemoteLEDSupported = remoteLedSupported;
             IsolatorOn = isolatorOn;
-            RemoteLEDUsed = remotLedUsed;
+            RemoteLEDUsed = remoteLedUsed;
             Volume = volume;
         }
 

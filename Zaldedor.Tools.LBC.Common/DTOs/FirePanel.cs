@@ -15,7 +15,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
         /// The dutyFactors list is stored by reference, so later changes made by the caller show
         /// through DutyFactors.
         /// </summary>
-        public FirePanel(string itemCode, string partNumber, PanelModel model, string description, string details, string protocol, Image image, int maxNumLoops, int maxNumLoopAddresses, int maxNumClipAddresses, int maxNumLoopLeds, int maxNumBoosters, double maxAuxOutCurrent, double maxSounderOutput, int maxOnboardSounders, string defautlPsu, string libItemCode, List<DutyFactor> dutyFactors, double vsVolts, double intrinsicPanelCurrentQuiescent, double intrinsicPanelCurrentAlarm)
+        public FirePanel(string itemCode, string partNumber, PanelModel model, string description, string details, string protocol, Image image, int maxNumLoops, int maxNumLoopAddresses, int maxNumClipAddresses, int maxNumLoopLeds, int maxNumBoosters, double maxAuxOutCurrent, double maxSounderOutput, int maxOnboardSounders, string defaultPsu, string libItemCode, List<DutyFactor> dutyFactors, double vsVolts, double intrinsicPanelCurrentQuiescent, double intrinsicPanelCurrentAlarm)
         {
             ItemCode = itemCode;
             PartNumber = partNumber;
@@ -32,7 +32,7 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
             MaxSounderOutput = maxSounderOutput;
             MaxBoosters = maxNumBoosters;
             MaxOnBoardSounders = maxOnboardSounders;
-            DefaultPSU = defautlPsu;
+            DefaultPSU = defaultPsu;
             LibItemCode = libItemCode;
             DutyFactors = dutyFactors;
             SupplyVoltage_Volts = vsVolts;

@@ -28,13 +28,13 @@ namespace Zaldedor.Tools.LBC.Common.DTOs
         /// The coefficients come in order Klce, then (I1, Kpce1), (I2, Kpce2), (I3, Kpce3),
         /// matching the columns PsuMapper selects.
         /// </summary>
-        public PsuBasic(string itemCode, string partNumber, string desc, double maxAlarmCurrent, double maxBatteryCapcacity, double maxQuiescentCurrent, double klce, double i1, double kpce1, double i2, double kpce2, double i3, double kpce3, double chargeCurrent)
+        public PsuBasic(string itemCode, string partNumber, string desc, double maxAlarmCurrent, double maxBatteryCapacity, double maxQuiescentCurrent, double klce, double i1, double kpce1, double i2, double kpce2, double i3, double kpce3, double chargeCurrent)
         {
             ItemCode = itemCode;
             PartNumber = partNumber;
             Description = desc;
             MaxAlarmCurrent = maxAlarmCurrent;
-            MaxBateryCapacity = maxBatteryCapcacity;
+            MaxBateryCapacity = maxBatteryCapacity;
             MaxQuiescentCurrent = maxQuiescentCurrent;
             Klce = klce;
             I1 = i1;
