@@ -79,7 +79,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 throw;
             }
             if (devList == null)
@@ -104,8 +104,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
             int brand = GetBrandCodeToFilterOn(_brand);
             // The market and panel constraints use the aliases T2 and T3, so they must match the
             // aliases of the joined tables in the FROM clause.
-            string constraint=GenerateMarketConstraint(_market, "T2");
-            string pcons=GeneratePanelModelConstraint(_panelModel, "T3");
+            string marketConstraint=GenerateMarketConstraint(_market, "T2");
+            string panelConstraint=GeneratePanelModelConstraint(_panelModel, "T3");
             // The nested parentheses around each join follow the Access/Jet syntax for more than
             // one join. The image join is a LEFT JOIN, so boosters without an image are still
             // returned, with a null ImagePath.
@@ -117,7 +117,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 "INNER JOIN tblMarketAvailability AS T2 ON T1.ItemCode = T2.ItemCode) " +
                 "INNER JOIN tblPanelCompatability AS T3 ON T1.ItemCode = T3.ItemCode) " +
                 "LEFT JOIN  tblImageLocations AS T6 ON T1.ItemCode = T6.ItemCode " +
-                $"WHERE B.Brand = {brand} AND {constraint} AND {pcons}";
+                $"WHERE B.Brand = {brand} AND {marketConstraint} AND {panelConstraint}";
             Console.WriteLine(query);
             return query;
         }

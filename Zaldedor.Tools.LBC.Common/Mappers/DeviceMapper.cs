@@ -226,8 +226,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
         private string GenerateQuery()
         {
             int brand = GetBrandCodeToFilterOn(_brand);
-            string constraint = GenerateMarketConstraint(_market, "T2");
-            string pcons = GeneratePanelModelConstraint(_panelModel, "T3");
+            string marketConstraint = GenerateMarketConstraint(_market, "T2");
+            string panelConstraint = GeneratePanelModelConstraint(_panelModel, "T3");
             // The SELECT lists every market, panel, description and part-number column, so the
             // LookUp helpers can choose a column per market or language.
             string query = "SELECT T1.ItemCode,T1.Protocol,T1.Category,T1.IsolatorSwitchable,T1.SupportsRemoteLED,T1.NumberOfAddressesMOD," +
@@ -247,7 +247,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 "INNER JOIN tblDescriptions AS T4 ON T1.ItemCode = T4.ItemCode) " +
                 "INNER JOIN tblPartNumbers AS T5 ON T1.ItemCode = T5.ItemCode) " +
                 "LEFT JOIN  tblImageLocations AS T6 ON T1.ItemCode = T6.ItemCode " +
-                $"WHERE B.Brand = {brand} AND {constraint} AND {pcons}";
+                $"WHERE B.Brand = {brand} AND {marketConstraint} AND {panelConstraint}";
             Console.WriteLine(query);
             return query;
         }

@@ -99,8 +99,8 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
 		private string GenerateQuery()
 		{
             int brand = GetBrandCodeToFilterOn(_brand);
-            string constraint = GenerateMarketConstraint(_market, "T2");
-            string pcons = GeneratePanelModelConstraint(_panelModel, "T3");
+            string marketConstraint = GenerateMarketConstraint(_market, "T2");
+            string panelConstraint = GeneratePanelModelConstraint(_panelModel, "T3");
             // RequiredAddition is selected but not used in the conversion below.
             string query = "SELECT T1.ItemCode,T1.ValidQuantity,T1.QuiescentCurrentTypical,T1.QuiescentCurrentWorst,T1.AlarmCurrentTypical,T1.AlarmCurrentWorst,T1.RequiredAddition, " +
                 "T2.Enabled_UK, T2.Enabled_BE, T2.Enabled_DE, T2.Enabled_ESP, T2.Enabled_IT, T2.Enabled_NOR, " +
@@ -116,7 +116,7 @@ namespace Zaldedor.Tools.LBC.Common.Mappers
                 "INNER JOIN tblDescriptions AS T4 ON T1.ItemCode = T4.ItemCode) " +
                 "INNER JOIN tblPartNumbers AS T5 ON T1.ItemCode = T5.ItemCode) " +
                 "LEFT JOIN  tblImageLocations AS T6 ON T1.ItemCode = T6.ItemCode " +
-                $"WHERE B.Brand = {brand} AND {constraint} AND {pcons}";
+                $"WHERE B.Brand = {brand} AND {marketConstraint} AND {panelConstraint}";
             Console.WriteLine(query);
             return query;
         }
