@@ -328,8 +328,7 @@ namespace ReportingLibrary
                 {
                     // The path is quoted so that a file name containing spaces reaches Word as one
                     // argument.
-                    string docName = String.Format("\"{0}\"", _documentFileName);
-                    Process.Start("WINWORD.EXE", docName);
+                    Process.Start("WINWORD.EXE", String.Format("\"{0}\"", _documentFileName));
                 }
                 catch (Win32Exception w32Ex)
                 {
